@@ -1,0 +1,12 @@
+using UnityEngine;
+using ObjectPool;
+using System;
+
+[System.Serializable]
+public class BossStateIdle : FSMState {
+	[NonSerialized]
+	public BossClass boss;
+	public BossStateIdle ()
+	{
+	}
+}

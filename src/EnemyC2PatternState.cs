@@ -1,0 +1,118 @@
+using UnityEngine;
+
+using System.Collections;
+/// <summary>
+/// Scroll state: moves down the enemy's own up axis at GameController.Speed and is recycled below y
+/// -900; about half of entries play the appearance animation after a short delay.
+/// </summary>
+[System.Serializable]
+public class EnemyC2PatternState : FSMState
+{
+    [System.NonSerialized]
+    public EntityClass enemy;
+    bool _inPosition = false;
+    Bezier bz;
+    float t;
+	TTCoroutineBase crAppear;
+	Vector3 _top;
+	float _appearsCountDown = 0.5f;
+	string _appearAnimationName = "EnemyC2_Fly";
+
+    public override void OnEnter()
+    {
+		_top = new Vector3 (0, 0, -0.001f);			  
+        enemy.DestroyCoroutine();
+		// The delay is redrawn each entry, between 0.5 and 0.8 s.
+		_appearsCountDown = Random.Range (0.5f,0.8f);
+		enemy.ResetAnimation(_appearAnimationName);
+		StartAppears ();
+    }
+    void OnEnabled()
+    {
+        EventsManager.onChangeGameStateEvent += HandleonChangeGameStateEvent;
+    }
+    void OnDisable()
+    {
+        EventsManager.onChangeGameStateEvent -= HandleonChangeGameStateEvent;
+
+    }
+
+    void HandleonChangeGameStateEvent(GameController.GameState state)
+    {
+        switch (state)
+        {
+            case GameController.GameState.Pause:
+                break;
+            case GameController.GameState.Playing:
+                break;
+            case GameController.GameState.GameOver:
+                break;
+        }
+    }
+
+	void StartAppears()
+	{
+		// Destroying the earlier appearance coroutine keeps a reused entity from playing two
+		// appearances.
+		if (crAppear != null) {
+			TTCoroutineManager.DestroyCoroutine (crAppear);
+		}
+		// rnd below 500 of 0 to 1000 is about a 50% chance.
+		float rnd = Random.Range (0f, 1000);
+		if (rnd<500f) {
+			crAppear=TTCoroutineManager.StartCoroutine (Appears ());
+		}
+		
+	}
+	IEnumerator Appears()
+	{
+		// IsDead is reset only on entries that take the appearance branch.
+		enemy.IsDead = false;
+		yield return new TTCoroutineManager.WaitForSeconds (_appearsCountDown);		
+		enemy.StartAppearAnimation(_appearAnimationName);
+		enemy.OnScreen = true;
+	}
+	
+    void SetShootParameterA()
+    {
+		
+    }
+    void SetShootParameterB()
+    {		
+    }
+    public void setPath(int type)
+    {
+
+    	
+    }
+    void setPathA(int type)
+    {
+    }
+	
+    public void removeItween()
+    {
+
+    }
+    public override void OnExit()
+    {
+    }
+
+    public override void OnUpdate()
+    {
+		if(GameController.IsPause){
+			return;
+		}		
+		if (enemy.transform.position.y > -900f) {
+			// Scaled by frame time, e.g. Speed 100 at 0.02 s moves 2 units.
+			enemy.transform.position += enemy.transform.up * -1f * (GameController.Speed * Time.deltaTime);
+		} else {
+			enemy.RecycleEntity();
+		}
+    }
+
+    public override void OnCoroutineUpdate()
+    {
+    }
+
+
+}

@@ -1,0 +1,160 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+
+/// <summary>
+/// An enemy that fires the ring burst when its appear animation completes. It dies when it touches
+/// an on-screen meteor.
+/// </summary>
+public class EnemyC3 : EntityClass {
+	protected override void InitStats() {
+		_maxHealth = 60.0f;
+		_bulletType = 4;
+		_health = _maxHealth;
+		_isDead = false;
+		_onScreen = false;
+		_isPause = false;
+		_healthP = 1.0f;
+		_moveType = 0;
+		_sprite.color = Color.white;
+	}
+
+	protected override void OnEnable() {
+		InitStats();
+		_animation = GetComponent<tk2dSpriteAnimator>();
+		// Subscribed on each enable and removed in OnDisable, so a reused instance holds exactly
+		// one handler.
+		_animation.AnimationCompleted += AnimationAppearComplete;
+		this.GoToState(stEnemyC3PatternState);
+		base.OnEnable();
+	}
+
+	protected override void OnDisable() {
+		_animation.AnimationCompleted -= AnimationAppearComplete;
+		base.OnDisable();
+	}
+	
+	/// <summary>
+	/// While paused, the animation is held and the state coroutine does not advance.
+	/// </summary>
+	protected override void FixedUpdate()
+    {
+        if (GameController.IsPause)
+        {
+            PauseAnimation();
+        }
+        else
+        {
+            CurrentState.OnCoroutineUpdate();
+        }
+    }
+	
+	/// <summary>
+	/// Ignored outside InGame or once dead. The 1000 damage exceeds the 60 maximum health.
+	/// </summary>
+	private void OnTriggerEnter2D(Collider2D obj) {
+		if (GameController.CurrentGameState != GameController.GameState.InGame) {
+			return;
+		}
+		if (_isDead)
+			return;
+		switch (obj.tag)
+		{
+			case "Enemy2D":
+				if (obj.gameObject.GetComponent<EntityClass>()._isMeteor && obj.gameObject.GetComponent<EntityClass>().OnScreen) {
+					GetDamage(1000);
+				}
+				break;
+		}
+	}
+
+	/// <summary>
+	/// Any clip completion lands here. The running coroutine is stopped first so that only one
+	/// pattern fires.
+	/// </summary>
+	private void AnimationAppearComplete(tk2dSpriteAnimator anim, tk2dSpriteAnimationClip clip) {
+		DestroyCoroutine();
+		StartShootCoroutine(ShootBulletA());
+	}
+	
+	protected override void Update()
+    {
+        CurrentState.OnUpdate();
+    }
+	
+/// <summary>
+/// Sets OnScreen, then fires one burst of 10 bullets, 0.03 seconds apart, on a circle of radius 20.
+/// With _moveType 0, the angles run 180, 200, ..., 360. Each bullet is rotated 20 degrees past its
+/// spawn angle. It ends after a 1-second wait.
+/// </summary>
+IEnumerator ShootBulletA()
+  {
+    OnScreen = true;
+    _bulletSpeed = -150.0f;
+    int magz = 1;    
+    int bullet = 10;
+    int rnd = 0;
+   	float cx = 0;
+    float cy = 0;
+    float rad = 20.0f;
+    float deg = -180.0f;
+	switch (_moveType) {
+		case 0:
+			deg = 180.0f;
+			break;
+		case 1:
+			deg = 90.0f;
+			break;
+		case 2:
+			deg = 0;
+			break;
+		case 3:
+			deg = -90.0f;
+			break;
+		case 4:
+			deg = -180.0f;
+			break;
+	}
+    while (magz > 0 && !IsDead)
+    {
+      while (bullet > 0 && !IsDead)
+      {
+        PlayShootSfx(1);
+        cx = this.transform.position.x + (Mathf.Cos((deg * Mathf.PI)/180) * rad);
+		cy = this.transform.position.y + (Mathf.Sin((deg * Mathf.PI)/180) * rad);
+		deg += 20.0f;
+		EventsManager.SpawnEnemyBulletTrigger(new Vector3(cx, cy, 0), new Vector3(0, 0, deg), _bulletType, _bulletSpeed);
+		bullet--;
+		yield return new TTCoroutineManager.WaitForSeconds(0.03f);
+	  }
+	  magz--;
+      bullet = 3;
+      yield return new TTCoroutineManager.WaitForSeconds(1.0f);
+    }
+  }
+  /// <summary>
+  /// Fires 3 pairs, 0.8 seconds apart, at speed 60. The shots come from (-35, -30) at -2 degrees
+  /// and (65, -30) at +2 degrees.
+  /// </summary>
+  IEnumerator ShootBulletB()
+  {
+    
+    int magz = 1;    
+    int bullet = 3;
+    _bulletSpeed = 60f;
+    while (magz > 0 && !IsDead)
+    {
+      while (bullet > 0 && !IsDead)
+      {
+        PlayShootSfx(1);
+ 		EventsManager.SpawnEnemyBulletTrigger(transform.position + new Vector3(-35, -30, 0), new Vector3(0, 0, -2), _bulletType, _bulletSpeed);
+ 		EventsManager.SpawnEnemyBulletTrigger(transform.position + new Vector3(65, -30, 0), new Vector3(0, 0, 2), _bulletType, _bulletSpeed);
+		bullet--;
+		yield return new TTCoroutineManager.WaitForSeconds(0.8f);
+      }
+	  magz--;
+      bullet = 2;
+      yield return new TTCoroutineManager.WaitForSeconds(1.0f);
+    }
+  }
+}

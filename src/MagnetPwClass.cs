@@ -1,0 +1,12 @@
+using UnityEngine;
+public class MagnetPwClass : ItemClass
+{
+    // Use this for initialization
+    protected override void Start()
+    {
+        // Type reported when this item is collected or falls away.
+        _type = (int)GameController.PowerUpType.GemMagnet;
+        base.Start();
+    }
+
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+public class PowerUpClass : ItemClass
+{
+    // Use this for initialization
+    protected override void Start()
+    {
+        // Type reported when this item is collected or falls away.
+        _type = (int)GameController.PowerUpType.PowerUp;
+        base.Start();
+    }
+
+
+}

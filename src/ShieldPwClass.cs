@@ -1,0 +1,10 @@
+using UnityEngine;
+public class ShieldPwClass :ItemClass {
+	// Use this for initialization
+    protected override void Start()
+    {
+        // Type reported when this item is collected or falls away.
+        _type = (int)GameController.PowerUpType.ShieldItem;
+        base.Start();
+    }
+}
