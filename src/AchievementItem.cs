@@ -1,6 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
-using AchievementUnlockedSample;
 
 /// <summary>
 /// One row of the achievement list: title, detail, bonus text, progress text, gauge bar and status

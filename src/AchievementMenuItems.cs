@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Builds one AchievementItem per achievement under the scroll menu and refreshes their progress.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ES2Internal;
 
 [System.Serializable]
 public class BossStateMovementPattern1 : FSMState

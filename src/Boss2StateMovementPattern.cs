@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using pumpkin.swf;
 using pumpkin.display;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using pumpkin.swf;
 using pumpkin.display;
 
 /// <summary>

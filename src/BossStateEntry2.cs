@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using ObjectPool;
 using System;
 
 [System.Serializable]

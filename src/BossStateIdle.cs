@@ -1,5 +1,4 @@
 using UnityEngine;
-using ObjectPool;
 using System;
 
 [System.Serializable]

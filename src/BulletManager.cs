@@ -116,7 +116,7 @@ public class BulletManager : MonoBehaviour {
 		_bulletLvl  		= PlayerInfo.Instance.bulletDamageLevel;
 		_fireRateLvl		= PlayerInfo.Instance.fireRateLevel;
 		// The fire-rate level must be a valid index into fireRateList.
-		_fireRate			= PlayerInfo.Instance.fireRateList[_fireRateLvl];
+		_fireRate			= (float)PlayerInfo.Instance.fireRateList[_fireRateLvl];
 	}
 	void SpawnHeroBullet(){
         // While the beam is active, the loop keeps running but this returns before any sound,

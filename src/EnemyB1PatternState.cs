@@ -37,9 +37,9 @@ public class EnemyB1PatternState : FSMState
         {
             case GameController.GameState.Pause:
                 break;
-            case GameController.GameState.Playing:
+            case GameController.GameState.InGame:
                 break;
-            case GameController.GameState.GameOver:
+            case GameController.GameState.EndGame:
                 break;
         }
     }

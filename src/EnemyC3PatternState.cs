@@ -44,9 +44,9 @@ public class EnemyC3PatternState : FSMState
         {
             case GameController.GameState.Pause:
                 break;
-            case GameController.GameState.Playing:
+            case GameController.GameState.InGame:
                 break;
-            case GameController.GameState.GameOver:
+            case GameController.GameState.EndGame:
                 break;
         }
     }

@@ -1,11 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using pumpkin.events;
 using pumpkin.display;
 using UnityEngine;
-using pumpkin.geom;
-using pumpkin.text;
-using pumpkin.filters;
 /// <summary>
 /// Pooled enemy driven by a state machine. Each enable resets it and re-enters the current state,
 /// and each disable exits that state.
@@ -292,7 +288,7 @@ public class EnemyClass : FSMSystem
     {
         // A root frame of 1 means the enemy is alive, so the monster clip resumes. Otherwise the
         // dead clip resumes.
-        if (mv.currentFrame == 1)
+        if (mv.movieClip.currentFrame == 1)
             mv.movieClip.getChildByName<MovieClip>("monsters").getChildByName<MovieClip>("_monster").play();
         else mv.movieClip.getChildByName<MovieClip>("dead").play();
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using pumpkin.swf;
 using pumpkin.display;
 
 /// <summary>

@@ -34,6 +34,12 @@ public class GameController : MonoBehaviour {
 		MoveIn,
 		MoveInCircle
 	};
+	public enum PowerUpType{
+		PowerUp = 1,
+		GogeHealth = 2,
+		GemMagnet = 3,
+		ShieldItem = 4
+	};
 	private static bool _isMusicOn = true;
 	private static bool _isSoundOn = true;
 	

@@ -27,9 +27,9 @@ public class NewAchievementNotification : MonoBehaviour
     {
         switch (state)
         {
-            // The badge shows only in Initialization and only when the flag is exactly 1. Every
+            // The badge shows only on the title screen and only when the flag is exactly 1. Every
             // other state hides it.
-            case GameController.GameState.Initialization:
+            case GameController.GameState.TitleScreen:
                 if (PlayerInfo.Instance._gotNewAchievement == 1)
                     _ms.enabled = true;
                 else _ms.enabled = false;

@@ -1,9 +1,4 @@
 using UnityEngine;
-using LibUniSWF;
-using FlurryAnalytics;
-using ChartBoost;
-using DarkTonic.MasterAudio;
-using AchievementUnlockedSample;
 
 /// <summary>
 /// Achievement screen. It shows its container only in the Achievement state and scrolls the list

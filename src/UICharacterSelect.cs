@@ -1,6 +1,4 @@
 using UnityEngine;
-using DarkTonic.MasterAudio;
-using FlurryAnalytics;
 
 /// <summary>
 /// Character select screen. _characterSelected 1 is the Pegacorn button and 2 the Daisy button.

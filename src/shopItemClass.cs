@@ -229,16 +229,16 @@ public class shopItemClass : MonoBehaviour
 		case 6://Bullet Damage
 			// Each price list is indexed by the current level, so it must hold an entry at every
 			// level the item can reach.
-			_price = PlayerInfo.Instance.bulletDamagePriceList[_lv];	
+			_price = (float)PlayerInfo.Instance.bulletDamagePriceList[_lv];	
 			break;
 		case 7://Fire Rate
-			_price = PlayerInfo.Instance.fireRatePriceList[_lv];
+			_price = (float)PlayerInfo.Instance.fireRatePriceList[_lv];
 			break;
 		case 8://Powerup duration
-			_price = PlayerInfo.Instance.powerUpDurationPriceList[_lv];
+			_price = (float)PlayerInfo.Instance.powerUpDurationPriceList[_lv];
 			break;
 		case 9://Pegacorn duration
-			_price = PlayerInfo.Instance.pegacornDurationPriceList[_lv];
+			_price = (float)PlayerInfo.Instance.pegacornDurationPriceList[_lv];
 			break;
 		case 21://LikeFacebook
 			// Social entries are only tinted grey once claimed. Tapping them still works.

@@ -1,0 +1,81 @@
+// Stand-in for UnityEngine's Object: the base of scene objects and assets; converts to false (and == null) once destroyed.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Object
+	{
+		static int s_NextId;
+		[NonSerialized] internal readonly int m_Id = ++s_NextId;
+		[NonSerialized] internal bool m_Destroyed;
+		[NonSerialized] string m_Name = "";
+
+		public virtual string name
+		{
+			get { return m_Name; }
+			set { m_Name = value; }
+		}
+
+		public int GetInstanceID() { return m_Id; }
+
+		internal static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
+
+		public static implicit operator bool(Object exists) { return !IsNull(exists); }
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public override bool Equals(object o)
+		{
+			if (o == null) return IsNull(this);
+			return ReferenceEquals(this, o);
+		}
+
+		public override int GetHashCode() { return m_Id; }
+
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		// Removes a GameObject (with its children) or a component at the end of the frame, or at once outside a frame.
+		public static void Destroy(Object obj)
+		{
+			if (IsNull(obj)) return;
+			Engine.RequestDestroy(obj);
+		}
+
+		public static void DestroyImmediate(Object obj)
+		{
+			if (IsNull(obj)) return;
+			Engine.DestroyNow(obj);
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (Object o in Engine.FindLive(type)) return o;
+			return null;
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return new List<Object>(Engine.FindLive(type)).ToArray();
+		}
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)FindObjectOfType(typeof(T));
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> list = new List<T>();
+			foreach (Object o in Engine.FindLive(typeof(T))) list.Add((T)o);
+			return list.ToArray();
+		}
+	}
+}
