@@ -59,10 +59,19 @@ public static class Commands
 		Engine.Frame();
 	}
 
-	/// <summary>Presses and releases the tk2dUIItem at a scene path.</summary>
+	/// <summary>
+	/// Presses and releases the tk2dUIItem at a scene path; "path #N" takes the Nth object (from 1)
+	/// where several share the path, such as shop rows.
+	/// </summary>
 	static void Press(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		int index = 0;
+		int mark = path.LastIndexOf(" #");
+		if (mark >= 0) {
+			index = int.Parse(path.Substring(mark + 2)) - 1;
+			path = path.Substring(0, mark);
+		}
+		GameObject go = Engine.SceneObjects.Where(o => o.activeInHierarchy && PathOf(o.transform) == path).Skip(index).FirstOrDefault();
 		tk2dUIItem item = go != null ? go.GetComponent<tk2dUIItem>() : null;
 		if (item == null) {
 			Console.WriteLine("No button at " + path);

@@ -10,10 +10,12 @@ public static partial class Scene
 
 	/// <summary>
 	/// One root per screen, carrying its script, in the Awake order of the scene. Each screen's
-	/// UICamera starts hidden (its script shows it on its own state), except the HUD's, which its
-	/// script toggles below the camera, and the intro's, whose root starts inactive until
-	/// GameController.Start activates it. UIShopMenu comes before ShopMenu (Unibill is set up in
-	/// UIShopMenu.OnEnable, before the rows read it in ShopMenu.Start).
+	/// UICamera starts hidden (its script shows it on its own state), except: the title's, shown
+	/// at load; the HUD's, whose script toggles the anchors below it; the legacy shop's, whose
+	/// script toggles UICamera/Container; and the intro's, shown under a root that starts inactive
+	/// until GameController.Start activates it. GameController (added after these) starts last,
+	/// so its Intro reaches every screen after their own Start. UIShopMenu comes before ShopMenu
+	/// (Unibill is set up in UIShopMenu.OnEnable, before the rows read it in ShopMenu.Start).
 	/// </summary>
 	static void BuildUI()
 	{
@@ -38,9 +40,8 @@ public static partial class Scene
 	{
 		GameObject root = SceneKit.Make("UITitleScreen");
 		SceneKit.Add<UITitleScreen>(root);
-		// Hidden until the first TitleScreen (or Intro) change: the badge under it must not hear a
-		// state change before its Start has fetched its renderer.
-		SceneKit.Child(root, "UICamera").SetActive(false);
+		// Shown at load (the script keeps it for Intro, TitleScreen and QuitGame), so the badge
+		// under it has run Start, which fetches its renderer, before any state change reaches it.
 		UiText(root, "UICamera/Container/Label", "TITLE SCREEN");
 		UiButton(root, "UICamera/Container/buttonStart", root, "OnCLickStart");
 		UiButton(root, "UICamera/Container/buttonSetting", root, "OnCLickSetting", "OnCLickSettingDown", "OnCLickSettingUp");
@@ -50,10 +51,7 @@ public static partial class Scene
 		UiButton(root, "UICamera/Container/buttonInfo", root, "OnCLickCredits", "OnCLickCreditsDown", "OnCLickCreditsUp");
 		UiSprite(root, "UICamera/Container/buttonInfo/buttonInfoPressed", false);
 		UiButton(root, "UICamera/Container/buttonAchievement", root, "OnCLickAchievement", "OnCLickAchievementDown", "OnCLickAchievementUp");
-		GameObject badge = SceneKit.Child(root, "UICamera/Container/buttonAchievement/NewAchievementNotification");
-		UiSprite(badge, false);
-		UiGet<tk2dSpriteAnimator>(badge);
-		SceneKit.Add<NewAchievementNotification>(badge);
+		UiBadge<NewAchievementNotification>(root, "UICamera/Container/buttonAchievement/NewAchievementNotification");
 		GameObject exitFrame = SceneKit.Child(root, "UICamera/Container/ExitFrame");
 		UiText(exitFrame, "Label", "QUIT GAME?");
 		UiButton(exitFrame, "ButtonYes", root, "ClickQuitYes");
@@ -182,10 +180,7 @@ public static partial class Scene
 		// new-mission badge (NewMissionNotification toggles its renderer). Were they one object, the
 		// badge would stay off for good once the tip is dismissed by the first pause.
 		UiSprite(hud, "HUDPauseButton/MissionNotification");
-		GameObject missionBadge = SceneKit.Child(hud, "HUDPauseButton/NewMissionNotification");
-		UiSprite(missionBadge, false);
-		UiGet<tk2dSpriteAnimator>(missionBadge);
-		SceneKit.Add<NewMissionNotification>(missionBadge);
+		UiBadge<NewMissionNotification>(hud, "HUDPauseButton/NewMissionNotification");
 		// The debug power-up buttons (UIHUD.ClickSpread/ClickMagnet/ClickShield).
 		UiButton(hud, "HUDDebug/ButtonSpread", root, "ClickSpread");
 		UiButton(hud, "HUDDebug/ButtonMagnet", root, "ClickMagnet");
@@ -470,6 +465,17 @@ public static partial class Scene
 		tk2dTextMesh mesh = UiGet<tk2dTextMesh>(go);
 		mesh.text = text;
 		return mesh;
+	}
+
+	/// <summary>
+	/// A "NEW!" badge: its script switches the renderer, so the text shows on the screen command
+	/// exactly when the badge is drawn; the animator is fetched by the script, unused.
+	/// </summary>
+	static void UiBadge<T>(GameObject root, string path) where T : MonoBehaviour
+	{
+		GameObject badge = UiText(root, path, "NEW!", false).gameObject;
+		UiGet<tk2dSpriteAnimator>(badge);
+		SceneKit.Add<T>(badge);
 	}
 
 	/// <summary>

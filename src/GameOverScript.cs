@@ -47,9 +47,14 @@ public class GameOverScript : MonoBehaviour
 		EventsManager.onChangeGameStateEvent -= HandleonChangeGameStateEvent;
 	}
 
+	/// <summary>
+	/// EndGame is raised inside the SaveEndGame handlers, so SaveEndGame may still arrive after it
+	/// and leaves the screen as it is.
+	/// </summary>
 	void HandleonChangeGameStateEvent(GameController.GameState state)
 	{
-		container.SetActive(state == GameController.GameState.EndGame);
+		if (state != GameController.GameState.SaveEndGame)
+			container.SetActive(state == GameController.GameState.EndGame);
 	}
 
 	/// <summary>

@@ -34,15 +34,16 @@ public class AudioController
 		return new AudioObject (audioID);
 	}
 
-	// True when the id had been started and not stopped since.
+	// True when the id had been started and not stopped since; only then is there a stop to print.
 	public static bool Stop (string audioID)
 	{
-		Debug.Log ("AudioController.Stop " + audioID);
 		bool wasPlaying = playing.Remove (audioID);
 		if (audioID == music) {
 			music = null;
 			wasPlaying = true;
 		}
+		if (wasPlaying)
+			Debug.Log ("AudioController.Stop " + audioID);
 		return wasPlaying;
 	}
 

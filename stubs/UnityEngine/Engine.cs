@@ -14,8 +14,17 @@ namespace UnityEngine
 		static bool s_PendingSync;
 		static int s_Dead;
 
-		// True while Frame() runs: activation then runs Awake/OnEnable at once; outside, it waits for the next frame.
+		// True while Frame() runs.
 		public static bool InFrame { get; private set; }
+
+		// True from Reset until the first frame: the scene is loading, so activation waits for that frame. After it,
+		// activation runs Awake/OnEnable at once, as when the host sends a button's message.
+		static bool s_Loading = true;
+
+		static bool Immediate
+		{
+			get { return InFrame || !s_Loading; }
+		}
 
 		// Set by Application.Quit; the host ends its loop.
 		public static bool QuitRequested { get; internal set; }
@@ -51,6 +60,7 @@ namespace UnityEngine
 		{
 			if (InFrame) throw new InvalidOperationException("Engine.Frame() called inside a frame.");
 			InFrame = true;
+			s_Loading = false;
 			try
 			{
 				Time.BeginFrame();
@@ -118,8 +128,8 @@ namespace UnityEngine
 			for (int i = 0; i < n; i++) Frame();
 		}
 
-		// Drops every scene object and asset, the queues, coroutines, time, input, the Resources registry and the quit flag;
-		// re-seeds Random from GAME_SEED. Saved data stays on disk; PlayerPrefs reloads from GAME_DATA_DIR on next use.
+		// Drops every scene object and asset, the queues, coroutines, OnFrame handlers, time, input, the Resources registry and
+		// the quit flag; re-seeds Random from GAME_SEED. Saved data stays on disk; PlayerPrefs reloads from GAME_DATA_DIR on next use.
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects) go.m_Destroyed = true;
@@ -133,7 +143,9 @@ namespace UnityEngine
 			s_Dead = 0;
 			s_FixedCount = 0;
 			InFrame = false;
+			s_Loading = true;
 			QuitRequested = false;
+			OnFrame = null;
 			Triggers.Reset();
 			Time.Reset();
 			Input.Reset();
@@ -169,12 +181,12 @@ namespace UnityEngine
 			}
 		}
 
-		// A component was added by AddComponent: Awake/OnEnable now inside a frame, at the next frame otherwise.
+		// A component was added by AddComponent: Awake/OnEnable now, or at the first frame while the scene loads.
 		internal static void ComponentAdded(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null) return;
-			if (InFrame) Sync(mb, true);
+			if (Immediate) Sync(mb, true);
 			else s_PendingSync = true;
 		}
 
@@ -182,15 +194,25 @@ namespace UnityEngine
 		{
 			MonoBehaviour mb = b as MonoBehaviour;
 			if (mb == null) return;
-			Sync(mb, InFrame);
-			if (!InFrame) s_PendingSync = true;
+			Sync(mb, Immediate);
+			if (!Immediate) s_PendingSync = true;
 		}
 
-		// The object's activeInHierarchy changed: OnDisable (and coroutines stopped) at once; Awake/OnEnable at once inside a frame.
+		// The object's activeInHierarchy changed: OnDisable (and coroutines stopped) at once; Awake/OnEnable at once unless loading.
 		internal static void ActivityChanged(GameObject go)
 		{
-			foreach (MonoBehaviour mb in HierarchyBehaviours(go)) Sync(mb, InFrame);
-			if (!InFrame) s_PendingSync = true;
+			foreach (MonoBehaviour mb in HierarchyBehaviours(go)) Sync(mb, Immediate);
+			if (!Immediate) s_PendingSync = true;
+		}
+
+		// A hierarchy became an asset: it stops getting messages (no OnDisable, as it leaves the scene).
+		internal static void MadeAsset(GameObject go)
+		{
+			foreach (MonoBehaviour mb in HierarchyBehaviours(go))
+			{
+				mb.m_Live = false;
+				StopCoroutines(mb, null);
+			}
 		}
 
 		static List<MonoBehaviour> HierarchyBehaviours(GameObject go)

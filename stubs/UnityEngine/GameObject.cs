@@ -40,8 +40,6 @@ namespace UnityEngine
 			set { m_Tag = value ?? "Untagged"; }
 		}
 
-		public bool CompareTag(string tag) { return m_Tag == tag; }
-
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
 		public bool activeInHierarchy
@@ -111,20 +109,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			CollectInChildren(list, includeInactive);
-			return list.ToArray();
-		}
-
-		void CollectInChildren<T>(List<T> list, bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return;
-			list.AddRange(GetComponents<T>());
-			foreach (Transform child in m_Transform.m_Children) child.gameObject.CollectInChildren(list, includeInactive);
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -188,21 +172,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.SceneObjects)
-				if (go.m_Tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects)
-				if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

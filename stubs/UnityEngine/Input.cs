@@ -51,7 +51,5 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-
-		public static int touchCount { get { return 0; } }
 	}
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 			set { m_Name = value; }
 		}
 
-		public int GetInstanceID() { return m_Id; }
-
 		internal static bool IsNull(Object o) { return (object)o == null || o.m_Destroyed; }
 
 		public static implicit operator bool(Object exists) { return !IsNull(exists); }
@@ -47,12 +45,6 @@ namespace UnityEngine
 		{
 			if (IsNull(obj)) return;
 			Engine.RequestDestroy(obj);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (IsNull(obj)) return;
-			Engine.DestroyNow(obj);
 		}
 
 		public static Object FindObjectOfType(Type type)

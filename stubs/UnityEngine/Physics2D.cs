@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-		public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
 	}
 
 	public class CircleCollider2D : Collider2D
@@ -29,11 +28,9 @@ namespace UnityEngine
 		public Vector2 size { get { return m_Size; } set { m_Size = value; } }
 	}
 
+	// Kept only as a component type; it has no effect on triggers.
 	public class Rigidbody2D : Component
 	{
-		public Vector2 velocity { get; set; }
-		public bool isKinematic { get; set; }
-		public float gravityScale { get; set; } = 1f;
 	}
 
 	// The trigger pass: OnTriggerEnter2D when two colliders start to overlap, OnTriggerStay2D while they do,

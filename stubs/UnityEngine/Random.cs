@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		internal static void Reset() { s_Rng = Create(); }
 
-		public static int seed { set { s_Rng = new System.Random(value); } }
-
 		// Between min (included) and max (excluded); min when max <= min.
 		public static int Range(int min, int max)
 		{
@@ -35,15 +33,6 @@ namespace UnityEngine
 		public static float value
 		{
 			get { return (float)(s_Rng.Next(0, 16777217) / 16777216.0); }
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = s_Rng.NextDouble() * 2 * Math.PI, r = Math.Sqrt(s_Rng.NextDouble());
-				return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r));
-			}
 		}
 	}
 }

@@ -11,14 +11,6 @@ namespace UnityEngine
 		[NonSerialized] Material m_Instance;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
-
-		public Material sharedMaterial
-		{
-			get { return m_SharedMaterial; }
-			set { m_SharedMaterial = value; m_Instance = null; }
-		}
-
 		// As in Unity, the first access gives this renderer its own copy of the shared material.
 		public Material material
 		{
@@ -80,31 +72,11 @@ namespace UnityEngine
 			Color c;
 			return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white;
 		}
-
-		public bool HasProperty(string propertyName) { return m_Colors.ContainsKey(propertyName); }
 	}
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (GameObject go in Engine.SceneObjects)
-					if (go.tag == "MainCamera" && go.activeInHierarchy)
-					{
-						Camera c = go.GetComponent<Camera>();
-						if (c != null) return c;
-					}
-				return null;
-			}
-		}
-
 		// Screen and world coordinates are the same here.
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Text = text; }
 
 		public string text { get { return m_Text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(m_Text); } }
 		public override string ToString() { return m_Text; }
 	}
 
@@ -26,6 +25,7 @@ namespace UnityEngine
 		public static void Register(string path, GameObject prefab)
 		{
 			prefab.m_Asset = true;
+			Engine.MadeAsset(prefab);
 			s_Assets[path] = prefab;
 		}
 
@@ -55,12 +55,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object
 		{
 			return Load(path) as T;
-		}
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 	}
 }

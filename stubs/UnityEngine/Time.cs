@@ -8,7 +8,6 @@ namespace UnityEngine
 		internal const float FrameSeconds = 1f / 60f;
 		internal static double s_Time;
 		internal static double s_FixedTime;
-		internal static double s_Unscaled;
 		internal static float s_Delta;
 		internal static int s_FrameCount;
 		internal static bool s_InFixed;
@@ -21,18 +20,13 @@ namespace UnityEngine
 		// Inside FixedUpdate this is fixedDeltaTime, as in Unity.
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
 		public static float smoothDeltaTime { get { return s_Delta; } }
-		public static float unscaledDeltaTime { get { return Math.Min(FrameSeconds, maximumDeltaTime); } }
 		public static float time { get { return s_InFixed ? (float)s_FixedTime : (float)s_Time; } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
-		public static float timeSinceLevelLoad { get { return (float)s_Time; } }
-		public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
 		public static int frameCount { get { return s_FrameCount; } }
 
 		internal static void BeginFrame()
 		{
 			s_FrameCount++;
 			float dt = Math.Min(FrameSeconds, maximumDeltaTime);
-			s_Unscaled += dt;
 			s_Delta = dt * timeScale;
 			s_Time += s_Delta;
 			s_Accumulator += s_Delta;
@@ -49,7 +43,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_Time = s_FixedTime = s_Unscaled = s_Accumulator = 0;
+			s_Time = s_FixedTime = s_Accumulator = 0;
 			s_Delta = 0f;
 			s_FrameCount = 0;
 			s_InFixed = false;
