@@ -134,13 +134,18 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 	}
 
 	/// <summary>
-	/// The arrival of the profile advances the state machine. HandleOnUserLoggedIn only sets the
-	/// flag.
+	/// The arrival of the profile makes the session ready: UserID is known from here, so
+	/// LoginReady lets a saved login be checked against it. It then advances the state machine.
+	/// HandleOnUserLoggedIn only sets the flag.
 	/// </summary>
 	void HandleOnUserInfoArrived (FacebookUserInfo userInfo)
 	{
 		Debug.Log ("TTFBLogin: Welcome " + userInfo.firstName);
 		fbUser = userInfo;
+
+		if (LoginReady != null) {
+			LoginReady ();
+		}
 
 		GoToState (s_StoreUserProfile);
 	}
@@ -167,10 +172,6 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 
 		// detects whether or not the user is logged in
 		FacebookSNS.Instance ().DetectSSOLoginStatus ();
-
-		if (LoginReady != null) {
-			LoginReady ();
-		}
 	}
 
 	// reports to the world that login session is done

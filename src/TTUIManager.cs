@@ -52,10 +52,21 @@ public class TTUIManager : MonoBehaviour
 		});
 	}
 
+	/// <summary>
+	/// The leaderboard screen stays up until the game leaves the LeaderBoard state (its Back or Escape).
+	/// </summary>
 	public void ShowLeaderboard(string leaderboardId, int startingPage)
 	{
 		uiShown = true;
+		EventsManager.onChangeGameStateEvent += LeaveLeaderboard;
 		EventsManager.ChangeGameState(GameController.GameState.LeaderBoard);
+	}
+
+	void LeaveLeaderboard(GameController.GameState state)
+	{
+		if (state == GameController.GameState.LeaderBoard)
+			return;
+		EventsManager.onChangeGameStateEvent -= LeaveLeaderboard;
 		Close(LeaderboardExit);
 	}
 

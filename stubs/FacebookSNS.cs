@@ -2,7 +2,8 @@
 // A local sign-in: the user comes from the FB_USER environment variable ("1001:Ana",
 // id:name) and the friends from FB_FRIENDS ("1002:Bo,1003:Cy"), read when the
 // instance is made. All friends count as having the app installed. Results come
-// back synchronously through FacebookSNSAgent's events. The session lasts for
+// back synchronously through FacebookSNSAgent's events, except DetectSSOLoginStatus,
+// which reports the signed-in FB_USER on the next frame. The session lasts for
 // the process (or until Logout / FacebookSNS.Reset).
 using System;
 using System.Collections.Generic;
@@ -142,16 +143,22 @@ public class FacebookSNS
 		return loggedIn ? accessToken : string.Empty;
 	}
 
-	// Reports a session opened earlier in this process, as on a fresh start.
+	// The device's signed-in user (FB_USER) has an open session. As the plug-in does, the
+	// answer comes later, on the next frame, through the login and profile events.
 	public void DetectSSOLoginStatus ()
 	{
-		if (!loggedIn) {
+		if (user == null) {
 			Debug.Log ("FacebookSNS DetectSSOLoginStatus: no open session");
 			return;
 		}
+		Engine.OnFrame += ReportSSOLogin;
+	}
+
+	void ReportSSOLogin ()
+	{
+		Engine.OnFrame -= ReportSSOLogin;
 		Debug.Log ("FacebookSNS DetectSSOLoginStatus: session open for " + user [0]);
-		FacebookSNSAgent.RaiseUserLoggedIn ();
-		FacebookSNSAgent.RaiseUserInfoArrived (Info (user));
+		Login ();
 	}
 
 	// selection: "" for every friend, "installed = 1" for friends who have the app

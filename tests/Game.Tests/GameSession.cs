@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -42,18 +46,49 @@ public sealed class GameSession
 		return log.ToString().Substring(start);
 	}
 
-	/// <summary>A new process would start with fresh statics; the engine's own are reset by Engine.Reset.</summary>
+	static readonly Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
+
+	/// <summary>
+	/// A new process would start with fresh statics. .NET runs a type's static initializer only
+	/// once, so the first session records every static's first value and later ones put it back,
+	/// with collections copied. The engine's own statics are reset by Engine.Reset.
+	/// </summary>
 	static void ResetStatics(Assembly assembly)
 	{
 		foreach (Type type in assembly.GetTypes()) {
 			if (type.Namespace == "UnityEngine" || type.ContainsGenericParameters)
 				continue;
+			RuntimeHelpers.RunClassConstructor(type.TypeHandle);
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-				if (!field.IsLiteral && !field.IsInitOnly)
-					field.SetValue(null, null);
+				if (field.IsLiteral)
+					continue;
+				if (!firstValues.ContainsKey(field))
+					firstValues[field] = Copy(field.GetValue(null), null);
+				else if (!field.IsInitOnly)
+					field.SetValue(null, Copy(firstValues[field], null));
+				else if (field.GetValue(null) is IEnumerable && !(field.GetValue(null) is Array))
+					Copy(firstValues[field], field.GetValue(null));
 			}
-			if (type.TypeInitializer != null)
-				type.TypeInitializer.Invoke(null, null);
 		}
+	}
+
+	/// <summary>A copy of a collection (into target, cleared first, when given); other values as they are.</summary>
+	static object Copy(object value, object target)
+	{
+		if (value is Array)
+			return ((Array)value).Clone();
+		MethodInfo add = value == null || value is string || !(value is IEnumerable) ? null : value.GetType().GetMethods().FirstOrDefault(m => m.Name == "Add" && m.GetParameters().Length == (value is IDictionary ? 2 : 1));
+		if (add == null || (target == null && value.GetType().GetConstructor(Type.EmptyTypes) == null))
+			return value;
+		object copy = target ?? Activator.CreateInstance(value.GetType());
+		copy.GetType().GetMethod("Clear", Type.EmptyTypes).Invoke(copy, null);
+		if (value is IDictionary) {
+			foreach (DictionaryEntry entry in (IDictionary)value)
+				((IDictionary)copy).Add(entry.Key, entry.Value);
+			return copy;
+		}
+		foreach (object item in (IEnumerable)value)
+			add.Invoke(copy, new[] { item });
+		return copy;
 	}
 }
