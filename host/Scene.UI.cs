@@ -40,8 +40,7 @@ public static partial class Scene
 	{
 		GameObject root = SceneKit.Make("UITitleScreen");
 		SceneKit.Add<UITitleScreen>(root);
-		// Shown at load (the script keeps it for Intro, TitleScreen and QuitGame), so the badge
-		// under it has run Start, which fetches its renderer, before any state change reaches it.
+		// Shown at load (the script keeps it for Intro, TitleScreen and QuitGame).
 		UiText(root, "UICamera/Container/Label", "TITLE SCREEN");
 		UiButton(root, "UICamera/Container/buttonStart", root, "OnCLickStart");
 		UiButton(root, "UICamera/Container/buttonSetting", root, "OnCLickSetting", "OnCLickSettingDown", "OnCLickSettingUp");
@@ -51,7 +50,10 @@ public static partial class Scene
 		UiButton(root, "UICamera/Container/buttonInfo", root, "OnCLickCredits", "OnCLickCreditsDown", "OnCLickCreditsUp");
 		UiSprite(root, "UICamera/Container/buttonInfo/buttonInfoPressed", false);
 		UiButton(root, "UICamera/Container/buttonAchievement", root, "OnCLickAchievement", "OnCLickAchievementDown", "OnCLickAchievementUp");
-		UiBadge<NewAchievementNotification>(root, "UICamera/Container/buttonAchievement/NewAchievementNotification");
+		// The achievement button's badge shows and hides itself on every state change, so it sits
+		// beside UICamera, not under it: under it, it would miss the TitleScreen change that
+		// turns UICamera on. It runs Start, which fetches its renderer, at the first frame.
+		UiBadge<NewAchievementNotification>(root, "NewAchievementNotification");
 		GameObject exitFrame = SceneKit.Child(root, "UICamera/Container/ExitFrame");
 		UiText(exitFrame, "Label", "QUIT GAME?");
 		UiButton(exitFrame, "ButtonYes", root, "ClickQuitYes");

@@ -381,7 +381,7 @@ public class GameController : MonoBehaviour {
 			
 			//CHECK MISSION
 			if (MissionManager.Instance.CheckMission() == 3){
-				MissionManager.Instance.CreateMission();
+				MissionManager.Instance.ResetMissionData();
 			}
 			EventsManager.UpdateUIMissionMethod();
 			
@@ -891,6 +891,7 @@ public class GameController : MonoBehaviour {
 				MissionManager.Instance.MissionCheck(6,(int)Mathf.Round(DistanceManager.Distance));
 				MissionManager.Instance.MissionCheck(7,_usePegacornInGame);
 				MissionManager.Instance.MissionCheck(8,_meteorAvoidCounter);
+				MissionManager.Instance.SaveMissionCounter();
 				
 				//AchievementCheck
 				AchievementManager.Instance.AchievementCheck(2,_coinCollected);
@@ -956,6 +957,7 @@ public class GameController : MonoBehaviour {
 		MissionManager.Instance.MissionCheck(6,(int)Mathf.Round(DistanceManager.Distance));
 		MissionManager.Instance.MissionCheck(7,_usePegacornInGame);
 		MissionManager.Instance.MissionCheck(8,_meteorAvoidCounter);
+		EventsManager.UpdateUIMissionMethod();
 	}
 	
 	void HandleonEnemyDestroyedEvent (Transform trn)

@@ -32,6 +32,7 @@ public class UILeaderBoard : MonoBehaviour
         // state has left LeaderBoard.
         if (Input.GetKey(KeyCode.Escape) && GameController.CurrentGameState == GameController.GameState.LeaderBoard)
         {
+            GameController.Instance.ResetEscapeKey();
             EventsManager.ChangeGameState(GameController.GameState.EndGame);
         }
     }

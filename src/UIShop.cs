@@ -87,7 +87,7 @@ public class UIShop : MonoBehaviour
         Unibiller.onTransactionsRestored += onTransactionsRestored;
         Unibiller.onPurchaseCancelled += onCancelled;
         Unibiller.onPurchaseFailed += onFailed;
-        Unibiller.onPurchaseComplete += onPurchased;
+        // Not onPurchaseComplete: UIShopMenu.onPurchased, which hears every purchase, grants it.
 
         //Call Initialise to get things going.
         //All item registrations should be performed before this call, if you are doing it at all.
@@ -610,12 +610,12 @@ public class UIShop : MonoBehaviour
                     Debug.Log("Purchase 10k");
                 }else if (purchase.id == 20)
                 {
-                    Unibiller.initiatePurchase(items[1]);
+                    Unibiller.initiatePurchase(items[4]);
                     Debug.Log("Purchase 50k");
                 }
                 else if (purchase.id == 21)
                 {
-                    Unibiller.initiatePurchase(items[2]);
+                    Unibiller.initiatePurchase(items[1]);
                     Debug.Log("Purchase 100k");
                 }
 

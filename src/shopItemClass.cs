@@ -655,26 +655,26 @@ public class shopItemClass : MonoBehaviour
 			Unibiller.initiatePurchase(UIShopMenu.Instance().items[1]);
 			break;
 		case 2://DoubleCoin
-			UIShopMenu.Instance().DisableMenu();
 			// Ids 2 to 4 start a store purchase only while nothing is owned yet.
 			if(PlayerInfo.Instance.doubleCoin <= 0)
 			{
+				UIShopMenu.Instance().DisableMenu();
 				Unibiller.initiatePurchase(UIShopMenu.Instance().items[3]);
 				ReloadData();
 			}
 			break;
 		case 3://Double Powerup
-			UIShopMenu.Instance().DisableMenu();
 			if(PlayerInfo.Instance.doublePowerUp <= 0)
 			{
+				UIShopMenu.Instance().DisableMenu();
 				Unibiller.initiatePurchase(UIShopMenu.Instance().items[2]);
 				ReloadData();
 			}
 			break;
 		case 4://Armor
-			UIShopMenu.Instance().DisableMenu();
 			if(PlayerInfo.Instance._armor <= 0)
 			{
+				UIShopMenu.Instance().DisableMenu();
 				Unibiller.initiatePurchase(UIShopMenu.Instance().items[5]);
 				ReloadData();
 			}
@@ -684,6 +684,7 @@ public class shopItemClass : MonoBehaviour
 		}
 		
 		// Runs for every id, including ones that changed nothing.
+		PlayerInfo.Instance.SaveData();
 		EventsManager.UpdateCoinShopMenuMethod();
 	}
 	
@@ -722,6 +723,7 @@ public class shopItemClass : MonoBehaviour
 		// The coins arrive 5 seconds after the page opens, together with a sound.
 		yield return new WaitForSeconds(5.0f);
 		PlayerInfo.Instance.UseMoney(-1000);
+		EventsManager.UpdateCoinShopMenuMethod();
 		GameController.PlaySound("sfxItem");
 	}
 	

@@ -15,9 +15,9 @@ public class RunTests
 		int bullets = Engine.SceneObjects.Count(o => o.activeInHierarchy && o.GetComponent<Bullet>() != null);
 		int items = Engine.SceneObjects.Count(o => o.activeInHierarchy && o.GetComponent<ItemClass>() != null);
 		int chests = Engine.SceneObjects.Count(o => o.activeInHierarchy && o.GetComponent<FlyingChest>() != null);
-		return string.Format("STATE {0} dist={1:F1} stage={2} boss={3} safe={4} enemies={5} bosses={6} coins={7} bullets={8} items={9} chests={10} coinCollected={11} kills={12} hero={13} dead={14} enter={15}",
+		return string.Format("STATE {0} dist={1:F1} stage={2} boss={3} safe={4} enemies={5} bosses={6} coins={7} bullets={8} items={9} chests={10} coinCollected={11} kills={12} hero={13} dead={14} enter={15} part={16} nextBoss={17} nextStage={18} dmStage={19} speed={20}",
 			GameController.CurrentGameState, DistanceManager.Distance, GameController.Stage, GameController.BossFight, DistanceManager.SafeRegion,
-			enemies, bosses, coins, bullets, items, chests, gc.CoinCollected, GameController.EnemyDestroyed, gc.hero.position, heroClass.IsDead, heroClass.IsEnter);
+			enemies, bosses, coins, bullets, items, chests, gc.CoinCollected, GameController.EnemyDestroyed, gc.hero.position, heroClass.IsDead, heroClass.IsEnter, DistanceManager.Instance._stagePart, DistanceManager.Instance._nextBossIn, DistanceManager.Instance._nextStageIn, DistanceManager._stage, GameController.Speed);
 	}
 
 	[Fact]
@@ -27,11 +27,39 @@ public class RunTests
 		var sb = new System.Text.StringBuilder();
 		game.Run("wait 20\ntap UITitleScreen.OnCLickStart\npress UITutorial/UICamera/Container/Tutorial\npress UITutorial/UICamera/Container/Tutorial\npress UITutorial/UICamera/Container/Tutorial\npress UITutorial/UICamera/Container/Tutorial");
 		heroClass.Instance._godMode = true;
-		for (int i = 0; i < 70; i++) {
+		for (int i = 0; i < 300; i++) {
 			game.Run("wait 2");
 			Console.WriteLine(State());
-			if (i % 10 == 0) Console.WriteLine(Commands.Screen());
+			if (i % 25 == 0) Console.WriteLine(Commands.Screen());
 		}
 		File.WriteAllText("/tmp/run-s/probe.txt", game.Log);
+	}
+
+	const string Tut = "press UITutorial/UICamera/Container/Tutorial";
+	[Fact]
+	public void Probe2()
+	{
+		GameSession game = new GameSession();
+		game.Run("wait 20");
+		PlayerInfo.Instance.unicornGoo = 2; PlayerInfo.Instance.dash1 = 1; PlayerInfo.Instance.fairy = 5; PlayerInfo.Instance.fairyLeft = 1; PlayerInfo.Instance.fairyRight = 1;
+		PlayerInfo.Instance.SaveData();
+		game.Run("tap UITitleScreen.OnCLickStart\n" + Tut + "\n" + Tut + "\n" + Tut + "\n" + Tut);
+		Console.WriteLine(State());
+		game.Run("wait 3.5");
+		Console.WriteLine(State() + " dash1=" + PlayerInfo.Instance.dash1 + " fairies=" + heroClass.HaveFairies + heroClass.LeftFairies + heroClass.RightFairies);
+		Console.WriteLine("dashbtn active " + GameObject.Find("HUDDashButton")?.activeInHierarchy);
+		game.Run("press UIHUD/UICamera/Anchor (LowerCenter)/HUDDashButton");
+		Console.WriteLine(State() + " isDash=" + heroClass.IsDash + " inv=" + heroClass.IsInvincible);
+		for (int i = 0; i < 6; i++) { game.Run("wait 0.5"); Console.WriteLine(State() + " isDash=" + heroClass.IsDash + " zoom=" + GameController.Instance.inGameCamera.ZoomFactor); }
+		game.Run("wait 3");
+		Console.WriteLine("pega active " + GameObject.Find("HUDPegacornButton")?.activeInHierarchy);
+		game.Run("press UIHUD/UICamera/Anchor (LowerCenter)/HUDPegacornButton");
+		for (int i = 0; i < 16; i++) { game.Run("wait 1"); Console.WriteLine(State() + " pega=" + GameController.IsPegacornMode + "/" + heroClass.PegacornMode + " goo=" + PlayerInfo.Instance.unicornGoo + " inv=" + heroClass.IsInvincible + " radius=" + heroClass.Instance._coinCollider.radius); }
+		Console.WriteLine(Commands.Screen());
+		game.Run("tap UIHUD.ClickSpread\ntap UIHUD.ClickMagnet\ntap UIHUD.ClickShield\nwait 2\nscreen");
+		Console.WriteLine(State() + " spread=" + heroClass.IsFireSpreadPowerUp + " magnet=" + heroClass.IsCoinMagnet + " shield=" + heroClass.IsShield);
+		game.Run("wait 20\nscreen");
+		Console.WriteLine(State() + " spread=" + heroClass.IsFireSpreadPowerUp + " magnet=" + heroClass.IsCoinMagnet + " shield=" + heroClass.IsShield + " fairy=" + PlayerInfo.Instance.fairy);
+		File.WriteAllText("/tmp/run-s/probe2.txt", game.Log);
 	}
 }
