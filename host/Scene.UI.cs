@@ -40,7 +40,8 @@ public static partial class Scene
 	{
 		GameObject root = SceneKit.Make("UITitleScreen");
 		SceneKit.Add<UITitleScreen>(root);
-		// Shown at load (the script keeps it for Intro, TitleScreen and QuitGame).
+		// Shown at load (the script keeps it for Intro, TitleScreen and QuitGame), so the badge
+		// under it has run Start, which fetches its renderer, before any state change reaches it.
 		UiText(root, "UICamera/Container/Label", "TITLE SCREEN");
 		UiButton(root, "UICamera/Container/buttonStart", root, "OnCLickStart");
 		UiButton(root, "UICamera/Container/buttonSetting", root, "OnCLickSetting", "OnCLickSettingDown", "OnCLickSettingUp");
@@ -50,10 +51,7 @@ public static partial class Scene
 		UiButton(root, "UICamera/Container/buttonInfo", root, "OnCLickCredits", "OnCLickCreditsDown", "OnCLickCreditsUp");
 		UiSprite(root, "UICamera/Container/buttonInfo/buttonInfoPressed", false);
 		UiButton(root, "UICamera/Container/buttonAchievement", root, "OnCLickAchievement", "OnCLickAchievementDown", "OnCLickAchievementUp");
-		// The achievement button's badge shows and hides itself on every state change, so it sits
-		// beside UICamera, not under it: under it, it would miss the TitleScreen change that
-		// turns UICamera on. It runs Start, which fetches its renderer, at the first frame.
-		UiBadge<NewAchievementNotification>(root, "NewAchievementNotification");
+		UiBadge<NewAchievementNotification>(root, "UICamera/Container/buttonAchievement/NewAchievementNotification");
 		GameObject exitFrame = SceneKit.Child(root, "UICamera/Container/ExitFrame");
 		UiText(exitFrame, "Label", "QUIT GAME?");
 		UiButton(exitFrame, "ButtonYes", root, "ClickQuitYes");
@@ -167,7 +165,13 @@ public static partial class Scene
 		UiText(hud, "HUDGoo/txtGoo", "0");
 		// READY / GO!! is drawn only while UIHUD.ShowStage runs.
 		UiText(hud, "HUDStage/txtStage", "", false);
-		UiSprite(hud, "HUDDanger/SpriteDanger", false);
+		// The danger sign and the boss health bar: their scripts switch the renderer, so a label
+		// on each shows on the screen command exactly when it is drawn. The bar's clip has the
+		// "gauge" child that BossHealthBar scales by the boss's health.
+		UiText(hud, "HUDDanger/SpriteDanger", "DANGER!", false);
+		GameObject bossBar = UiText(hud, "HUDBossHealthBar", "BOSS", false).gameObject;
+		SceneKit.Add<MovieClipBehaviour>(bossBar);
+		SceneKit.Add<BossHealthBar>(bossBar);
 		for (int i = 1; i <= 3; i++) {
 			GameObject indicator = SceneKit.Child(hud, "HUDPowerUp/PowerUpIndicator" + i);
 			UiSprite(indicator);
@@ -193,9 +197,11 @@ public static partial class Scene
 		UiSprite(pega);
 		SceneKit.Add<MovieClipBehaviour>(pega);
 		SceneKit.Add<tk2dUIItem>(pega);
+		UiText(pega, "Label", "PEGACORN");
 		GameObject dash = SceneKit.Child(lower, "HUDDashButton");
 		UiSprite(dash);
 		SceneKit.Add<tk2dUIItem>(dash);
+		UiText(dash, "Label", "DASH");
 
 		// Last, once every child its Awake looks for is there.
 		SceneKit.Add<UIHUD>(root);

@@ -75,6 +75,8 @@ public class UITitleScreen : MonoBehaviour
 		case GameController.GameState.TitleScreen:
 			GameController.PlayMusic("msxTitleScreen");
 			StartCoroutine(PlaySoundTapToPlay());
+			// The badge under titleScreen was off when this state was raised, so it is told here.
+			EventsManager.ShowNewAchievementNotificationMethod(PlayerInfo.Instance._gotNewAchievement);
 			// This runs once per saved profile, because the counter is raised to 1 and saved.
 			if(PlayerInfo.Instance._showLoginTT < 1){
 				PlayerInfo.Instance._showLoginTT++;

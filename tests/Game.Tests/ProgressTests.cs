@@ -158,7 +158,7 @@ public class ProgressTests
 	[Fact]
 	public void AnUnlockPaysItsBonusQueuesItsBannerAndBadgesTheTitleUntilTheMenuIsOpened()
 	{
-		const string badge = "UITitleScreen/NewAchievementNotification: NEW!";
+		const string badge = "buttonAchievement/NewAchievementNotification: NEW!";
 		GameSession game = new GameSession();
 		game.Run(ToTitle + "\n" + FirstRun);
 		Assert.Equal(1, AchievementManager.AchievementData[0, 1]);

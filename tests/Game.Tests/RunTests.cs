@@ -62,4 +62,50 @@ public class RunTests
 		Console.WriteLine(State() + " spread=" + heroClass.IsFireSpreadPowerUp + " magnet=" + heroClass.IsCoinMagnet + " shield=" + heroClass.IsShield + " fairy=" + PlayerInfo.Instance.fairy);
 		File.WriteAllText("/tmp/run-s/probe2.txt", game.Log);
 	}
+
+	static string Positions()
+	{
+		return string.Join(";", Engine.SceneObjects.Where(o => o.activeInHierarchy && (o.GetComponent<EntityClass>() != null || o.GetComponent<Bullet>() != null || o.GetComponent<CoinClass>() != null || o.GetComponent<EnemyBullet2D>() != null || o.GetComponent<ItemClass>() != null || o.GetComponent<BossClass>() != null|| o.GetComponent<EnemyClass>() != null|| o.GetComponent<ProbClass>() != null)).Select(o => o.name + o.transform.position));
+	}
+	[Fact]
+	public void Probe3()
+	{
+		GameSession game = new GameSession();
+		game.Run("wait 20\ntap UITitleScreen.OnCLickStart\n" + Tut + "\n" + Tut + "\n" + Tut + "\n" + Tut);
+		heroClass.Instance._godMode = true;
+		game.Run("wait 40");
+		Console.WriteLine(State());
+		game.Run("press UIHUD/UICamera/Anchor (UpperCenter)/HUD/HUDPauseButton");
+		string a = Positions();
+		game.Run("wait 3");
+		string b = Positions();
+		Console.WriteLine("SAME " + (a == b));
+		Console.WriteLine("A " + a);
+		Console.WriteLine("B " + b);
+		game.Run("press UIPause/UICamera/Container/ButtonResume\nwait 0.5");
+		Console.WriteLine("C " + Positions());
+		File.WriteAllText("/tmp/run-s/probe3.txt", game.Log);
+	}
+
+	[Fact]
+	public void Probe4()
+	{
+		var sw = System.Diagnostics.Stopwatch.StartNew();
+		GameSession game = new GameSession();
+		game.Run("wait 20");
+		PlayerInfo.Instance.dash1 = 3; PlayerInfo.Instance.bulletDamageLevel = 4;
+		PlayerInfo.Instance.SaveData();
+		game.Run("tap UITitleScreen.OnCLickStart\n" + Tut + "\n" + Tut + "\n" + Tut + "\n" + Tut);
+		heroClass.Instance._godMode = true;
+		game.Run("wait 3.5\npress UIHUD/UICamera/Anchor (LowerCenter)/HUDDashButton");
+		int t = 0;
+		while (!GameController.BossFight && t < 200) { game.Run("wait 1"); t++; }
+		Console.WriteLine("BOSS at t=" + t + " " + State() + " ms=" + sw.ElapsedMilliseconds);
+		game.Run("wait 1\nscreen\nwait 4\nscreen");
+		while (GameController.BossFight && t < 400) { game.Run("wait 1"); t++; }
+		Console.WriteLine("BOSS DEAD t=" + t + " " + State() + " ms=" + sw.ElapsedMilliseconds);
+		game.Run("screen");
+		for (int i = 0; i < 30; i++) { game.Run("wait 1"); Console.WriteLine(State() + " ms=" + sw.ElapsedMilliseconds); }
+		File.WriteAllText("/tmp/run-s/probe4.txt", game.Log);
+	}
 }

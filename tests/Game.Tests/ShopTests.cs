@@ -258,6 +258,20 @@ public class ShopTests
 		Assert.Equal(GameController.GameState.TitleScreen, GameController.CurrentGameState);
 	}
 
+	/// <summary>Restore copies the store's purchase counts into the save (a reinstall gets its items back).</summary>
+	[Fact]
+	public void RestoreCopiesThePurchaseCountsIntoTheSave()
+	{
+		GameSession game = new GameSession();
+		game.Run(ToShop);
+		Unibiller.TestCompletePurchase("com.fentaza.pegacorn.pegacornarmor");
+		Player.ResetData();
+		Player.SaveData();
+		game.Run("tap UIShopMenu.ClickConfirm\n" + Restore + "\n" + FirePower);
+		Assert.Equal(new[] { 0, 0, 1 }, new[] { Player.doubleCoin, Player.doublePowerUp, Player._armor });
+		Assert.Equal(1, PlayerPrefs.GetInt("Armor"));
+	}
+
 	/// <summary>A gift row opens its page and, 5 s after the first tap only, gives 1000 coins once.</summary>
 	[Fact]
 	public void AGiftRowOpensItsPageAndGivesOneThousandCoinsOnce()
