@@ -108,4 +108,30 @@ public class RunTests
 		for (int i = 0; i < 30; i++) { game.Run("wait 1"); Console.WriteLine(State() + " ms=" + sw.ElapsedMilliseconds); }
 		File.WriteAllText("/tmp/run-s/probe4.txt", game.Log);
 	}
+
+	[Fact]
+	public void Probe5()
+	{
+		var sw = System.Diagnostics.Stopwatch.StartNew();
+		GameSession game = new GameSession();
+		game.Run("wait 20");
+		PlayerInfo.Instance.dash1 = 2; PlayerInfo.Instance.bulletDamageLevel = 2; PlayerInfo.Instance.extraLife = 10; PlayerInfo.Instance.unicornGoo = 3;
+		PlayerInfo.Instance.fairy = 5; PlayerInfo.Instance.fairyLeft = 1; PlayerInfo.Instance.fairyRight = 1;
+		PlayerInfo.Instance.SaveData();
+		game.Run("tap UITitleScreen.OnCLickStart\n" + Tut + "\n" + Tut + "\n" + Tut + "\n" + Tut);
+		var rnd = new System.Random(3);
+		for (int t = 0; t < 1500; t++) {
+			int r = rnd.Next(100);
+			if (r < 60) game.Run("drag " + (rnd.Next(41) - 20) + " " + (rnd.Next(41) - 20) + " 3");
+			else if (r < 62) game.Run("press UIHUD/UICamera/Anchor (UpperCenter)/HUD/HUDPauseButton\nwait 0.5\npress UIPause/UICamera/Container/ButtonResume");
+			else if (r < 64) game.Run("press UIHUD/UICamera/Anchor (LowerCenter)/HUDPegacornButton");
+			else if (r < 66) game.Run("press UIHUD/UICamera/Anchor (LowerCenter)/HUDDashButton");
+			else if (r < 67) game.Run("key Escape\nwait 0.3\nkey Escape\npress UIPause/UICamera/Container/ButtonResume");
+			game.Run("wait 0.3\npress UIHUD/UICamera/Anchor (UpperCenter)/HUD/HUDFreeLife/ButtonYes\npress UIHUD/UICamera/Anchor (UpperCenter)/HUD/HUDContinue/ButtonYes");
+			if (t % 50 == 0) Console.WriteLine(State() + " lives=" + PlayerInfo.Instance.extraLife + " fairy=" + PlayerInfo.Instance.fairy + " ms=" + sw.ElapsedMilliseconds);
+			if (GameController.CurrentGameState != GameController.GameState.InGame && GameController.CurrentGameState != GameController.GameState.Pause) break;
+		}
+		Console.WriteLine(State() + " ms=" + sw.ElapsedMilliseconds);
+		File.WriteAllText("/tmp/run-s/probe5.txt", game.Log);
+	}
 }
