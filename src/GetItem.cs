@@ -15,6 +15,7 @@ public class GetItem : MonoBehaviour
     }
     void OnEnable()
     {
+        _isDead = false;
         _anim = GetComponent<tk2dSpriteAnimator>();
         _anim.Play("GetItem");
         _anim.PlayFrom(0);

@@ -289,6 +289,19 @@ public class RunTests
 		Assert.Equal(GameController.Instance.CoinCollected.ToString(), Shown(Hud + "HUDScore/txtCoinScore"));
 	}
 
+	[Fact]
+	public void ACollectSparkleReturnsToItsPoolAfterItsClipEachTimeItIsUsed()
+	{
+		new GameSession().Run("wait 1");
+		GetItem prefab = Resources.Load<GameObject>("Assets/InGame/_Items/GetItemPrefab").GetComponent<GetItem>();
+		prefab.CreatePool();
+		for (int use = 0; use < 2; use++) {
+			GetItem sparkle = prefab.Spawn(Vector3.zero, Quaternion.identity);
+			Engine.Frames(1);
+			Assert.False(sparkle.gameObject.activeSelf);
+		}
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
