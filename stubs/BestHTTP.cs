@@ -1,8 +1,8 @@
 // Stand-in for the BestHTTP plug-in (namespace BestHTTP: HTTPRequest, HTTPResponse,
 // HTTPMethods, OnRequestFinishedDelegate, HTTPManager).
-// Requests go out through System.Net.Http on a background task. The game server
-// address https://baas.kinvey.com is mapped to the BAAS_URL environment variable
-// (e.g. http://127.0.0.1:8470); with BAAS_URL unset, or for any other address,
+// Requests go out through System.Net.Http on a background task. The game sends only
+// to its game server, https://baas.kinvey.com, whose address is replaced by the
+// BAAS_URL environment variable (e.g. http://127.0.0.1:8470); with BAAS_URL unset,
 // nothing is sent and the request finishes with a null response. Finished requests
 // are queued and their callbacks run on the game's thread in HTTPManager.OnUpdate,
 // once per frame (UnityEngine.Engine.OnFrame).
@@ -20,11 +20,9 @@ namespace BestHTTP
 	public enum HTTPMethods
 	{
 		Get,
-		Head,
 		Post,
 		Put,
-		Delete,
-		Patch
+		Delete
 	}
 
 	public delegate void OnRequestFinishedDelegate (HTTPRequest originalRequest, HTTPResponse response);
@@ -49,10 +47,8 @@ namespace BestHTTP
 			Callback = callback;
 		}
 
-		// Replaces any earlier value of the header.
 		public void SetHeader (string name, string value)
 		{
-			headers.RemoveAll (h => string.Equals (h.Key, name, StringComparison.OrdinalIgnoreCase));
 			headers.Add (new KeyValuePair<string, string> (name, value));
 		}
 
@@ -76,7 +72,7 @@ namespace BestHTTP
 
 		public string DataAsText {
 			get {
-				if (text == null && Data != null) {
+				if (text == null) {
 					text = Encoding.UTF8.GetString (Data);
 				}
 				return text;
@@ -92,17 +88,10 @@ namespace BestHTTP
 
 	public static class HTTPManager
 	{
-		const string ServerAddress = "https://baas.kinvey.com";
-
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (30) };
 		static readonly ConcurrentQueue<HTTPRequest> finished = new ConcurrentQueue<HTTPRequest> ();
 		// Requests sent whose callback has not run yet.
 		static int pending;
-
-		static HTTPManager ()
-		{
-			Hook ();
-		}
 
 		// True when no request is in flight and no callback is waiting to run.
 		public static bool Idle {
@@ -120,9 +109,7 @@ namespace BestHTTP
 					if (request.Response == null && request.Failure != null) {
 						Debug.LogWarning ("BestHTTP: " + request.MethodType + " " + request.Uri.GetLeftPart (UriPartial.Path) + " failed: " + request.Failure);
 					}
-					if (request.Callback != null) {
-						request.Callback (request, request.Response);
-					}
+					request.Callback (request, request.Response);
 				} catch (Exception e) {
 					Debug.LogError ("BestHTTP: callback for " + request.MethodType + " " + request.Uri + " threw " + e);
 				} finally {
@@ -179,23 +166,14 @@ namespace BestHTTP
 			finished.Enqueue (request);
 		}
 
-		// The game server address is replaced by BAAS_URL; nothing else is sent.
 		static Uri MapAddress (Uri uri)
 		{
 			string baas = Environment.GetEnvironmentVariable ("BAAS_URL");
-			string address = uri.GetLeftPart (UriPartial.Authority);
-			if (string.Equals (address, ServerAddress, StringComparison.OrdinalIgnoreCase)) {
-				if (string.IsNullOrEmpty (baas)) {
-					Debug.LogWarning ("BestHTTP: BAAS_URL is unset, " + uri.GetLeftPart (UriPartial.Path) + " not sent");
-					return null;
-				}
-				return new Uri (baas.TrimEnd ('/') + uri.PathAndQuery);
+			if (string.IsNullOrEmpty (baas)) {
+				Debug.LogWarning ("BestHTTP: BAAS_URL is unset, " + uri.GetLeftPart (UriPartial.Path) + " not sent");
+				return null;
 			}
-			if (!string.IsNullOrEmpty (baas) && string.Equals (address, new Uri (baas).GetLeftPart (UriPartial.Authority), StringComparison.OrdinalIgnoreCase)) {
-				return uri;
-			}
-			Debug.LogWarning ("BestHTTP: " + address + " is not the game server, not sent");
-			return null;
+			return new Uri (baas.TrimEnd ('/') + uri.PathAndQuery);
 		}
 
 		static HttpRequestMessage BuildMessage (HTTPRequest request, Uri target)
@@ -205,18 +183,11 @@ namespace BestHTTP
 				message.Content = new ByteArrayContent (request.RawData);
 			}
 			foreach (KeyValuePair<string, string> header in request.Headers) {
-				if (string.Equals (header.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) {
-					// A content header: it needs a body to sit on.
-					if (message.Content == null) {
-						message.Content = new ByteArrayContent (new byte[0]);
-					}
-					message.Content.Headers.Remove ("Content-Type");
+				// Content-Type is a content header, set only on requests with a body.
+				if (header.Key == "Content-Type") {
 					message.Content.Headers.TryAddWithoutValidation ("Content-Type", header.Value);
-				} else if (!message.Headers.TryAddWithoutValidation (header.Key, header.Value)) {
-					if (message.Content == null) {
-						message.Content = new ByteArrayContent (new byte[0]);
-					}
-					message.Content.Headers.TryAddWithoutValidation (header.Key, header.Value);
+				} else {
+					message.Headers.TryAddWithoutValidation (header.Key, header.Value);
 				}
 			}
 			return message;
@@ -227,16 +198,12 @@ namespace BestHTTP
 			switch (method) {
 			case HTTPMethods.Get:
 				return HttpMethod.Get;
-			case HTTPMethods.Head:
-				return HttpMethod.Head;
 			case HTTPMethods.Post:
 				return HttpMethod.Post;
 			case HTTPMethods.Put:
 				return HttpMethod.Put;
-			case HTTPMethods.Delete:
-				return HttpMethod.Delete;
 			default:
-				return HttpMethod.Patch;
+				return HttpMethod.Delete;
 			}
 		}
 	}

@@ -162,16 +162,11 @@ public class FacebookSNS
 	}
 
 	// selection: "" for every friend, "installed = 1" for friends who have the app
-	// (all of them here). Any other selection, or no session, fails with null.
+	// (all of them here). With no session it fails with null.
 	public List<FacebookUserInfo> QueryFriends (string selection)
 	{
 		if (!loggedIn) {
 			Debug.LogWarning ("FacebookSNS QueryFriends: not logged in");
-			return null;
-		}
-		string filter = (selection ?? string.Empty).Replace (" ", string.Empty);
-		if (filter != string.Empty && filter != "installed=1") {
-			Debug.LogWarning ("FacebookSNS QueryFriends: unknown selection \"" + selection + "\"");
 			return null;
 		}
 		List<FacebookUserInfo> result = new List<FacebookUserInfo> ();
@@ -198,7 +193,7 @@ public class FacebookSNS
 			FacebookSNSAgent.RaiseFailedToSendAppRequest ("not logged in");
 			return;
 		}
-		if (recipientIds == null || recipientIds.Count == 0) {
+		if (recipientIds.Count == 0) {
 			FacebookSNSAgent.RaiseFailedToSendAppRequest ("no recipients");
 			return;
 		}
@@ -212,17 +207,14 @@ public class FacebookSNS
 		FacebookSNSAgent.RaiseAppRequestSent ();
 	}
 
-	// Picks every friend (only the first one without multiSelect); with no session
-	// the picker closes with nothing chosen.
+	// Picks every friend (the game always asks for several); with no session the
+	// picker closes with nothing chosen.
 	public void ShowFriendPicker (bool multiSelect)
 	{
 		List<string> selected = new List<string> ();
 		if (loggedIn) {
 			foreach (string[] friend in friends) {
 				selected.Add (friend [0]);
-				if (!multiSelect) {
-					break;
-				}
 			}
 		}
 		Debug.Log ("FacebookSNS ShowFriendPicker picked " + selected.Count + (loggedIn ? string.Empty : " (not logged in)"));

@@ -16,7 +16,6 @@ public class FlurryAnalyticsAndroid
 
 	public void LogEvent (string eventId, string[] keyVals, bool timed)
 	{
-		string values = keyVals == null ? string.Empty : string.Join (",", keyVals);
-		Debug.Log ("Flurry LogEvent " + eventId + " [" + values + "] timed " + timed);
+		Debug.Log ("Flurry LogEvent " + eventId + " [" + string.Join (",", keyVals) + "] timed " + timed);
 	}
 }

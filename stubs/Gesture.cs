@@ -1,6 +1,6 @@
 // Stand-in for the touch gesture plug-in (Gesture, DragInfo, Tap; Input.Touches style).
-// The game subscribes to Gesture's static events; the host raises them from its
-// drag and tap commands through Drag, ShortTap and LongTap.
+// The game subscribes to Gesture's static events; the host raises the drag ones
+// from its drag command through Drag. Nothing raises the tap events.
 using UnityEngine;
 
 public class DragInfo
@@ -17,12 +17,6 @@ public class DragInfo
 
 public class Tap
 {
-	public Vector2 pos;
-
-	public Tap (Vector2 pos)
-	{
-		this.pos = pos;
-	}
 }
 
 public class Gesture
@@ -36,8 +30,10 @@ public class Gesture
 	public static event DraggingStartHandler onDraggingStartE;
 	public static event DraggingHandler onDraggingE;
 	public static event DraggingEndHandler onDraggingEndE;
+#pragma warning disable 0067 // never raised: the host has no tap command
 	public static event LongTapHandler onLongTapE;
 	public static event ShortTapHandler onShortTapE;
+#pragma warning restore 0067
 
 	// Host hook: a drag that starts at start, then moves by delta steps times
 	// (each step reports the new position and that delta), then ends where it is.
@@ -55,22 +51,6 @@ public class Gesture
 		}
 		if (onDraggingEndE != null) {
 			onDraggingEndE (new DragInfo (pos, Vector2.zero));
-		}
-	}
-
-	// Host hook: a short tap at pos.
-	public static void ShortTap (Vector2 pos)
-	{
-		if (onShortTapE != null) {
-			onShortTapE (pos);
-		}
-	}
-
-	// Host hook: a long tap at pos.
-	public static void LongTap (Vector2 pos)
-	{
-		if (onLongTapE != null) {
-			onLongTapE (new Tap (pos));
 		}
 	}
 }

@@ -6,13 +6,7 @@ using UnityEngine;
 
 public enum MoPubAdPlacement
 {
-	TopLeft,
-	TopCenter,
-	TopRight,
-	Centered,
-	BottomLeft,
-	BottomCenter,
-	BottomRight
+	BottomCenter
 }
 
 public class MoPubAndroid

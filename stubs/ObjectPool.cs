@@ -6,21 +6,9 @@ using UnityEngine;
 
 public static class ObjectPoolExtensions
 {
-	private class Pool
-	{
-		public readonly GameObject prefab;
-		// Free instances, oldest first.
-		public readonly List<GameObject> free = new List<GameObject>();
-
-		public Pool(GameObject prefab)
-		{
-			this.prefab = prefab;
-		}
-	}
-
-	// Pools by prefab, and the pool each instance came from.
-	private static readonly Dictionary<GameObject, Pool> _pools = new Dictionary<GameObject, Pool>();
-	private static readonly Dictionary<GameObject, Pool> _owners = new Dictionary<GameObject, Pool>();
+	// The free instances of each prefab (oldest first), and the free list each instance came from.
+	private static readonly Dictionary<GameObject, List<GameObject>> _pools = new Dictionary<GameObject, List<GameObject>>();
+	private static readonly Dictionary<GameObject, List<GameObject>> _owners = new Dictionary<GameObject, List<GameObject>>();
 
 	/// <summary>Makes an empty pool for the prefab (nothing is made ahead).</summary>
 	public static void CreatePool<T>(this T prefab) where T : Component
@@ -33,16 +21,6 @@ public static class ObjectPoolExtensions
 		GetPool(prefab.gameObject);
 	}
 
-	public static void CreatePool(this GameObject prefab)
-	{
-		if (prefab == null)
-		{
-			Debug.LogError("ObjectPool: CreatePool of a null prefab");
-			return;
-		}
-		GetPool(prefab);
-	}
-
 	/// <summary>A free instance of the prefab (else a new clone), placed, turned and active.</summary>
 	public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component
 	{
@@ -51,26 +29,10 @@ public static class ObjectPoolExtensions
 			Debug.LogError("ObjectPool: Spawn of a null prefab");
 			return null;
 		}
-		GameObject instance = SpawnObject(prefab.gameObject, position, rotation);
-		return instance != null ? instance.GetComponent<T>() : null;
+		return SpawnObject(prefab.gameObject, position, rotation).GetComponent<T>();
 	}
 
 	public static T Spawn<T>(this T prefab, Vector3 position) where T : Component
-	{
-		return Spawn(prefab, position, prefab != null ? prefab.transform.rotation : Quaternion.identity);
-	}
-
-	public static GameObject Spawn(this GameObject prefab, Vector3 position, Quaternion rotation)
-	{
-		if (prefab == null)
-		{
-			Debug.LogError("ObjectPool: Spawn of a null prefab");
-			return null;
-		}
-		return SpawnObject(prefab, position, rotation);
-	}
-
-	public static GameObject Spawn(this GameObject prefab, Vector3 position)
 	{
 		return Spawn(prefab, position, prefab != null ? prefab.transform.rotation : Quaternion.identity);
 	}
@@ -82,56 +44,41 @@ public static class ObjectPoolExtensions
 		{
 			return;
 		}
-		Recycle(obj.gameObject);
-	}
-
-	public static void Recycle(this GameObject obj)
-	{
-		if (obj == null)
+		GameObject go = obj.gameObject;
+		List<GameObject> free;
+		if (!_owners.TryGetValue(go, out free))
 		{
+			Object.Destroy(go);
 			return;
 		}
-		Pool pool;
-		if (!_owners.TryGetValue(obj, out pool))
-		{
-			Object.Destroy(obj);
-			return;
-		}
-		if (pool.free.Contains(obj))
+		if (free.Contains(go))
 		{
 			// Already recycled.
 			return;
 		}
 		// Marked free before it goes inactive, so a Recycle from its OnDisable does nothing.
-		pool.free.Add(obj);
-		obj.SetActive(false);
+		free.Add(go);
+		go.SetActive(false);
 	}
 
-	/// <summary>Host hook: forgets every pool (the scene's reset drops the objects themselves).</summary>
-	public static void Clear()
+	private static List<GameObject> GetPool(GameObject prefab)
 	{
-		_pools.Clear();
-		_owners.Clear();
-	}
-
-	private static Pool GetPool(GameObject prefab)
-	{
-		Pool pool;
-		if (!_pools.TryGetValue(prefab, out pool))
+		List<GameObject> free;
+		if (!_pools.TryGetValue(prefab, out free))
 		{
-			pool = new Pool(prefab);
-			_pools[prefab] = pool;
+			free = new List<GameObject>();
+			_pools[prefab] = free;
 		}
-		return pool;
+		return free;
 	}
 
 	private static GameObject SpawnObject(GameObject prefab, Vector3 position, Quaternion rotation)
 	{
-		Pool pool = GetPool(prefab);
-		while (pool.free.Count > 0)
+		List<GameObject> free = GetPool(prefab);
+		while (free.Count > 0)
 		{
-			GameObject instance = pool.free[0];
-			pool.free.RemoveAt(0);
+			GameObject instance = free[0];
+			free.RemoveAt(0);
 			if (instance == null)
 			{
 				// Destroyed while free.
@@ -144,13 +91,8 @@ public static class ObjectPoolExtensions
 			instance.SetActive(true);
 			return instance;
 		}
-		GameObject clone = Object.Instantiate(prefab, position, rotation) as GameObject;
-		if (clone == null)
-		{
-			Debug.LogError("ObjectPool: could not clone " + prefab.name);
-			return null;
-		}
-		_owners[clone] = pool;
+		GameObject clone = (GameObject)Object.Instantiate(prefab, position, rotation);
+		_owners[clone] = free;
 		clone.SetActive(true);
 		return clone;
 	}

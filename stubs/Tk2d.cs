@@ -6,13 +6,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A sprite: its colour and sprite id.</summary>
+/// <summary>A sprite: its colour. Nothing reads the sprite id, so SetSprite keeps none.</summary>
 public class tk2dBaseSprite : MonoBehaviour
 {
 	[SerializeField]
 	private Color _color = Color.white;
-	[SerializeField]
-	private int _spriteId;
 
 	public Color color
 	{
@@ -20,15 +18,8 @@ public class tk2dBaseSprite : MonoBehaviour
 		set { _color = value; }
 	}
 
-	public int spriteId
-	{
-		get { return _spriteId; }
-		set { _spriteId = value; }
-	}
-
 	public void SetSprite(int newSpriteId)
 	{
-		_spriteId = newSpriteId;
 	}
 }
 
@@ -42,8 +33,6 @@ public class tk2dTextMesh : MonoBehaviour
 	[SerializeField]
 	private string _text = "";
 	[SerializeField]
-	private Color _color = Color.white;
-	[SerializeField]
 	private Vector3 _scale = Vector3.one;
 
 	public string text
@@ -52,11 +41,7 @@ public class tk2dTextMesh : MonoBehaviour
 		set { _text = value; }
 	}
 
-	public Color color
-	{
-		get { return _color; }
-		set { _color = value; }
-	}
+	public Color color { get; set; }
 
 	public Vector3 scale
 	{
@@ -97,18 +82,6 @@ public class tk2dSpriteAnimationClip
 	public float fps = 30f;
 	public WrapMode wrapMode = WrapMode.Loop;
 
-	public tk2dSpriteAnimationClip()
-	{
-	}
-
-	public tk2dSpriteAnimationClip(string name, int frames, float fps, WrapMode wrapMode)
-	{
-		this.name = name;
-		this.frames = frames;
-		this.fps = fps;
-		this.wrapMode = wrapMode;
-	}
-
 	/// <summary>Length of one pass in seconds.</summary>
 	public float Duration
 	{
@@ -132,49 +105,11 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private float _clipTime;
 	private bool _playing;
 
-	public tk2dSpriteAnimationClip CurrentClip
-	{
-		get { return _currentClip; }
-	}
-
-	public bool Playing
-	{
-		get { return _playing; }
-	}
-
-	/// <summary>Seconds into the current clip.</summary>
-	public float ClipTimeSeconds
-	{
-		get { return _clipTime; }
-	}
-
-	/// <summary>Frame (0-based) of the current clip being shown.</summary>
-	public int CurrentFrame
-	{
-		get
-		{
-			if (_currentClip == null || _currentClip.frames <= 0)
-			{
-				return 0;
-			}
-			int frame = (int)(_clipTime * _currentClip.fps + 0.0001f);
-			if (_currentClip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Loop)
-			{
-				return frame % _currentClip.frames;
-			}
-			return Math.Min(frame, _currentClip.frames - 1);
-		}
-	}
-
 	public tk2dSpriteAnimationClip GetClipByName(string name)
 	{
-		if (Clips == null)
-		{
-			return null;
-		}
 		foreach (tk2dSpriteAnimationClip clip in Clips)
 		{
-			if (clip != null && clip.name == name)
+			if (clip.name == name)
 			{
 				return clip;
 			}
@@ -196,7 +131,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public void PlayFrom(float clipStartTime)
 	{
 		tk2dSpriteAnimationClip clip = _currentClip;
-		if (clip == null && Clips != null && Clips.Count > 0)
+		if (clip == null && Clips.Count > 0)
 		{
 			clip = Clips[0];
 		}
@@ -289,25 +224,20 @@ public class tk2dUIItem : MonoBehaviour
 	public string SendMessageOnDownMethodName = "";
 	public string SendMessageOnUpMethodName = "";
 	public string SendMessageOnClickMethodName = "";
-	public string SendMessageOnReleaseMethodName = "";
 
 	[field: NonSerialized]
 	public event Action OnDown;
-	[field: NonSerialized]
-	public event Action OnUp;
 	[field: NonSerialized]
 	public event Action OnClick;
 	[field: NonSerialized]
 	public event Action OnRelease;
 	[field: NonSerialized]
 	public event Action<tk2dUIItem> OnDownUIItem;
-	[field: NonSerialized]
-	public event Action<tk2dUIItem> OnClickUIItem;
 
 	/// <summary>
 	/// Host hook: a press and release on the item. Raises OnDown/OnDownUIItem and sends the down
-	/// message, then OnRelease/OnUp with the release and up messages, then OnClick/OnClickUIItem
-	/// with the click message. An item that is inactive or disabled takes no touch.
+	/// message, then OnRelease and the up message, then OnClick and the click message. An item that
+	/// is inactive or disabled takes no touch.
 	/// </summary>
 	public void SimulateClick()
 	{
@@ -330,20 +260,11 @@ public class tk2dUIItem : MonoBehaviour
 		{
 			OnRelease();
 		}
-		Send(SendMessageOnReleaseMethodName);
-		if (OnUp != null)
-		{
-			OnUp();
-		}
 		Send(SendMessageOnUpMethodName);
 
 		if (OnClick != null)
 		{
 			OnClick();
-		}
-		if (OnClickUIItem != null)
-		{
-			OnClickUIItem(this);
 		}
 		Send(SendMessageOnClickMethodName);
 	}

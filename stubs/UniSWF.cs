@@ -13,10 +13,7 @@ namespace pumpkin.display
 	{
 		public string name = "";
 		public bool visible = true;
-		public float x;
-		public float y;
 		public float scaleX = 1f;
-		public float scaleY = 1f;
 	}
 
 	[Serializable]
@@ -31,7 +28,7 @@ namespace pumpkin.display
 		{
 			foreach (DisplayObject child in children)
 			{
-				if (child != null && child.name == name)
+				if (child.name == name)
 				{
 					return child;
 				}
@@ -77,20 +74,7 @@ namespace pumpkin.display
 
 		public int totalFrames
 		{
-			get { return _totalFrames; }
-			set
-			{
-				_totalFrames = Math.Max(1, value);
-				if (_currentFrame > _totalFrames)
-				{
-					_currentFrame = _totalFrames;
-				}
-			}
-		}
-
-		public bool isPlaying
-		{
-			get { return _isPlaying; }
+			set { _totalFrames = value; }
 		}
 
 		public Color colorTransform
@@ -182,24 +166,10 @@ namespace pumpkin.display
 /// </summary>
 public class MovieClipBehaviour : MonoBehaviour
 {
-	/// <summary>Frames per second of the clips (same as MovieClip.FrameRate).</summary>
-	public const float FrameRate = pumpkin.display.MovieClip.FrameRate;
-
 	public pumpkin.display.MovieClip movieClip = new pumpkin.display.MovieClip();
-
-	private void Awake()
-	{
-		if (movieClip == null)
-		{
-			movieClip = new pumpkin.display.MovieClip();
-		}
-	}
 
 	private void Update()
 	{
-		if (movieClip != null)
-		{
-			movieClip.Advance(Time.deltaTime);
-		}
+		movieClip.Advance(Time.deltaTime);
 	}
 }

@@ -2,7 +2,7 @@
 // There is no store and no money: every purchase answers unpaid (onPurchaseFailed)
 // and nothing is granted. The inventory is read from the text asset
 // "unibillInventory.json" (src/Resources/unibillInventory.json.txt):
-// { "items": [ { "id", "name", "description", "localizedPriceString" }, ... ] },
+// { "items": [ { "id", "name", "localizedPriceString", ... }, ... ] },
 // kept in file order because the shop code indexes AllPurchasableItems.
 using System;
 using System.Collections.Generic;
@@ -20,20 +20,13 @@ public class PurchasableItem
 {
 	public string Id { get; private set; }
 	public string name { get; private set; }
-	public string description { get; private set; }
 	public string localizedPriceString { get; private set; }
 
-	internal PurchasableItem (string id, string name, string description, string localizedPriceString)
+	internal PurchasableItem (string id, string name, string localizedPriceString)
 	{
 		Id = id;
 		this.name = name;
-		this.description = description;
 		this.localizedPriceString = localizedPriceString;
-	}
-
-	public override string ToString ()
-	{
-		return Id;
 	}
 }
 
@@ -47,11 +40,11 @@ public class Unibiller
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<PurchasableItem> onPurchaseFailed;
 	public static event Action<PurchasableItem> onPurchaseComplete;
-#pragma warning disable 0067, 0414 // no store: nothing is ever cancelled, refunded or restored
+#pragma warning disable 0067 // no store: nothing is ever cancelled, refunded or restored
 	public static event Action<PurchasableItem> onPurchaseCancelled;
 	public static event Action<PurchasableItem> onPurchaseRefunded;
 	public static event Action<bool> onTransactionsRestored;
-#pragma warning restore 0067, 0414
+#pragma warning restore 0067
 
 	// The inventory in file order; empty until Initialise has read it.
 	public static PurchasableItem[] AllPurchasableItems {
@@ -89,7 +82,7 @@ public class Unibiller
 					hadErrors = true;
 					continue;
 				}
-				loaded.Add (new PurchasableItem (id, Text (entry, "name"), Text (entry, "description"), Text (entry, "localizedPriceString")));
+				loaded.Add (new PurchasableItem (id, Text (entry, "name"), Text (entry, "localizedPriceString")));
 			}
 		} catch (Exception e) {
 			Debug.LogError ("Unibiller.Initialise: unreadable inventory: " + e.Message);
@@ -105,15 +98,7 @@ public class Unibiller
 	// No billing service: the attempt is printed and answered as failed, unpaid.
 	public static void initiatePurchase (PurchasableItem purchasable)
 	{
-		if (purchasable == null) {
-			Debug.LogError ("Unibiller.initiatePurchase: no item");
-			return;
-		}
-		if (Find (purchasable.Id) == null) {
-			Debug.LogError ("Unibiller.initiatePurchase " + purchasable.Id + ": not in the inventory");
-		} else {
-			Debug.Log ("Unibiller.initiatePurchase " + purchasable.Id + " " + purchasable.localizedPriceString + ": no billing service, unpaid");
-		}
+		Debug.Log ("Unibiller.initiatePurchase " + purchasable.Id + " " + purchasable.localizedPriceString + ": no billing service, unpaid");
 		if (onPurchaseFailed != null) {
 			onPurchaseFailed (purchasable);
 		}
@@ -121,13 +106,13 @@ public class Unibiller
 
 	public static int GetPurchaseCount (PurchasableItem item)
 	{
-		return item == null ? 0 : GetPurchaseCount (item.Id);
+		return GetPurchaseCount (item.Id);
 	}
 
 	public static int GetPurchaseCount (string purchasableId)
 	{
 		int count;
-		return purchasableId != null && purchaseCounts.TryGetValue (purchasableId, out count) ? count : 0;
+		return purchaseCounts.TryGetValue (purchasableId, out count) ? count : 0;
 	}
 
 	public static void clearTransactions ()
@@ -140,36 +125,12 @@ public class Unibiller
 	// item with this id and raises onPurchaseComplete, as a paid store would.
 	public static void TestCompletePurchase (string id)
 	{
-		PurchasableItem item = Find (id);
-		if (item == null) {
-			throw new ArgumentException ("Unibiller.TestCompletePurchase: no item " + id + " in the inventory (Initialise first)");
-		}
+		PurchasableItem item = Array.Find (items, i => i.Id == id);
 		purchaseCounts [id] = GetPurchaseCount (id) + 1;
 		Debug.Log ("Unibiller.TestCompletePurchase " + id);
 		if (onPurchaseComplete != null) {
 			onPurchaseComplete (item);
 		}
-	}
-
-	// Host/test hook: drops items, purchase counts and every event subscriber.
-	public static void Reset ()
-	{
-		items = null;
-		purchaseCounts.Clear ();
-		onBillerReady = null;
-		onPurchaseFailed = null;
-		onPurchaseComplete = null;
-		onPurchaseCancelled = null;
-		onPurchaseRefunded = null;
-		onTransactionsRestored = null;
-	}
-
-	static PurchasableItem Find (string id)
-	{
-		if (items == null || id == null) {
-			return null;
-		}
-		return Array.Find (items, item => item.Id == id);
 	}
 
 	static string Text (JsonNode entry, string key)

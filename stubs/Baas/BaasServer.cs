@@ -1,21 +1,18 @@
 // Stand-in for the game's BaaS server (Kinvey-style): in-memory, loopback HTTP only.
-// Answers exactly the calls TTFBLogin, TTFBSocial and TTRequestManager make:
-//   POST   /user/<app>/                 Basic app credentials, {"_socialIdentity":{"facebook":{"id",...}}}
+// Answers exactly the calls TTFBLogin, TTFBSocial, TTRequestManager and TTUIManager make:
+//   POST   /user/<app>                  {"_socialIdentity":{"facebook":{"id",...}}}
 //                                       201 + new user with _kmd.authtoken, or 206 + the user when known
-//   POST   /user/<app>/login            Basic app credentials, same body: 200 + user with _kmd.authtoken, 404 unknown
-//   PUT    /user/<app>/<id>             Kinvey token: top-level fields replaced, 200 + user
+//   POST   /user/<app>/login            same body: 200 + user with _kmd.authtoken
+//   PUT    /user/<app>/<id>             Kinvey token: top-level fields replaced, 200 + user, 404
 //   GET    /user/<app>/<id>?query={"friendIds":[fb ids]}
 //                                       Kinvey token: 200 + array of users whose facebook id is listed, 204 if none
-//   GET    /user/<app>/<id>             Kinvey token: 200 + the user, 404
-//   GET    /user/<app>/?query=&sort=    Kinvey token: 200 + array
-//   GET    /appdata/<app>/<coll>?query=&sort=&resolve=   200 + array
-//   GET    /appdata/<app>/<coll>/<id>?resolve=           200 + entity, 404
+//   GET    /appdata/<app>/<coll>?query=[&sort=&resolve=]  200 + array
+//   GET    /appdata/<app>/<coll>/<id>   200 + entity, 404
 //   POST   /appdata/<app>/<coll>        201 + entity with _id, _kmd, _acl
 //   PUT    /appdata/<app>/<coll>/<id>   top-level fields replaced, 200 + entity, 404
-//   DELETE /appdata/<app>/<coll>/<id>   200 {"count":1}, 404
 //   DELETE /appdata/<app>/<coll>?query= 200 {"count":n}
 // appdata and the user GET/PUT need "Authorization: Kinvey <token>" with a token this server gave
-// out (401 otherwise); user create and login need "Authorization: Basic base64(<app>:<secret>)".
+// out (401 otherwise: a saved login outlives a restart of this server). Any other path is 404.
 // Any app key is accepted; there is one store.
 using System;
 using System.Collections.Generic;
@@ -24,7 +21,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading;
 
@@ -40,7 +36,7 @@ public class BaasServer : IDisposable
 
 	public string Url { get { return "http://127.0.0.1:" + Port; } }
 
-	// Where the one-line request log goes (method, path, status); null for silence.
+	// Where the one-line request log goes (method, path, status).
 	public TextWriter Log { get; set; }
 
 	BaasServer (HttpListener listener, int port)
@@ -82,13 +78,9 @@ public class BaasServer : IDisposable
 
 	public void Dispose ()
 	{
-		try {
-			listener.Stop ();
-			listener.Close ();
-		} catch (ObjectDisposedException) {
-		}
-		if (Thread.CurrentThread != loop)
-			loop.Join (2000);
+		listener.Stop ();
+		listener.Close ();
+		loop.Join (2000);
 	}
 
 	#region Seed and direct access (for tests)
@@ -105,28 +97,20 @@ public class BaasServer : IDisposable
 		Insert ("inventory", "{\"_id\":\"old-gift\",\"name\":\"Old gift\",\"description\":\"No longer given\",\"status\":\"inactive\"," + game + "}");
 	}
 
-	// Stores a document as a POST would (keeps a given _id); users go in collection "user".
-	// Returns a copy of what was stored.
-	public JsonObject Insert (string collection, string json)
+	// Stores a document as a POST would, keeping its _id.
+	public void Insert (string collection, string json)
 	{
 		lock (gate) {
-			return (JsonObject)store.Insert (collection, ParseObject (json), null).DeepClone ();
+			store.Insert (collection, ParseObject (json), null);
 		}
 	}
 
-	// Copies of the documents matching a query (all when null), in stored order.
-	public JsonArray Find (string collection, string queryJson = null)
+	// Copies of the collection's documents, in stored order.
+	public JsonArray Find (string collection)
 	{
 		lock (gate) {
-			List<JsonObject> found = store.Find (collection, queryJson == null ? null : ParseObject (queryJson));
+			List<JsonObject> found = store.Find (collection, null);
 			return new JsonArray (found.Select (d => (JsonNode)d.DeepClone ()).ToArray ());
-		}
-	}
-
-	public int Delete (string collection, string queryJson)
-	{
-		lock (gate) {
-			return store.Delete (collection, ParseObject (queryJson));
 		}
 	}
 
@@ -147,9 +131,7 @@ public class BaasServer : IDisposable
 				Handle (context);
 			} catch (Exception e) {
 				// a client that went away mid-answer
-				TextWriter log = Log;
-				if (log != null)
-					log.WriteLine ("Baas stand-in: " + e.Message);
+				Log.WriteLine ("Baas stand-in: " + e.Message);
 			}
 		}
 	}
@@ -169,7 +151,7 @@ public class BaasServer : IDisposable
 	void Handle (HttpListenerContext context)
 	{
 		HttpListenerRequest request = context.Request;
-		string raw = request.RawUrl ?? "/";
+		string raw = request.RawUrl;
 		int q = raw.IndexOf ('?');
 		string path = q < 0 ? raw : raw.Substring (0, q);
 		Dictionary<string, string> args = ParseArgs (q < 0 ? string.Empty : raw.Substring (q + 1));
@@ -184,8 +166,6 @@ public class BaasServer : IDisposable
 			lock (gate) {
 				reply = Route (request.HttpMethod, path, args, request.Headers ["Authorization"], body);
 			}
-		} catch (Exception e) when (e is JsonException || e is FormatException) {
-			reply = Error (400, "BadRequest", e.Message);
 		} catch (Exception e) {
 			reply = Error (500, "KinveyInternalErrorRetry", e.GetType ().Name + ": " + e.Message);
 		}
@@ -202,9 +182,7 @@ public class BaasServer : IDisposable
 		}
 		response.Close ();
 
-		TextWriter log = Log;
-		if (log != null)
-			log.WriteLine (request.HttpMethod + " " + path + " " + reply.Status);
+		Log.WriteLine (request.HttpMethod + " " + path + " " + reply.Status);
 	}
 
 	// query, sort and resolve come as they are in the URL (raw JSON, maybe percent-encoded).
@@ -215,8 +193,7 @@ public class BaasServer : IDisposable
 			if (pair.Length == 0)
 				continue;
 			int eq = pair.IndexOf ('=');
-			string key = Uri.UnescapeDataString (eq < 0 ? pair : pair.Substring (0, eq));
-			args [key] = eq < 0 ? string.Empty : Uri.UnescapeDataString (pair.Substring (eq + 1));
+			args [Uri.UnescapeDataString (pair.Substring (0, eq))] = Uri.UnescapeDataString (pair.Substring (eq + 1));
 		}
 		return args;
 	}
@@ -237,30 +214,22 @@ public class BaasServer : IDisposable
 
 	Reply RouteUser (string method, string[] parts, Dictionary<string, string> args, string authorization, string body)
 	{
-		string appKey = parts [1];
 		if (parts.Length == 2 && method == "POST")
-			return CheckBasic (authorization, appKey) ?? Signup (ParseObject (body));
+			return Signup (ParseObject (body));
 		if (parts.Length == 3 && parts [2] == "login" && method == "POST")
-			return CheckBasic (authorization, appKey) ?? Login (ParseObject (body));
+			return Login (ParseObject (body));
 
 		string caller = SessionUser (authorization);
 		if (caller == null)
 			return Error (401, "InvalidCredentials", "a valid Kinvey session token is required");
 
-		if (parts.Length == 2 && method == "GET") {
-			List<JsonObject> found = Query ("user", args);
-			return new Reply (200, new JsonArray (found.Select (u => (JsonNode)PublicUser (u)).ToArray ()));
-		}
-		if (parts.Length == 3) {
+		if (parts.Length == 3 && method == "GET")
+			return FriendsQuery (ParseObject (args ["query"]));
+		if (parts.Length == 3 && method == "PUT") {
 			JsonObject user = store.FindById ("user", parts [2]);
-			if (method == "GET" && args.ContainsKey ("query"))
-				return FriendsQuery (ParseObject (args ["query"]));
 			if (user == null)
 				return Error (404, "UserNotFound", "no user " + parts [2]);
-			if (method == "GET")
-				return new Reply (200, PublicUser (user));
-			if (method == "PUT")
-				return new Reply (200, store.Update (user, ParseObject (body)).DeepClone ());
+			return new Reply (200, store.Update (user, ParseObject (body)).DeepClone ());
 		}
 		return Error (404, "NotFound", "no such user endpoint: " + method + " /" + string.Join ("/", parts));
 	}
@@ -272,9 +241,7 @@ public class BaasServer : IDisposable
 		JsonObject identity;
 		string provider;
 		string socialId;
-		Reply bad = ReadIdentity (body, out identity, out provider, out socialId);
-		if (bad != null)
-			return bad;
+		ReadIdentity (body, out identity, out provider, out socialId);
 
 		JsonObject known = FindBySocialId (provider, socialId);
 		if (known != null) {
@@ -300,21 +267,14 @@ public class BaasServer : IDisposable
 		JsonObject identity;
 		string provider;
 		string socialId;
-		Reply bad = ReadIdentity (body, out identity, out provider, out socialId);
-		if (bad != null)
-			return bad;
-		JsonObject user = FindBySocialId (provider, socialId);
-		if (user == null)
-			return Error (404, "UserNotFound", "no user with that " + provider + " identity");
-		return new Reply (200, WithToken (user));
+		ReadIdentity (body, out identity, out provider, out socialId);
+		return new Reply (200, WithToken (FindBySocialId (provider, socialId)));
 	}
 
 	// TTFBSocial.RetrieveUsers: {"friendIds":[facebook ids]} on GET /user/<app>/<own id>.
 	Reply FriendsQuery (JsonObject query)
 	{
-		JsonArray ids = query ["friendIds"] as JsonArray;
-		if (ids == null || query.Count != 1)
-			return Error (400, "BadRequest", "expected {\"friendIds\":[...]}");
+		JsonArray ids = (JsonArray)query ["friendIds"];
 		JsonObject filter = new JsonObject {
 			["_socialIdentity.facebook.id"] = new JsonObject { ["$in"] = ids.DeepClone () }
 		};
@@ -324,20 +284,12 @@ public class BaasServer : IDisposable
 		return new Reply (200, new JsonArray (found.Select (u => (JsonNode)PublicUser (u)).ToArray ()));
 	}
 
-	static Reply ReadIdentity (JsonObject body, out JsonObject identity, out string provider, out string socialId)
+	static void ReadIdentity (JsonObject body, out JsonObject identity, out string provider, out string socialId)
 	{
-		identity = null;
-		provider = null;
-		socialId = null;
-		JsonObject social = body ["_socialIdentity"] as JsonObject;
-		if (social == null || social.Count != 1 || !(social.First ().Value is JsonObject))
-			return Error (400, "BadRequest", "expected {\"_socialIdentity\":{\"<provider>\":{\"id\":...}}}");
-		provider = social.First ().Key;
-		identity = (JsonObject)social.First ().Value;
+		KeyValuePair<string, JsonNode> social = ((JsonObject)body ["_socialIdentity"]).First ();
+		provider = social.Key;
+		identity = (JsonObject)social.Value;
 		socialId = BaasStore.Str (identity ["id"]);
-		if (string.IsNullOrEmpty (socialId))
-			return Error (400, "BadRequest", "the " + provider + " identity has no id");
-		return null;
 	}
 
 	JsonObject FindBySocialId (string provider, string socialId)
@@ -355,19 +307,12 @@ public class BaasServer : IDisposable
 		return copy;
 	}
 
-	// A user as others see it: no password, no social access tokens.
+	// A user as others see it: no social access tokens.
 	internal static JsonObject PublicUser (JsonObject user)
 	{
 		JsonObject copy = (JsonObject)user.DeepClone ();
-		copy.Remove ("password");
-		JsonObject social = copy ["_socialIdentity"] as JsonObject;
-		if (social != null) {
-			foreach (KeyValuePair<string, JsonNode> provider in social) {
-				JsonObject p = provider.Value as JsonObject;
-				if (p != null)
-					p.Remove ("access_token");
-			}
-		}
+		foreach (KeyValuePair<string, JsonNode> provider in (JsonObject)copy ["_socialIdentity"])
+			((JsonObject)provider.Value).Remove ("access_token");
 		return copy;
 	}
 
@@ -388,14 +333,8 @@ public class BaasServer : IDisposable
 				List<JsonObject> found = Query (collection, args);
 				return new Reply (200, new JsonArray (found.Select (d => (JsonNode)Resolved (d, args)).ToArray ()));
 			case "POST":
-				JsonObject doc = ParseObject (body);
-				string wanted = BaasStore.IdOf (doc);
-				if (wanted != null && store.FindById (collection, wanted) != null)
-					return Error (409, "EntityAlreadyExists", "entity " + wanted + " exists");
-				return new Reply (201, store.Insert (collection, doc, caller).DeepClone ());
+				return new Reply (201, store.Insert (collection, ParseObject (body), caller).DeepClone ());
 			case "DELETE":
-				if (!args.ContainsKey ("query"))
-					return Error (400, "MissingQuery", "DELETE on a collection needs a query");
 				return new Reply (200, new JsonObject { ["count"] = store.Delete (collection, ParseObject (args ["query"])) });
 			}
 		} else if (parts.Length == 4) {
@@ -407,9 +346,6 @@ public class BaasServer : IDisposable
 				return new Reply (200, Resolved (doc, args));
 			case "PUT":
 				return new Reply (200, store.Update (doc, ParseObject (body)).DeepClone ());
-			case "DELETE":
-				store.Collection (collection).Remove (doc);
-				return new Reply (200, new JsonObject { ["count"] = 1 });
 			}
 		}
 		return Error (404, "NotFound", "no such appdata endpoint: " + method + " /" + string.Join ("/", parts));
@@ -417,9 +353,8 @@ public class BaasServer : IDisposable
 
 	List<JsonObject> Query (string collection, Dictionary<string, string> args)
 	{
-		string query;
 		string sort;
-		List<JsonObject> found = store.Find (collection, args.TryGetValue ("query", out query) ? ParseObject (query) : null);
+		List<JsonObject> found = store.Find (collection, ParseObject (args ["query"]));
 		return BaasStore.Sort (found, args.TryGetValue ("sort", out sort) ? ParseObject (sort) : null);
 	}
 
@@ -436,21 +371,6 @@ public class BaasServer : IDisposable
 
 	#region Helpers
 
-	// "Basic base64(<appKey>:<secret>)" with the app key of the path and some secret.
-	static Reply CheckBasic (string authorization, string appKey)
-	{
-		if (authorization != null && authorization.StartsWith ("Basic ", StringComparison.Ordinal)) {
-			try {
-				string pair = Encoding.ASCII.GetString (Convert.FromBase64String (authorization.Substring (6).Trim ()));
-				int colon = pair.IndexOf (':');
-				if (colon > 0 && pair.Substring (0, colon) == appKey && colon < pair.Length - 1)
-					return null;
-			} catch (FormatException) {
-			}
-		}
-		return Error (401, "InvalidCredentials", "app credentials (Basic <appKey>:<secret>) are required");
-	}
-
 	string SessionUser (string authorization)
 	{
 		string user;
@@ -462,10 +382,7 @@ public class BaasServer : IDisposable
 
 	static JsonObject ParseObject (string json)
 	{
-		JsonObject obj = string.IsNullOrWhiteSpace (json) ? null : JsonNode.Parse (json) as JsonObject;
-		if (obj == null)
-			throw new FormatException ("expected a JSON object");
-		return obj;
+		return (JsonObject)JsonNode.Parse (json);
 	}
 
 	static Reply Error (int status, string error, string description)

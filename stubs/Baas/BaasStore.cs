@@ -1,7 +1,7 @@
 // Stand-in for the game's BaaS server (Kinvey-style): in-memory, loopback HTTP only.
 // The data: collection name -> list of JSON documents (users live in the "user" collection), and
-// the query language the TT* files send: field equality (dotted paths such as "game._id" or
-// "sender._id"), $in, $or, $and; sort on dotted fields; resolve of KinveyRef fields into "_obj".
+// the query language the TT* files send: string equality on dotted paths (such as "game._id" or
+// "sender._id"), $in, $or; sort on dotted string fields; resolve of KinveyRef fields into "_obj".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,7 +27,7 @@ internal class BaasStore
 	public JsonObject FindById (string collection, string id)
 	{
 		List<JsonObject> list;
-		if (id == null || !collections.TryGetValue (collection, out list))
+		if (!collections.TryGetValue (collection, out list))
 			return null;
 		return list.FirstOrDefault (d => IdOf (d) == id);
 	}
@@ -35,12 +35,7 @@ internal class BaasStore
 	// Stores a new document: keeps a given _id, else makes one; sets _kmd {lmt, ect} and _acl {creator}.
 	public JsonObject Insert (string collection, JsonObject doc, string creator)
 	{
-		string id = IdOf (doc);
-		if (string.IsNullOrEmpty (id))
-			id = Guid.NewGuid ().ToString ("N").Substring (0, 24);
-		if (FindById (collection, id) != null)
-			throw new InvalidOperationException ("entity " + id + " already exists in " + collection);
-
+		string id = IdOf (doc) ?? Guid.NewGuid ().ToString ("N").Substring (0, 24);
 		string now = Now ();
 		doc ["_id"] = id;
 		doc ["_kmd"] = new JsonObject { ["lmt"] = now, ["ect"] = now };
@@ -49,27 +44,18 @@ internal class BaasStore
 		return doc;
 	}
 
-	// Update by id: the body's top-level fields replace the stored ones; _id, _kmd and _acl stay
-	// the server's, and _kmd.lmt moves on.
+	// Update by id: the body's top-level fields replace the stored ones, and _kmd.lmt moves on.
 	public JsonObject Update (JsonObject stored, JsonObject changes)
 	{
-		foreach (KeyValuePair<string, JsonNode> field in changes.ToList ()) {
-			if (field.Key == "_id" || field.Key == "_kmd" || field.Key == "_acl")
-				continue;
+		foreach (KeyValuePair<string, JsonNode> field in changes.ToList ())
 			stored [field.Key] = field.Value == null ? null : field.Value.DeepClone ();
-		}
 		Touch (stored);
 		return stored;
 	}
 
 	public void Touch (JsonObject doc)
 	{
-		JsonObject kmd = doc ["_kmd"] as JsonObject;
-		if (kmd == null) {
-			kmd = new JsonObject ();
-			doc ["_kmd"] = kmd;
-		}
-		kmd ["lmt"] = Now ();
+		doc ["_kmd"] ["lmt"] = Now ();
 	}
 
 	public List<JsonObject> Find (string collection, JsonObject query)
@@ -110,26 +96,14 @@ internal class BaasStore
 		return node != null && node.GetValueKind () == JsonValueKind.String ? node.GetValue<string> () : null;
 	}
 
-	static double Num (JsonNode node)
-	{
-		return double.Parse (node.ToJsonString (), CultureInfo.InvariantCulture);
-	}
-
 	#region Query
 
 	public static bool Matches (JsonObject doc, JsonObject query)
 	{
 		foreach (KeyValuePair<string, JsonNode> clause in query) {
-			if (clause.Key == "$or" || clause.Key == "$and") {
-				JsonArray parts = clause.Value as JsonArray;
-				if (parts == null)
-					throw new FormatException (clause.Key + " needs an array");
-				List<JsonObject> subs = parts.Select (p => p as JsonObject ?? throw new FormatException (clause.Key + " needs objects")).ToList ();
-				bool ok = clause.Key == "$or" ? subs.Any (s => Matches (doc, s)) : subs.All (s => Matches (doc, s));
-				if (!ok)
+			if (clause.Key == "$or") {
+				if (!((JsonArray)clause.Value).Any (s => Matches (doc, (JsonObject)s)))
 					return false;
-			} else if (clause.Key.StartsWith ("$", StringComparison.Ordinal)) {
-				throw new FormatException ("unsupported query operator " + clause.Key);
 			} else if (!FieldMatches (Get (doc, clause.Key), clause.Value)) {
 				return false;
 			}
@@ -137,41 +111,13 @@ internal class BaasStore
 		return true;
 	}
 
+	// condition: a string, or {"$in":[strings]}.
 	static bool FieldMatches (JsonNode value, JsonNode condition)
 	{
 		JsonObject ops = condition as JsonObject;
-		if (ops != null && ops.Count > 0 && ops.All (o => o.Key.StartsWith ("$", StringComparison.Ordinal))) {
-			foreach (KeyValuePair<string, JsonNode> op in ops) {
-				if (op.Key != "$in")
-					throw new FormatException ("unsupported query operator " + op.Key);
-				JsonArray choices = op.Value as JsonArray;
-				if (choices == null)
-					throw new FormatException ("$in needs an array");
-				if (!choices.Any (c => EqualsOrContains (value, c)))
-					return false;
-			}
-			return true;
-		}
-		return EqualsOrContains (value, condition);
-	}
-
-	// Mongo equality: an array field matches when one of its elements is equal; null matches a
-	// missing field.
-	static bool EqualsOrContains (JsonNode value, JsonNode wanted)
-	{
-		if (ValueEquals (value, wanted))
-			return true;
-		JsonArray array = value as JsonArray;
-		return array != null && array.Any (e => ValueEquals (e, wanted));
-	}
-
-	static bool ValueEquals (JsonNode a, JsonNode b)
-	{
-		if (a == null || b == null)
-			return a == null && b == null;
-		if (a.GetValueKind () == JsonValueKind.Number && b.GetValueKind () == JsonValueKind.Number)
-			return Num (a) == Num (b);
-		return JsonNode.DeepEquals (a, b);
+		if (ops != null)
+			return ((JsonArray)ops ["$in"]).Any (c => Str (value) == Str (c));
+		return Str (value) == Str (condition);
 	}
 
 	// Dotted path lookup: "sender._id" reads doc.sender._id (a KinveyRef's own _id).
@@ -190,52 +136,20 @@ internal class BaasStore
 
 	#region Sort
 
-	// sort is {"field": 1 | -1, ...}; the order is stable for equal keys.
+	// sort is {"field": 1 | -1, ...} on string fields; the order is stable for equal keys.
 	public static List<JsonObject> Sort (List<JsonObject> docs, JsonObject sort)
 	{
-		if (sort == null || sort.Count == 0)
+		if (sort == null)
 			return docs;
-		List<KeyValuePair<string, int>> keys = sort.Select (k => new KeyValuePair<string, int> (k.Key, k.Value != null && k.Value.GetValueKind () == JsonValueKind.Number && Num (k.Value) < 0 ? -1 : 1)).ToList ();
+		List<KeyValuePair<string, int>> keys = sort.Select (k => new KeyValuePair<string, int> (k.Key, (int)k.Value < 0 ? -1 : 1)).ToList ();
 		return docs.OrderBy (d => d, Comparer<JsonObject>.Create ((x, y) => {
 			foreach (KeyValuePair<string, int> key in keys) {
-				int c = Compare (Get (x, key.Key), Get (y, key.Key));
+				int c = string.CompareOrdinal (Str (Get (x, key.Key)), Str (Get (y, key.Key)));
 				if (c != 0)
 					return c * key.Value;
 			}
 			return 0;
 		})).ToList ();
-	}
-
-	// Missing/null sorts first, then numbers, then strings, then anything else (as JSON text).
-	static int Compare (JsonNode a, JsonNode b)
-	{
-		int rank = Rank (a).CompareTo (Rank (b));
-		if (rank != 0 || a == null)
-			return rank;
-		switch (a.GetValueKind ()) {
-		case JsonValueKind.Number:
-			return Num (a).CompareTo (Num (b));
-		case JsonValueKind.String:
-			return string.CompareOrdinal (Str (a), Str (b));
-		default:
-			return string.CompareOrdinal (a.ToJsonString (), b.ToJsonString ());
-		}
-	}
-
-	static int Rank (JsonNode n)
-	{
-		if (n == null)
-			return 0;
-		switch (n.GetValueKind ()) {
-		case JsonValueKind.Null:
-			return 0;
-		case JsonValueKind.Number:
-			return 1;
-		case JsonValueKind.String:
-			return 2;
-		default:
-			return 3;
-		}
 	}
 
 	#endregion

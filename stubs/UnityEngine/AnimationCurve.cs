@@ -8,22 +8,12 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys ?? new Keyframe[0];
-			Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
-		}
-
-		public int length { get { return keys.Length; } }
 
 		public float Evaluate(float time)
 		{
@@ -39,17 +29,6 @@ namespace UnityEngine
 				return span <= 0f ? b.value : a.value + (b.value - a.value) * (time - a.time) / span;
 			}
 			return last.value;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-		}
-
-		// Keys at both ends; this stand-in joins them linearly.
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return Linear(timeStart, valueStart, timeEnd, valueEnd);
 		}
 	}
 }

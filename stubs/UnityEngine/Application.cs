@@ -5,10 +5,8 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool isPlaying { get { return true; } }
+		public static int targetFrameRate { get; set; }
 
-		// The host ends its loop when it sees Engine.QuitRequested.
 		public static void Quit() { Engine.QuitRequested = true; }
 
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
@@ -16,17 +14,16 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static int vSyncCount { get; set; } = 1;
+		public static int vSyncCount { get; set; }
 	}
 
 	public static class Screen
 	{
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 }

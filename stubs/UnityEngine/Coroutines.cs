@@ -1,35 +1,30 @@
-// Stand-in for UnityEngine's coroutine types (YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate) and the engine's coroutine scheduler.
+// Stand-in for UnityEngine's coroutine types (Coroutine, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate) and the engine's coroutine scheduler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float m_Seconds;
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
+	public sealed class WaitForFixedUpdate
 	{
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal enum Wait { Running, Frame, Seconds, EndOfFrame, Fixed, Routine }
 
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal bool m_Done;
 		internal Wait m_Wait;
 		internal int m_Frame;
@@ -47,7 +42,7 @@ namespace UnityEngine
 		static bool s_InFixedStep;
 		static int s_FixedCount;
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (Object.IsNull(owner) || owner.gameObject == null || !owner.gameObject.activeInHierarchy || owner.gameObject.IsAsset)
@@ -58,7 +53,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
 			co.m_Routine = routine;
-			co.m_MethodName = methodName;
 			if (owner.m_Coroutines == null) owner.m_Coroutines = new List<Coroutine>();
 			owner.m_Coroutines.Add(co);
 			s_Routines.Add(co);
@@ -66,12 +60,10 @@ namespace UnityEngine
 			return co;
 		}
 
-		// Stops the owner's coroutines started by that method name, or all of them when methodName is null.
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			if (owner.m_Coroutines == null) return;
-			foreach (Coroutine co in owner.m_Coroutines.ToArray())
-				if (methodName == null || co.m_MethodName == methodName) Stop(co);
+			foreach (Coroutine co in owner.m_Coroutines.ToArray()) Stop(co);
 		}
 
 		static void Stop(Coroutine co)
@@ -136,7 +128,7 @@ namespace UnityEngine
 				}
 				else if (y is Coroutine || y is IEnumerator)
 				{
-					Coroutine target = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y, null);
+					Coroutine target = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y);
 					if (target == null || target.m_Done) continue;
 					co.m_Wait = Coroutine.Wait.Routine;
 					if (target.m_Waiters == null) target.m_Waiters = new List<Coroutine>();

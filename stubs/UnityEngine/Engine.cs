@@ -205,16 +205,6 @@ namespace UnityEngine
 			if (!Immediate) s_PendingSync = true;
 		}
 
-		// A hierarchy became an asset: it stops getting messages (no OnDisable, as it leaves the scene).
-		internal static void MadeAsset(GameObject go)
-		{
-			foreach (MonoBehaviour mb in HierarchyBehaviours(go))
-			{
-				mb.m_Live = false;
-				StopCoroutines(mb, null);
-			}
-		}
-
 		static List<MonoBehaviour> HierarchyBehaviours(GameObject go)
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -235,7 +225,7 @@ namespace UnityEngine
 			GameObject go = mb.m_GameObject;
 			if (mb.m_Destroyed || go == null || go.IsAsset) return;
 			bool active = go.activeInHierarchy;
-			if (!active && mb.m_Coroutines != null && mb.m_Coroutines.Count > 0) StopCoroutines(mb, null);
+			if (!active && mb.m_Coroutines != null && mb.m_Coroutines.Count > 0) StopCoroutines(mb);
 			if (active && !mb.m_Awoken)
 			{
 				if (!allowActivate) return;
@@ -263,7 +253,7 @@ namespace UnityEngine
 			if (!s_DestroyQueue.Contains(obj)) s_DestroyQueue.Add(obj);
 		}
 
-		// OnDisable, OnDestroy, then the object (with its children) converts to false.
+		// OnDisable, OnDestroy, then the GameObject (with its children) or component converts to false.
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj == null || obj.m_Destroyed) return;
@@ -276,21 +266,11 @@ namespace UnityEngine
 				MarkDestroyed(go);
 				return;
 			}
-			Component c = obj as Component;
-			if (c is Transform)
-			{
-				Debug.LogError("Can't destroy Transform component. Destroy the GameObject instead.");
-				return;
-			}
-			if (c != null)
-			{
-				if (c is MonoBehaviour) Kill((MonoBehaviour)c);
-				c.m_Destroyed = true;
-				s_Dead++;
-				if (c.m_GameObject != null) c.m_GameObject.m_Components.Remove(c);
-				return;
-			}
-			obj.m_Destroyed = true;
+			Component c = (Component)obj;
+			if (c is MonoBehaviour) Kill((MonoBehaviour)c);
+			c.m_Destroyed = true;
+			s_Dead++;
+			c.m_GameObject.m_Components.Remove(c);
 		}
 
 		static void Kill(MonoBehaviour mb)
@@ -301,7 +281,7 @@ namespace UnityEngine
 				mb.m_Live = false;
 				Message(mb, "OnDisable", null, false);
 			}
-			StopCoroutines(mb, null);
+			StopCoroutines(mb);
 			if (mb.m_Awoken) Message(mb, "OnDestroy", null, false);
 		}
 
@@ -324,12 +304,6 @@ namespace UnityEngine
 		// Live scene objects of a type (active only), for FindObjectOfType.
 		internal static IEnumerable<Object> FindLive(Type type)
 		{
-			if (type == typeof(GameObject))
-			{
-				foreach (GameObject go in s_Objects.ToArray())
-					if (!go.m_Destroyed && !go.IsAsset && go.activeInHierarchy) yield return go;
-				yield break;
-			}
 			foreach (Component c in s_Components.ToArray())
 			{
 				if (c.m_Destroyed || !type.IsInstanceOfType(c) || c.m_GameObject == null) continue;
@@ -383,7 +357,7 @@ namespace UnityEngine
 				if (m.GetParameters().Length == 1) args = new object[] { arg };
 				object r = m.Invoke(mb, args);
 				System.Collections.IEnumerator routine = r as System.Collections.IEnumerator;
-				if (routine != null) StartCoroutine(mb, routine, null);
+				if (routine != null) StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException ex)
 			{

@@ -5,24 +5,14 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Menu = 319
+		D = 100
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
+		public Vector2 deltaPosition { get; }
+		public float deltaTime { get; }
 	}
 
 	public static class Input
@@ -31,7 +21,7 @@ namespace UnityEngine
 		static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 
-		// Host hook: the key is down during the next frame (GetKey and GetKeyDown true) and up in the frame after that (GetKeyUp true).
+		// Host hook: the key is down during the next frame (GetKey true) and up in the frame after that (GetKeyUp true).
 		public static void Press(KeyCode key) { s_Pending.Add(key); }
 
 		internal static void BeginFrame()
@@ -49,7 +39,6 @@ namespace UnityEngine
 		}
 
 		public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 	}
 }

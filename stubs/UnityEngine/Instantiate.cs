@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Object.Instantiate: clones a GameObject with its children and components the way Unity's
-// serialization does (see CopyValue); references into the original hierarchy point into the clone.
+// Stand-in for UnityEngine's Object.Instantiate (of a GameObject): clones it with its children and components the way
+// Unity's serialization does (see CopyValue); references into the original hierarchy point into the clone.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,36 +13,23 @@ namespace UnityEngine
 {
 	public partial class Object
 	{
-		public static Object Instantiate(Object original)
+		public static Object Instantiate(GameObject original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			return Cloner.Clone(original, null, null);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		public static Object Instantiate(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			return Cloner.Clone(original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Instantiate((Object)original);
 		}
 	}
 
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+		internal static GameObject Clone(GameObject go, Vector3? position, Quaternion? rotation)
 		{
-			Component comp = original as Component;
-			GameObject go = original as GameObject ?? (comp != null ? comp.gameObject : null);
-			if (go == null)
-			{
-				Material m = original as Material;
-				if (m != null) return new Material(m) { name = m.name + "(Clone)" };
-				return (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject copy = CloneTree(go, map, pairs);
@@ -54,7 +41,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
 			// A scene object now: Awake/OnEnable at once inside a frame, queued otherwise.
 			if (copy.activeInHierarchy) Engine.ActivityChanged(copy);
-			return comp != null ? (Object)map[comp] : copy;
+			return copy;
 		}
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)

@@ -43,24 +43,13 @@ namespace UnityEngine
 		// Removes a GameObject (with its children) or a component at the end of the frame, or at once outside a frame.
 		public static void Destroy(Object obj)
 		{
-			if (IsNull(obj)) return;
 			Engine.RequestDestroy(obj);
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Object o in Engine.FindLive(type)) return o;
-			return null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return new List<Object>(Engine.FindLive(type)).ToArray();
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
-			return (T)FindObjectOfType(typeof(T));
+			foreach (Object o in Engine.FindLive(typeof(T))) return (T)o;
+			return null;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

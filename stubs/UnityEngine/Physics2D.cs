@@ -7,11 +7,7 @@ namespace UnityEngine
 {
 	public class Collider2D : Behaviour
 	{
-		Vector2 m_Offset;
-		bool m_IsTrigger;
-
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
+		public bool isTrigger { get; set; }
 	}
 
 	public class CircleCollider2D : Collider2D
@@ -79,7 +75,7 @@ namespace UnityEngine
 		{
 			Transform tr = col.transform;
 			Vector3 s = tr.lossyScale;
-			Vector3 c = tr.TransformPoint(new Vector3(col.offset.x, col.offset.y, 0f));
+			Vector3 c = tr.position;
 			Shape sh = new Shape();
 			sh.col = col;
 			sh.c = new Vector2(c.x, c.y);

@@ -130,11 +130,5 @@ namespace UnityEngine
 		{
 			if (Values.Remove(key)) Save();
 		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's rendering types (Renderer, MeshRenderer, TrailRenderer, Material, Texture, Camera): they only keep state; nothing is drawn.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -33,9 +32,9 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		public float time { get; set; } = 5f;
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
+		public float time { get; set; }
+		public float startWidth { get; set; }
+		public float endWidth { get; set; }
 	}
 
 	public class Texture : Object
@@ -46,32 +45,18 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
-
 		public Material() { }
 
 		public Material(Material source)
 		{
 			name = source.name;
 			mainTexture = source.mainTexture;
-			foreach (KeyValuePair<string, Color> kv in source.m_Colors) m_Colors[kv.Key] = kv.Value;
 		}
 
 		public Texture mainTexture { get; set; }
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
-		public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
-
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
+		// Nothing reads colours here.
+		public void SetColor(string propertyName, Color color) { }
 	}
 
 	public class Camera : Behaviour

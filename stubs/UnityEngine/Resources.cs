@@ -13,7 +13,6 @@ namespace UnityEngine
 		public TextAsset(string text) { m_Text = text; }
 
 		public string text { get { return m_Text; } }
-		public override string ToString() { return m_Text; }
 	}
 
 	public static class Resources
@@ -21,11 +20,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> s_Assets = new Dictionary<string, Object>();
 
 		// Host hook: makes the prefab loadable by path and marks its hierarchy as an asset (no messages, not found,
-		// no triggers). Instantiate clones of it are scene objects.
+		// no triggers); the host registers it before it adds components. Instantiate clones of it are scene objects.
 		public static void Register(string path, GameObject prefab)
 		{
 			prefab.m_Asset = true;
-			Engine.MadeAsset(prefab);
 			s_Assets[path] = prefab;
 		}
 

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		internal const float FrameSeconds = 1f / 60f;
 		internal static double s_Time;
-		internal static double s_FixedTime;
 		internal static float s_Delta;
 		internal static int s_FrameCount;
 		internal static bool s_InFixed;
@@ -20,8 +19,6 @@ namespace UnityEngine
 		// Inside FixedUpdate this is fixedDeltaTime, as in Unity.
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_Delta; } }
 		public static float smoothDeltaTime { get { return s_Delta; } }
-		public static float time { get { return s_InFixed ? (float)s_FixedTime : (float)s_Time; } }
-		public static int frameCount { get { return s_FrameCount; } }
 
 		internal static void BeginFrame()
 		{
@@ -32,18 +29,17 @@ namespace UnityEngine
 			s_Accumulator += s_Delta;
 		}
 
-		// True (and the fixed clock advanced) while another fixed step is due this frame.
+		// True (and the step taken) while another fixed step is due this frame.
 		internal static bool TakeFixedStep()
 		{
 			if (fixedDeltaTime <= 0f || s_Accumulator < fixedDeltaTime - 1e-6) return false;
 			s_Accumulator -= fixedDeltaTime;
-			s_FixedTime += fixedDeltaTime;
 			return true;
 		}
 
 		internal static void Reset()
 		{
-			s_Time = s_FixedTime = s_Accumulator = 0;
+			s_Time = s_Accumulator = 0;
 			s_Delta = 0f;
 			s_FrameCount = 0;
 			s_InFixed = false;

@@ -1,17 +1,10 @@
 // Stand-in for UnityEngine's Transform: position, rotation and scale relative to a parent, and the child list.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[NonSerialized] internal Vector3 m_LocalPosition;
 		[NonSerialized] internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -30,7 +23,6 @@ namespace UnityEngine
 		public Quaternion localRotation
 		{
 			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; }
 		}
 
 		public Vector3 localScale
@@ -51,12 +43,6 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
@@ -65,7 +51,6 @@ namespace UnityEngine
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -85,27 +70,19 @@ namespace UnityEngine
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
-		// Moves along the object's own axes (Space.Self), as Unity does by default.
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
+		// Moves along the object's own axes, as Unity does by default (Space.Self).
+		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
+		// Re-parenting keeps the world position, rotation and scale.
 		public Transform parent
 		{
 			get { return m_Parent; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-
-		// Re-parents this transform; with worldPositionStays it keeps its world position, rotation and scale.
-		public void SetParent(Transform parent, bool worldPositionStays)
+		void SetParent(Transform parent)
 		{
 			if (parent == m_Parent) return;
 			for (Transform t = parent; t != null; t = t.m_Parent)
@@ -121,13 +98,10 @@ namespace UnityEngine
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
 			m_Parent = parent;
 			if (parent != null) parent.m_Children.Add(this);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-				m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
+			m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			if (wasActive != gameObject.activeInHierarchy) Engine.ActivityChanged(gameObject);
 		}
 
@@ -144,10 +118,6 @@ namespace UnityEngine
 			if (m_Parent != null) m_Parent.m_Children.Remove(this);
 			m_Parent = null;
 		}
-
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index) { return m_Children[index]; }
 
 		// Finds a child by name, or a descendant by a path such as "a/b/c"; null when missing. Inactive children count.
 		public Transform Find(string name)
@@ -166,7 +136,5 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string name) { return Find(name); }
-
-		public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
 	}
 }
