@@ -44,18 +44,23 @@ public static class Commands
 		}
 	}
 
-	/// <summary>Sends a button's message to the scene object that carries the class.</summary>
+	/// <summary>
+	/// Clicks the active, visible button that sends the method to a scene object carrying the
+	/// class; where no such button shows, prints why and changes nothing.
+	/// </summary>
 	static void Tap(string target)
 	{
 		int dot = target.LastIndexOf('.');
 		string className = target.Substring(0, dot);
 		string method = target.Substring(dot + 1);
-		GameObject go = Engine.SceneObjects.FirstOrDefault(o => o.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == className));
-		if (go == null) {
-			Console.WriteLine("No scene object carries " + className);
+		tk2dUIItem item = Engine.SceneObjects.Where(Shows).Select(o => o.GetComponent<tk2dUIItem>()).FirstOrDefault(i => i != null && i.enabled
+			&& i.sendMessageTarget != null && i.sendMessageTarget.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == className)
+			&& new[] { i.SendMessageOnClickMethodName, i.SendMessageOnDownMethodName, i.SendMessageOnUpMethodName }.Contains(method));
+		if (item == null) {
+			Console.WriteLine("No visible button sends " + method + " to " + className);
 			return;
 		}
-		go.SendMessage(method);
+		item.SimulateClick();
 		Engine.Frame();
 	}
 
@@ -88,12 +93,18 @@ public static class Commands
 		picture.AppendLine("State: " + GameController.CurrentGameState + (GameController.IsPause ? " (paused)" : ""));
 		foreach (GameObject go in Engine.SceneObjects) {
 			tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
-			Renderer renderer = go.GetComponent<Renderer>();
-			if (text == null || !go.activeInHierarchy || (renderer != null && !renderer.enabled))
+			if (text == null || !Shows(go))
 				continue;
 			picture.AppendLine("  " + PathOf(go.transform) + ": " + text.text);
 		}
 		return picture.ToString();
+	}
+
+	/// <summary>Drawn: active, and its renderer (where it has one) enabled.</summary>
+	static bool Shows(GameObject go)
+	{
+		Renderer renderer = go.GetComponent<Renderer>();
+		return go.activeInHierarchy && (renderer == null || renderer.enabled);
 	}
 
 	static string PathOf(Transform transform)

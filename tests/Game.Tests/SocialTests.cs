@@ -83,10 +83,10 @@ public sealed class SocialTests : IDisposable
 		Environment.SetEnvironmentVariable("FB_USER", Ana);
 		FacebookSNS.Reset();
 
-		session.Run("tap TTManager.ShowLogin");
+		TTManager.Instance.ShowLogin(null);
 		Settle(session);
 		string id = TTLoginManager.User.ObjectID;
-		session.Run("tap TTManager.ShowLogin");
+		TTManager.Instance.ShowLogin(null);
 		Settle(session);
 
 		Assert.Equal(2, session.Log.Split("TTUIManager: Login succeeded").Length - 1);

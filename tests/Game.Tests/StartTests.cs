@@ -52,8 +52,18 @@ public class StartTests
 		game.Run("tap UITitleScreen.ClickQuitNo");
 		Assert.DoesNotContain("ExitFrame", Commands.Screen());
 		Assert.False(Engine.QuitRequested);
-		game.Run("tap UITitleScreen.ClickQuitYes");
+		game.Run("key Escape\nwait 0.5\ntap UITitleScreen.ClickQuitYes");
 		Assert.True(Engine.QuitRequested);
+	}
+
+	[Fact]
+	public void TapReachesOnlyAButtonThatShows()
+	{
+		GameSession game = new GameSession();
+		string output = game.Run(ToTitle + "\ntap PlayerInfo.TestDoubleCoin\ntap PlayerInfo.SaveData\ntap UIPause.OnCLickResume");
+		Assert.Contains("No visible button sends OnCLickResume to UIPause", output);
+		Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("DoubleCoin"), PlayerPrefs.GetInt("Armor") });
+		Assert.Equal(GameController.GameState.TitleScreen, GameController.CurrentGameState);
 	}
 
 	[Fact]
