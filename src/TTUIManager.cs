@@ -53,13 +53,23 @@ public class TTUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The leaderboard screen stays up until the game leaves the LeaderBoard state (its Back or Escape).
+	/// Lists the leaderboard's scores, highest first, as ShowSubmitScore stores them. The leaderboard
+	/// screen stays up until the game leaves the LeaderBoard state (its Back or Escape).
 	/// </summary>
 	public void ShowLeaderboard(string leaderboardId, int startingPage)
 	{
 		uiShown = true;
 		EventsManager.onChangeGameStateEvent += LeaveLeaderboard;
 		EventsManager.ChangeGameState(GameController.GameState.LeaderBoard);
+		Send("/score?query={\"leaderboard._id\":\"" + leaderboardId + "\"}&sort={\"score\":-1}&resolve=user", HTTPMethods.Get, null, delegate(HTTPResponse response)
+		{
+			if (response == null || response.StatusCode != 200)
+				return;
+			JsonData scores = JsonMapper.ToObject(response.DataAsText);
+			TTLeaderboard leaderboard = new TTLeaderboard() { ObjectID = leaderboardId };
+			for (int i = 0; i < scores.Count; ++i)
+				Debug.Log("TTUIManager: " + new TTScore() { Leaderboard = leaderboard, User = new TTFriend(scores[i]["user"]["_obj"].ToJson()), Score = (int)scores[i]["score"] });
+		});
 	}
 
 	void LeaveLeaderboard(GameController.GameState state)

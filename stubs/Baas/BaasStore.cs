@@ -1,7 +1,7 @@
 // Stand-in for the game's BaaS server (Kinvey-style): in-memory, loopback HTTP only.
 // The data: collection name -> list of JSON documents (users live in the "user" collection), and
 // the query language the TT* files send: string equality on dotted paths (such as "game._id" or
-// "sender._id"), $in, $or; sort on dotted string fields; resolve of KinveyRef fields into "_obj".
+// "sender._id"), $in, $or; sort on dotted fields (numbers as numbers); resolve of KinveyRef fields into "_obj".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -136,7 +136,7 @@ internal class BaasStore
 
 	#region Sort
 
-	// sort is {"field": 1 | -1, ...} on string fields; the order is stable for equal keys.
+	// sort is {"field": 1 | -1, ...}; the order is stable for equal keys.
 	public static List<JsonObject> Sort (List<JsonObject> docs, JsonObject sort)
 	{
 		if (sort == null)
@@ -144,12 +144,20 @@ internal class BaasStore
 		List<KeyValuePair<string, int>> keys = sort.Select (k => new KeyValuePair<string, int> (k.Key, (int)k.Value < 0 ? -1 : 1)).ToList ();
 		return docs.OrderBy (d => d, Comparer<JsonObject>.Create ((x, y) => {
 			foreach (KeyValuePair<string, int> key in keys) {
-				int c = string.CompareOrdinal (Str (Get (x, key.Key)), Str (Get (y, key.Key)));
+				int c = Compare (Get (x, key.Key), Get (y, key.Key));
 				if (c != 0)
 					return c * key.Value;
 			}
 			return 0;
 		})).ToList ();
+	}
+
+	// Two numbers compare as numbers, anything else as strings.
+	static int Compare (JsonNode x, JsonNode y)
+	{
+		if (x != null && y != null && x.GetValueKind () == JsonValueKind.Number && y.GetValueKind () == JsonValueKind.Number)
+			return x.GetValue<double> ().CompareTo (y.GetValue<double> ());
+		return string.CompareOrdinal (Str (x), Str (y));
 	}
 
 	#endregion

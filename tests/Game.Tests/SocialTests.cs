@@ -314,6 +314,26 @@ public sealed class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void LeaderboardListsItsScoresHighestFirst()
+	{
+		GameSession session = Start(Ana);
+		TTManager.Instance.SubmitScore("pegacorn-distance", 49, null);
+		Settle(session);
+		LogIn(session, Bo);
+		TTManager.Instance.SubmitScore("pegacorn-distance", 120, null);
+		TTManager.Instance.SubmitScore("pegacorn-stage", 500, null);
+		Settle(session);
+
+		TTManager.Instance.ShowLeaderboard("pegacorn-distance", null);
+		Settle(session);
+		string[] scores = session.Log.Split('\n').Where(line => line.Contains("TTUIManager: [TTScore:")).ToArray();
+		Assert.Equal(2, scores.Length);
+		Assert.EndsWith("Name=Bo, PhotoURL=http://example.invalid/1002/picture.png], Score=120]", scores[0]);
+		Assert.EndsWith("Name=Ana, PhotoURL=http://example.invalid/1001/picture.png], Score=49]", scores[1]);
+		Assert.All(scores, line => Assert.Contains("ObjectID=pegacorn-distance", line));
+	}
+
+	[Fact]
 	public void ScoreAndMatchScoreAreStoredOnTheServer()
 	{
 		GameSession session = Start(Ana);
