@@ -886,7 +886,6 @@ public class GameController : MonoBehaviour {
 				MissionManager.Instance.MissionCheck(1,_coinCollected);
 				MissionManager.Instance.MissionCheck(2,_coinCollected);
 				MissionManager.Instance.MissionCheck(3,_enemyDestroyed);
-				MissionManager.Instance.MissionCheck(4,_enemyDestroyed);
 				MissionManager.Instance.MissionCheck(5,(int)Mathf.Round(DistanceManager.Distance));
 				MissionManager.Instance.MissionCheck(6,(int)Mathf.Round(DistanceManager.Distance));
 				MissionManager.Instance.MissionCheck(7,_usePegacornInGame);
@@ -950,11 +949,8 @@ public class GameController : MonoBehaviour {
 	public void CheckMissionOnPause(){
 		//MissionCheck
 		MissionManager.Instance.MissionCheck(1,_coinCollected);
-		MissionManager.Instance.MissionCheck(2,_coinCollected);
 		MissionManager.Instance.MissionCheck(3,_enemyDestroyed);
-		MissionManager.Instance.MissionCheck(4,_enemyDestroyed);
 		MissionManager.Instance.MissionCheck(5,(int)Mathf.Round(DistanceManager.Distance));
-		MissionManager.Instance.MissionCheck(6,(int)Mathf.Round(DistanceManager.Distance));
 		MissionManager.Instance.MissionCheck(7,_usePegacornInGame);
 		MissionManager.Instance.MissionCheck(8,_meteorAvoidCounter);
 		EventsManager.UpdateUIMissionMethod();

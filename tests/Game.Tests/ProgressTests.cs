@@ -115,17 +115,25 @@ public class ProgressTests
 		Survive(game, 50);
 		game.Run("tap UIHUD.OnClickPause\nwait 0.5");
 		string pause = Commands.Screen();
+		for (int i = 0; i < 3; i++) {
+			int counter = MissionManager.MissionCounters[MissionManager.MissionData[i, 1] - 1];
+			Assert.Contains("Mission" + (i + 1) + "/TextMission: " + MissionManager.MissionList[MissionManager.MissionData[i, 0]][2], pause);
+			Assert.Contains("Mission" + (i + 1) + "/MissionProgress/txtProgress: " + counter + " / ", pause);
+		}
+		game.Run("tap UIPause.OnCLickResume\n" + Die);
+		string end = Commands.Screen();
+		game.Run("press " + ScoreScreen + "ButtonRetry\nwait 3\ntap UIHUD.OnClickPause\nwait 0.5");
+		pause = Commands.Screen();
 		int done = 0;
 		for (int i = 0; i < 3; i++) {
 			ArrayList mission = MissionManager.MissionList[MissionManager.MissionData[i, 0]];
 			int counter = MissionManager.MissionCounters[MissionManager.MissionData[i, 1] - 1];
-			Assert.Contains("Mission" + (i + 1) + "/TextMission: " + mission[2], pause);
 			Assert.Equal(counter >= (int)mission[6] ? 1 : 0, MissionManager.MissionData[i, 2]);
 			if (MissionManager.MissionData[i, 2] == 1) {
 				done++;
 				Assert.Contains("Mission" + (i + 1) + "/MissionProgress/txtProgress: Complete", pause);
 				Assert.Contains("bonus = " + mission[4], game.Log);
-				Assert.Contains("AchievementNotificationPrefab(Clone)/txtTitle: " + mission[2], pause);
+				Assert.Contains("AchievementNotificationPrefab(Clone)/txtTitle: " + mission[2], end);
 			}
 		}
 		Assert.True(done > 0);
@@ -136,6 +144,25 @@ public class ProgressTests
 		new GameSession(game.DataDir).Run("wait 1");
 		Assert.Equal(missions, MissionManager.MissionData);
 		Assert.Equal(counters, MissionManager.MissionCounters);
+	}
+
+	[Fact]
+	public void ARunRaisesEachMultiRunCounterOnceWhateverItsPausesAndEachKillCountsOnce()
+	{
+		GameSession game = new GameSession();
+		game.Run(ToTitle + "\n" + FirstRun);
+		int[] start = (int[])MissionManager.MissionCounters.Clone();
+		Survive(game, 20);
+		int kills = GameController.EnemyDestroyed;
+		Assert.True(kills > 0);
+		Assert.Equal(start[3] + kills, MissionManager.MissionCounters[3]);
+		int coins = GameController.Instance.CoinCollected;
+		string pause = "tap UIHUD.OnClickPause\nwait 0.5\ntap UIPause.OnCLickResume\n";
+		game.Run(pause + pause + Die);
+
+		Assert.Equal(start[1] + coins, MissionManager.MissionCounters[1]);
+		Assert.Equal(start[3] + kills, MissionManager.MissionCounters[3]);
+		Assert.Equal(start[5] + PlayerInfo.Instance.distance, MissionManager.MissionCounters[5]);
 	}
 
 	[Fact]
