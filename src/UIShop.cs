@@ -108,6 +108,7 @@ public class UIShop : MonoBehaviour
         this.buttont2kBuy.OnRelease += this.onBtnBuyRelease;
 
         EventsManager.onChangeGameStateEvent += HandleonChangeGameStateEvent;
+        EventsManager.onUpdateCoinShopMenuEvent += RefreshShopList;
     }
 
     private void OnDisable()
@@ -121,6 +122,7 @@ public class UIShop : MonoBehaviour
         this.buttont2kBuy.OnRelease -= this.onBtnBuyRelease;
 
         EventsManager.onChangeGameStateEvent -= HandleonChangeGameStateEvent;
+        EventsManager.onUpdateCoinShopMenuEvent -= RefreshShopList;
     }
 
     private void HandleonChangeGameStateEvent(GameController.GameState state)
@@ -626,7 +628,7 @@ public class UIShop : MonoBehaviour
 
                     GameController.PlaySound("sfxPurchase");
                     PlayerInfo.Instance.SaveData();
-                    RefreshShopList();
+                    EventsManager.UpdateCoinShopMenuMethod();
                 }
             }
         }

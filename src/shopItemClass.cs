@@ -487,6 +487,8 @@ public class shopItemClass : MonoBehaviour
 
 		CheckPrice();
 		
+		// A gift still waiting for its coins starts over, its counter reloaded above.
+		StopAllCoroutines();
 		// _isLocked is not read here. Each case rechecks gold and its own limit.
 		switch (_id)
 		{
@@ -584,9 +586,9 @@ public class shopItemClass : MonoBehaviour
 			break;
 		case 21://LikeFacebook
 			Application.OpenURL("http://facebook.com/Fentazagames");
-			// Every tap opens the page. Only the first tap, with the counter at 0 or below, raises
-			// it and starts the reward. Since the counter is raised at once, quick repeat taps
-			// cannot start a second reward.
+			// Every tap opens the page. A tap with the counter at 0 or below raises it and starts
+			// the reward. The counter is saved with the coins, so a repeat tap before they come
+			// starts the reward over (BuyItem stops the waiting one).
 			if(PlayerInfo.Instance.likeFacebook <= 0)
 			{
 				PlayerInfo.Instance.likeFacebook ++;
@@ -638,6 +640,7 @@ public class shopItemClass : MonoBehaviour
 			PlayerInfo.Instance._armor = Unibiller.GetPurchaseCount("com.fentaza.pegacorn.pegacornarmor");
 			PlayerInfo.Instance.doubleCoin = Unibiller.GetPurchaseCount("com.fentaza.pegacorn.2xcoins");
 			PlayerInfo.Instance.doublePowerUp = Unibiller.GetPurchaseCount("com.fentaza.pegacorn.2xpowerup");
+			PlayerInfo.Instance.SaveData();
 			break;
 		case 28://Attack option menu
 			EventsManager.SwitchScrollMenuMethod(2);
@@ -684,7 +687,6 @@ public class shopItemClass : MonoBehaviour
 		}
 		
 		// Runs for every id, including ones that changed nothing.
-		PlayerInfo.Instance.SaveData();
 		EventsManager.UpdateCoinShopMenuMethod();
 	}
 	

@@ -272,17 +272,27 @@ public class ShopTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Armor"));
 	}
 
-	/// <summary>A gift row opens its page and, 5 s after the first tap only, gives 1000 coins once.</summary>
+	/// <summary>
+	/// A gift row opens its page and, 5 s after its last tap, gives 1000 coins once; a gift
+	/// left before its coins come is claimed again after a restart. The grid shop hears the new gold.
+	/// </summary>
 	[Fact]
 	public void AGiftRowOpensItsPageAndGivesOneThousandCoinsOnce()
 	{
-		GameSession game = new GameSession();
+		GameSession left = new GameSession();
+		left.Run(ToShop + "\n" + SubscribeMenu + "\n" + Gift + "1\nwait 2\ntap UIShopMenu.onBackButtonClick\nwait 5");
+		Assert.Equal(0f, Player.gold);
+
+		GameSession game = new GameSession(left.DataDir);
 		game.Run(ToShop + "\n" + SubscribeMenu);
-		Assert.Contains("OpenURL: http://facebook.com/Fentazagames", game.Run(Gift + "1\nwait 2\n" + Gift + "1\nwait 2"));
+		Assert.True(ShopData.Instance.itemList[3].isLocked);
+		Assert.Contains("OpenURL: http://facebook.com/Fentazagames", game.Run(Gift + "1\nwait 2\n" + Gift + "1\nwait 4"));
 		Assert.Equal(0f, Player.gold);
 		game.Run("wait 2");
 		Assert.Equal(1000f, Player.gold);
 		Assert.Equal("1,000", GoldLabel);
+		Assert.Contains("UIShop/UICamera/Container/CoinFrame/TextCoin: 1000", Commands.Screen());
+		Assert.False(ShopData.Instance.itemList[3].isLocked);
 		Assert.Contains("OpenURL", game.Run("wait 4\n" + Gift + "1\nwait 6"));
 		Assert.Equal(1000f, Player.gold);
 		Assert.Equal(1, Player.likeFacebook);
