@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class Bezier
 {
-	public Vector3 p0;
-	public Vector3 p1;
-	public Vector3 p2;
-	public Vector3 p3;
+	Vector3 p0;
+	Vector3 p1;
+	Vector3 p2;
+	Vector3 p3;
 
 	public Bezier(Vector3 v0, Vector3 v1, Vector3 v2, Vector3 v3)
 	{

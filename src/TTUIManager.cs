@@ -196,11 +196,11 @@ public class TTUIManager : MonoBehaviour
 	static void Send(string path, HTTPMethods method, Dictionary<string, object> data, Action<HTTPResponse> callback)
 	{
 		HTTPRequest request = new HTTPRequest(new System.Uri(TTConstants.API_URL + "/appdata/" + TTConstants.API_KEY + path), method,
-		                                      delegate(HTTPRequest origin, HTTPResponse response)
-		                                      {
-												  Debug.Log("TTUIManager: " + method + " " + path + " " + (response != null ? response.StatusCode.ToString() : "no answer"));
-												  callback(response);
-		                                      });
+			delegate(HTTPRequest origin, HTTPResponse response)
+			{
+				Debug.Log("TTUIManager: " + method + " " + path + " " + (response != null ? response.StatusCode.ToString() : "no answer"));
+				callback(response);
+			});
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
 		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		if (data != null) {

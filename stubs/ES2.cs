@@ -1,7 +1,6 @@
 // Stand-in for Easy Save 2 (ES2): arrays and 2D arrays saved by key.
-// All keys live in one JSON file, es2.json, in the folder named by the
-// GAME_DATA_DIR environment variable (default: "save" under the working
-// folder). The variable is read again on every call. Each entry holds the
+// All keys live in one JSON file, es2.json, in PlayerPrefs' save folder
+// (GAME_DATA_DIR), read again on every call. Each entry holds the
 // shape ([n] or [rows, columns]) and the values in row order.
 using System;
 using System.IO;
@@ -75,11 +74,7 @@ public class ES2
 
 	static string FilePath ()
 	{
-		string dir = Environment.GetEnvironmentVariable ("GAME_DATA_DIR");
-		if (string.IsNullOrEmpty (dir)) {
-			dir = Path.Combine (Directory.GetCurrentDirectory (), "save");
-		}
-		return Path.Combine (dir, FileName);
+		return Path.Combine (UnityEngine.PlayerPrefs.Folder, FileName);
 	}
 
 	static JsonObject LoadAll ()

@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_Transform; } }
 		public GameObject gameObject { get { return this; } }
-		public int layer { get; set; }
 
 		public string tag
 		{

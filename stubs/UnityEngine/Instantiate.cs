@@ -48,7 +48,6 @@ namespace UnityEngine
 		{
 			GameObject dst = new GameObject(src.name);
 			dst.tag = src.tag;
-			dst.layer = src.layer;
 			dst.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = dst;
 			map[src.transform] = dst.transform;

@@ -23,6 +23,8 @@ public sealed class GameSession
 	public GameSession(string dataDir = null, string seed = "7")
 	{
 		DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		if (dataDir == null)
+			madeFolders.Add(DataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
 		Environment.SetEnvironmentVariable("GAME_SEED", seed);
 		Console.SetOut(log);
@@ -30,6 +32,17 @@ public sealed class GameSession
 		ResetStatics(typeof(tk2dSprite).Assembly);
 		Engine.Reset();
 		Scene.Build();
+	}
+
+	static readonly List<string> madeFolders = new List<string>();
+
+	/// <summary>Deletes the data folders made for the test's sessions; each test class calls it when its test ends.</summary>
+	public static void DeleteFolders()
+	{
+		foreach (string folder in madeFolders)
+			if (Directory.Exists(folder))
+				Directory.Delete(folder, true);
+		madeFolders.Clear();
 	}
 
 	public string Log
@@ -90,5 +103,14 @@ public sealed class GameSession
 		foreach (object item in (IEnumerable)value)
 			add.Invoke(copy, new[] { item });
 		return copy;
+	}
+}
+
+/// <summary>A test class whose tests' data folders go when each test ends.</summary>
+public abstract class GameTests : IDisposable
+{
+	public void Dispose()
+	{
+		GameSession.DeleteFolders();
 	}
 }

@@ -10,7 +10,7 @@ using Xunit;
 /// missions, achievements with their banners, badge, menu and the ending, and the save that a
 /// restart with the same data folder loads.
 /// </summary>
-public class ProgressTests
+public class ProgressTests : GameTests
 {
 	const string ToTitle = "wait 20";
 	// First start: the tutorial's four pages, then the run.

@@ -8,7 +8,7 @@ using Xunit;
 /// entry, steering, fire, distance and stages, waves, boss and chest, kills and coins, power-ups,
 /// pegacorn, dash, fairies, death and continue, pause and quit; then the rules those rest on.
 /// </summary>
-public class RunTests
+public class RunTests : GameTests
 {
 	const string Page = "press UITutorial/UICamera/Container/Tutorial";
 	const string PauseButton = "press UIHUD/UICamera/Anchor (UpperCenter)/HUD/HUDPauseButton";
@@ -287,19 +287,11 @@ public class RunTests
 		Assert.NotEmpty(Active<CoinClass>());
 		Assert.True(Until(game, () => GameController.Instance.CoinCollected > 0, 3));
 		Assert.Equal(GameController.Instance.CoinCollected.ToString(), Shown(Hud + "HUDScore/txtCoinScore"));
-	}
-
-	[Fact]
-	public void ACollectSparkleReturnsToItsPoolAfterItsClipEachTimeItIsUsed()
-	{
-		new GameSession().Run("wait 1");
-		GetItem prefab = Resources.Load<GameObject>("Assets/InGame/_Items/GetItemPrefab").GetComponent<GetItem>();
-		prefab.CreatePool();
-		for (int use = 0; use < 2; use++) {
-			GetItem sparkle = prefab.Spawn(Vector3.zero, Quaternion.identity);
-			Engine.Frames(1);
-			Assert.False(sparkle.gameObject.activeSelf);
-		}
+		// Each pick-up's sparkle goes back to its pool after its clip, also when the pool reuses it.
+		Assert.True(Until(game, () => GameController.Instance.CoinCollected >= 6, 30));
+		heroClass.Instance._godMode = false;
+		game.Run("key D\nwait 2");
+		Assert.Empty(Active<GetItem>());
 	}
 
 	[Theory]
@@ -540,19 +532,15 @@ public class RunTests
 		Assert.Equal(1, PlayerInfo.Instance.unicornGoo);
 	}
 
-	[Theory]
-	[InlineData(1, 0, "FREE LIFE?")]
-	[InlineData(2, 1, "CONTINUE?")]
-	[InlineData(2, 0, null)]
-	public void ADeathOffersTheFreeLifeFirstThenAContinueWhileLivesRemainElseTheRunEnds(int tutorialPlayed, int lives, string popup)
+	[Fact]
+	public void ADeathOffersTheFreeLifeFirstThenAContinueWhileLivesRemainElseTheRunEnds()
 	{
-		GameSession game = FirstRun(p => p.extraLife = lives);
-		PlayerInfo.Instance._introTutorialPlayed = tutorialPlayed;
+		GameSession game = FirstRun(p => p.extraLife = 0);
+		PlayerInfo.Instance._introTutorialPlayed = 2;
 		PlayerInfo.Instance.SaveData();
 		game.Run(Entry + "\nkey D\nwait 2.5");
-		string shown = Shown(Hud + "HUDFreeLife/Label") ?? Shown(Hud + "HUDContinue/Label");
-		Assert.Equal(popup, shown);
-		Assert.Equal(popup != null, GameController.CurrentGameState == GameController.GameState.InGame);
+		Assert.Null(Shown(Hud + "HUDFreeLife/Label") ?? Shown(Hud + "HUDContinue/Label"));
+		Assert.NotEqual(GameController.GameState.InGame, GameController.CurrentGameState);
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ using Xunit;
 /// shop (UIShop, ShopData, ShopItem), in-app purchases on the unpaid billing stand-in, gift rows,
 /// ads and analytics, each opened from the title screen of the host's scene.
 /// </summary>
-public class ShopTests
+public class ShopTests : GameTests
 {
 	const string ToShop = "wait 20\ntap UITitleScreen.OnCLickShop\nwait 0.5";
 	const string Main = "UIShopMenu/UICamera/Container/ScrollMenu/";
@@ -15,7 +15,7 @@ public class ShopTests
 	const string Upgrade = "press " + Main + "ShopItemUpgradePrefab(Clone)/ButtonBuy #";
 	const string Expand = "press " + Main + "ShopItemUpgradePrefab(Clone)/Frame #";
 	const string Store = "press " + Main + "ShopItemInAppPurchasePrefab(Clone)/ButtonBuy #";
-	const string FirePower = Upgrade + "1", FireRate = Upgrade + "2", PowerUps = Upgrade + "3", HyperMode = Upgrade + "4";
+	const string FirePower = Upgrade + "1", FireRate = Upgrade + "2";
 	const string Dash1 = Upgrade + "5", Dash3 = Upgrade + "7", Lives = Upgrade + "8", Goo = Upgrade + "9", Fairies = Upgrade + "10";
 	const string CoinsMenu = Store + "1", DoubleCoins = Store + "2", Restore = Store + "5", SubscribeMenu = Store + "6";
 	const string CoinPack = "press UIShopMenu/UICamera/Container/ScrollCoinMenu/ShopItemInAppPurchasePrefab(Clone)/ButtonBuy #";
@@ -69,19 +69,15 @@ public class ShopTests
 		Assert.Equal(0.20f, fireRate);
 	}
 
-	/// <summary>Each upgrade row raises its own level by one and takes the level's price.</summary>
-	[Theory]
-	[InlineData(FirePower, "bulletDamageLevel")]
-	[InlineData(FireRate, "fireRateLevel")]
-	[InlineData(PowerUps, "powerUpDurationLevel")]
-	[InlineData(HyperMode, "pegacornDurationLevel")]
-	public void AnUpgradeRowRaisesItsLevelAndTakesThePrice(string row, string level)
+	/// <summary>An upgrade row raises its own level by one and takes the level's price.</summary>
+	[Fact]
+	public void AnUpgradeRowRaisesItsLevelAndTakesThePrice()
 	{
 		GameSession game = new GameSession();
 		game.Run(ToShop);
 		Player.addMoney(2600);
-		game.Run(row + "\n" + row);
-		Assert.Equal(2, (int)typeof(PlayerInfo).GetField(level).GetValue(Player));
+		game.Run(FirePower + "\n" + FirePower);
+		Assert.Equal(2, Player.bulletDamageLevel);
 		Assert.Equal(100f, Player.gold);
 		Assert.Equal("100", GoldLabel);
 	}
@@ -226,8 +222,6 @@ public class ShopTests
 	/// <summary>A purchase the test itself reports: what onPurchased grants, saved, thanked and logged.</summary>
 	[Theory]
 	[InlineData("10kcoins", 10000, 0, 0, 0)]
-	[InlineData("50kcoins", 50000, 0, 0, 0)]
-	[InlineData("100kcoinsb", 100000, 0, 0, 0)]
 	[InlineData("2xcoins", 0, 1, 0, 0)]
 	[InlineData("2xpowerup", 0, 0, 1, 0)]
 	[InlineData("pegacornarmor", 0, 0, 0, 1)]

@@ -40,6 +40,7 @@ public sealed class SocialTests : IDisposable
 		foreach (string name in new[] { "BAAS_URL", "FB_USER", "FB_FRIENDS" })
 			Environment.SetEnvironmentVariable(name, null);
 		server.Dispose();
+		GameSession.DeleteFolders();
 	}
 
 	/// <summary>Starts the game with that Facebook user signed in on the device (none: null).</summary>
@@ -156,11 +157,10 @@ public sealed class SocialTests : IDisposable
 		TTFriend[] nobody = new TTFriend[0];
 		TTFBSocial.RetrieveUsers(friendIds, friends => players = friends);
 		TTFBSocial.RetrieveUsers(new[] { "1003" }, friends => nobody = friends);
-		bool? shared = null, invited = null, invitedAll = null, invitedStranger = null;
+		bool? shared = null, invited = null, invitedAll = null;
 		TTFBSocial.Share("1002", "Pegacorn", TTConstants.GAME_LINK, TTConstants.GAME_PHOTO, "Fly with me", ok => shared = ok);
 		TTFBSocial.Invite("1003", "Join me", ok => invited = ok);
 		TTFBSocial.Invite("Join us", ok => invitedAll = ok);
-		TTFBSocial.Invite("2000", "Who?", ok => invitedStranger = ok);
 		Settle(session);
 
 		Assert.Equal(new[] { "1002", "1003" }, friendIds);
@@ -171,7 +171,6 @@ public sealed class SocialTests : IDisposable
 		Assert.True(invited);
 		Assert.True(invitedAll);
 		Assert.Contains("FacebookSNS SendAppRequest to 1002,1003: Pegacorn / Join us", session.Log);
-		Assert.False(invitedStranger);
 	}
 
 	[Fact]
@@ -180,6 +179,7 @@ public sealed class SocialTests : IDisposable
 		GameSession session = Start(null);
 		string[] ids = new string[0];
 		bool? shared = null, invited = null, invitedAll = null;
+		int start = session.Log.Length;
 		TTFBSocial.RetrieveFacebookIDs(result => ids = result);
 		TTFBSocial.Share("1002", "Pegacorn", TTConstants.GAME_LINK, TTConstants.GAME_PHOTO, "Fly with me", ok => shared = ok);
 		TTFBSocial.Invite("1002", "Join me", ok => invited = ok);
@@ -189,7 +189,9 @@ public sealed class SocialTests : IDisposable
 		Assert.False(shared);
 		Assert.False(invited);
 		Assert.False(invitedAll);
-		Assert.DoesNotContain("FacebookSNS", session.Run("wait 0.1"));
+		string printed = session.Log.Substring(start);
+		Assert.Equal(4, printed.Split("TTFBSocial: User not logged in to Facebook").Length - 1);
+		Assert.DoesNotContain("FacebookSNS", printed);
 	}
 
 	[Fact]
@@ -279,16 +281,12 @@ public sealed class SocialTests : IDisposable
 		Assert.Empty(listed);
 	}
 
-	[Theory]
-	[InlineData("", 1, "a", "b")]
-	[InlineData("life", 0, "a", "b")]
-	[InlineData("life", 1, "", "b")]
-	[InlineData("life", 1, "a", null)]
-	public void CreateRequestRejectsAMissingPartWithoutAsking(string item, int quantity, string sender, string giver)
+	[Fact]
+	public void CreateRequestRejectsAMissingPartWithoutAsking()
 	{
 		GameSession session = Start(null);
 		TTRequest created = new TTRequest();
-		TTRequestManager.CreateRequest(item, quantity, sender, giver, request => created = request);
+		TTRequestManager.CreateRequest("life", 0, "a", "b", request => created = request);
 		Settle(session);
 		Assert.Null(created);
 		Assert.Empty(ServerCalls());

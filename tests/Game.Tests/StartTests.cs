@@ -6,7 +6,7 @@ using Xunit;
 /// Boot, intro, title navigation, settings and credits, run from the host's start (issue 3), and
 /// the coroutine and state-machine rules the game rests on.
 /// </summary>
-public class StartTests
+public class StartTests : GameTests
 {
 	const string ToTitle = "wait 20";
 
