@@ -693,6 +693,7 @@ public class GameController : MonoBehaviour {
 			case (2):
 			{
 				PlayerInfo.Instance.AddUnicornGoo(1);
+				PlayerInfo.Instance.SaveData();
 				_goo = PlayerInfo.Instance.unicornGoo;
 				PlaySound("sfxGoo");
 				if (PlayerInfo.Instance._characterSelected == 1)

@@ -454,6 +454,23 @@ public class RunTests : GameTests
 	}
 
 	[Fact]
+	public void GooPickedUpInARunIsKeptAfterAContinueAndARestart()
+	{
+		GameSession game = FirstRun(p => { p.extraLife = 1; p.unicornGoo = 2; p._acceptFreeLife = 1; });
+		PlayerInfo.Instance._introTutorialPlayed = 2;
+		PlayerInfo.Instance.SaveData();
+		game.Run(Entry);
+		// A goo drop, as a kill or the chest lets fall, just above the hero.
+		GameController.Instance.gooPrefab.Spawn(HeroAt + new Vector3(0, 60, 0), Quaternion.identity);
+		Assert.True(Until(game, () => PlayerInfo.Instance.unicornGoo == 3, 3));
+		game.Run("key D\nwait 2.5\npress " + Hud + "HUDContinue/ButtonYes\n" + Entry);
+		Assert.Equal("3", Shown(Hud + "HUDGoo/txtGoo"));
+
+		new GameSession(game.DataDir).Run("wait 1");
+		Assert.Equal(3, PlayerInfo.Instance.unicornGoo);
+	}
+
+	[Fact]
 	public void PauseHoldsTheRunResumeGoesOnAndQuitReturnsToTheTitleForANewRun()
 	{
 		GameSession game = FirstRun();
