@@ -586,53 +586,47 @@ public class shopItemClass : MonoBehaviour
 			break;
 		case 21://LikeFacebook
 			Application.OpenURL("http://facebook.com/Fentazagames");
-			// Every tap opens the page. A tap with the counter at 0 or below raises it and starts
-			// the reward. The counter is saved with the coins, so a repeat tap before they come
+			// Every tap opens the page. A tap with the counter at 0 or below starts the reward, which
+			// raises the counter with the coins and saves both, so a repeat tap before they come
 			// starts the reward over (BuyItem stops the waiting one).
 			if(PlayerInfo.Instance.likeFacebook <= 0)
 			{
-				PlayerInfo.Instance.likeFacebook ++;
-				StartCoroutine(Gift1000Gold());
+				StartCoroutine(Gift1000Gold(() => PlayerInfo.Instance.likeFacebook ++));
 			}
 			break;
 		case 22://FolowTwitter
 			Application.OpenURL("https://twitter.com/FentazaGames");
 			if(PlayerInfo.Instance.followTwitter <= 0)
 			{
-				PlayerInfo.Instance.followTwitter ++;
-				StartCoroutine(Gift1000Gold());
+				StartCoroutine(Gift1000Gold(() => PlayerInfo.Instance.followTwitter ++));
 			}
 			break;
 		case 23://SubscribeYoutube
 			Application.OpenURL("http://www.youtube.com/user/fentazagames");
 			if(PlayerInfo.Instance.subscribeYoutube <= 0)
 			{
-				PlayerInfo.Instance.subscribeYoutube ++;
-				StartCoroutine(Gift1000Gold());
+				StartCoroutine(Gift1000Gold(() => PlayerInfo.Instance.subscribeYoutube ++));
 			}
 			break;
 		case 24://DownloadGames
 			Application.OpenURL("https://play.google.com/store/apps/developer?id=Fentaza");
 			if(PlayerInfo.Instance.downloadGames <= 0)
 			{
-				PlayerInfo.Instance.downloadGames ++;
-				StartCoroutine(Gift1000Gold());
+				StartCoroutine(Gift1000Gold(() => PlayerInfo.Instance.downloadGames ++));
 			}
 			break;
 		case 25://LikeFacebook artist
 			Application.OpenURL("http://facebook.com/ExampleArtistMusic");
 			if(PlayerInfo.Instance.likeJojoFacebook <= 0)
 			{
-				PlayerInfo.Instance.likeJojoFacebook ++;
-				StartCoroutine(Gift1000Gold());
+				StartCoroutine(Gift1000Gold(() => PlayerInfo.Instance.likeJojoFacebook ++));
 			}
 			break;
 		case 26://FolowTwitter artist
 			Application.OpenURL("https://twitter.com/ExampleArtist");
 			if(PlayerInfo.Instance.followJojoTwitter <= 0)
 			{
-				PlayerInfo.Instance.followJojoTwitter ++;
-				StartCoroutine(Gift1000Gold());
+				StartCoroutine(Gift1000Gold(() => PlayerInfo.Instance.followJojoTwitter ++));
 			}
 			break;
 		case 27://Restore
@@ -720,10 +714,11 @@ public class shopItemClass : MonoBehaviour
 	/// Gifts the 1000 gold.
 	/// </summary>
 	/// <returns>The 1000 gold.</returns>
-	IEnumerator Gift1000Gold()
+	IEnumerator Gift1000Gold(System.Action raiseCounter)
 	{
 		// The coins arrive 5 seconds after the page opens, together with a sound.
 		yield return new WaitForSeconds(5.0f);
+		raiseCounter();
 		PlayerInfo.Instance.UseMoney(-1000);
 		EventsManager.UpdateCoinShopMenuMethod();
 		GameController.PlaySound("sfxItem");

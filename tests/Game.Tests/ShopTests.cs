@@ -267,8 +267,9 @@ public class ShopTests : GameTests
 	}
 
 	/// <summary>
-	/// A gift row opens its page and, 5 s after its last tap, gives 1000 coins once; a gift
-	/// left before its coins come is claimed again after a restart. The grid shop hears the new gold.
+	/// A gift row opens its page and, 5 s after its last tap, gives 1000 coins once, its counter
+	/// saved with them; two rows tapped one after another both pay. A gift left before its coins
+	/// come is claimed again after a restart. The grid shop hears the new gold.
 	/// </summary>
 	[Fact]
 	public void AGiftRowOpensItsPageAndGivesOneThousandCoinsOnce()
@@ -276,23 +277,24 @@ public class ShopTests : GameTests
 		GameSession left = new GameSession();
 		left.Run(ToShop + "\n" + SubscribeMenu + "\n" + Gift + "1\nwait 2\ntap UIShopMenu.onBackButtonClick\nwait 5");
 		Assert.Equal(0f, Player.gold);
+		Assert.Equal(0, PlayerPrefs.GetInt("LikeFacebook"));
 
 		GameSession game = new GameSession(left.DataDir);
 		game.Run(ToShop + "\n" + SubscribeMenu);
 		Assert.True(ShopData.Instance.itemList[3].isLocked);
-		Assert.Contains("OpenURL: http://facebook.com/Fentazagames", game.Run(Gift + "1\nwait 2\n" + Gift + "1\nwait 4"));
+		Assert.Contains("OpenURL: http://facebook.com/Fentazagames", game.Run(Gift + "1\nwait 2\n" + Gift + "1\n" + Gift + "2\nwait 4"));
 		Assert.Equal(0f, Player.gold);
 		game.Run("wait 2");
-		Assert.Equal(1000f, Player.gold);
-		Assert.Equal("1,000", GoldLabel);
-		Assert.Contains("UIShop/UICamera/Container/CoinFrame/TextCoin: 1000", Commands.Screen());
+		Assert.Equal(2000f, Player.gold);
+		Assert.Equal("2,000", GoldLabel);
+		Assert.Contains("UIShop/UICamera/Container/CoinFrame/TextCoin: 2000", Commands.Screen());
 		Assert.False(ShopData.Instance.itemList[3].isLocked);
-		Assert.Contains("OpenURL", game.Run("wait 4\n" + Gift + "1\nwait 6"));
-		Assert.Equal(1000f, Player.gold);
-		Assert.Equal(1, Player.likeFacebook);
-		// The claimed row is greyed; the others are not.
+		Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("LikeFacebook"), PlayerPrefs.GetInt("FollowTwitter") });
+		Assert.Contains("OpenURL", game.Run("wait 4\n" + Gift + "1\n" + Gift + "2\nwait 6"));
+		Assert.Equal(2000f, Player.gold);
+		// A claimed row is greyed; an unclaimed one is not.
 		Assert.Equal(new Color(0.7f, 0.7f, 0.7f), GiftRow(0)._frame.GetComponent<tk2dSprite>().color);
-		Assert.Equal(Color.white, GiftRow(1)._frame.GetComponent<tk2dSprite>().color);
+		Assert.Equal(Color.white, GiftRow(2)._frame.GetComponent<tk2dSprite>().color);
 	}
 
 	/// <summary>
