@@ -97,8 +97,7 @@ public class TTManager : TTSingletonMonoBehaviour<TTManager>
 	
 	public void ShowLeaderboard(string leaderboardId, Action doneCallback)
 	{
-		TTUIManager.Instance.LeaderboardExit = doneCallback;
-		TTUIManager.Instance.ShowLeaderboard(leaderboardId, 0);
+		ShowLeaderboard(leaderboardId, 0, doneCallback);
 	}
 	
 	public void ShowLeaderboard(string leaderboardId, int startingPage, Action doneCallback)
@@ -115,8 +114,7 @@ public class TTManager : TTSingletonMonoBehaviour<TTManager>
 	
 	public void CheckNotifications(Action doneCallback)
 	{
-		TTUIManager.Instance.CheckNotificationExit = doneCallback;
-		TTUIManager.Instance.ShowNotifications(0);
+		CheckNotifications(0, doneCallback);
 	}
 	
 	public void CheckNotifications(int startingPage, Action doneCallback)
@@ -127,8 +125,7 @@ public class TTManager : TTSingletonMonoBehaviour<TTManager>
 	
 	public void ShowRequestNotifications(string itemId, int quantity, Action doneCallback)
 	{
-		TTUIManager.Instance.RequestNotificationExit = doneCallback;
-		TTUIManager.Instance.ShowRequestNotifications(itemId, quantity, 0);
+		ShowRequestNotifications(0, itemId, quantity, doneCallback);
 	}
 	
 	/// <summary>
