@@ -97,7 +97,8 @@ public class TTManager : TTSingletonMonoBehaviour<TTManager>
 	
 	public void ShowLeaderboard(string leaderboardId, Action doneCallback)
 	{
-		ShowLeaderboard(leaderboardId, 0, doneCallback);
+		TTUIManager.Instance.LeaderboardExit = doneCallback;
+		TTUIManager.Instance.ShowLeaderboard(leaderboardId, 0);
 	}
 	
 	public void ShowLeaderboard(string leaderboardId, int startingPage, Action doneCallback)
@@ -114,7 +115,8 @@ public class TTManager : TTSingletonMonoBehaviour<TTManager>
 	
 	public void CheckNotifications(Action doneCallback)
 	{
-		CheckNotifications(0, doneCallback);
+		TTUIManager.Instance.CheckNotificationExit = doneCallback;
+		TTUIManager.Instance.ShowNotifications(0);
 	}
 	
 	public void CheckNotifications(int startingPage, Action doneCallback)
@@ -125,7 +127,8 @@ public class TTManager : TTSingletonMonoBehaviour<TTManager>
 	
 	public void ShowRequestNotifications(string itemId, int quantity, Action doneCallback)
 	{
-		ShowRequestNotifications(0, itemId, quantity, doneCallback);
+		TTUIManager.Instance.RequestNotificationExit = doneCallback;
+		TTUIManager.Instance.ShowRequestNotifications(itemId, quantity, 0);
 	}
 	
 	/// <summary>
