@@ -151,19 +151,20 @@ public class BackgroundManager : MonoBehaviour {
 		bpos3.y += speed;
 		
 		// A tile that falls below -1280 is placed 1280 above the tile it wraps onto, which keeps
-		// the three tiles stacked with no gap.
+		// the three tiles stacked with no gap. The tiles are read where they stand, as the
+		// Translate below moves all three.
 		if(bpos1.y < -1280) {
-			bpos1.y = bpos2.y + 1280;
+			bpos1.y = _backGround2.transform.position.y + 1280;
 			_backGround1.transform.position = bpos1;
 		}
 		if(bpos2.y < -1280) {
-			bpos2.y = bpos3.y + 1280;
+			bpos2.y = _backGround3.transform.position.y + 1280;
 			_backGround2.transform.position = bpos2;
 		}
 		if(bpos3.y < -1280) {
-			// This reads bpos1 after it may have wrapped above, so tile 3 lands above tile 1's new
+			// This reads tile 1 after it may have wrapped above, so tile 3 lands above tile 1's new
 			// spot.
-			bpos3.y = bpos1.y + 1280;
+			bpos3.y = _backGround1.transform.position.y + 1280;
 			_backGround3.transform.position = bpos3;
 		}
 		

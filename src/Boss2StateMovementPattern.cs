@@ -93,12 +93,12 @@ public class Boss2StateMovementPattern : FSMState
                 if( _rnd == 0)
                 {
                     boss.StopShootCoroutine("ShootBullet");
-                    boss.StartCoroutine( ShootBullet() );
+                    boss.StartShootCoroutine( ShootBullet() );
                 }
                 else
                 {
                     boss.StopShootCoroutine("ShootBulletB");
-                    boss.StartCoroutine( ShootBulletB() );
+                    boss.StartShootCoroutine( ShootBulletB() );
                 }
 				mvAttack.gotoAndPlay(17);
 			}

@@ -69,6 +69,7 @@ public class BossClass : FSMSystem
     [HideInInspector]
     public int moveType;
     private bool _isFlashing;
+    private IEnumerator _flash;
 
     [HideInInspector]
     public float _speed = -600;
@@ -114,13 +115,19 @@ public class BossClass : FSMSystem
         bossMv = mv.movieClip.getChildByName<pumpkin.display.MovieClip>("idle");
     }
 
+    private System.Collections.IEnumerator _shoot;
     public void StartShootCoroutine( System.Collections.IEnumerator shoot )
     {
+        _shoot = shoot;
         StartCoroutine( shoot );
     }
+    /// <summary>
+    /// Stops the volley started last through StartShootCoroutine. A coroutine started from an
+    /// IEnumerator is not stopped by its name.
+    /// </summary>
     public void StopShootCoroutine( string shootCoroutineName )
     {
-        StopCoroutine( shootCoroutineName );
+        if ( _shoot != null ) StopCoroutine( _shoot );
     }
 
     private void SetupEnemyAttribute()
@@ -362,9 +369,10 @@ public class BossClass : FSMSystem
         // Color is reset before restarting so an interrupted flash cannot leave the boss red.
         _isFlashing = false;
         mv.movieClip.colorTransform = new Color(1, 1, 1, 1);
-        StopCoroutine("Flash");
+        if (_flash != null) StopCoroutine(_flash);
         // 50 * 0.001 gives a 0.05 s flash that switches color every 0.02 s.
-        StartCoroutine(Flash(50 * 0.001f, 0.02f));
+        _flash = Flash(50 * 0.001f, 0.02f);
+        StartCoroutine(_flash);
 
         if (health <= 0)
         {
@@ -432,7 +440,7 @@ public class BossClass : FSMSystem
         while (elapsedTime < time)
         {
             mv.movieClip.colorTransform = colors[index % 2];
-            elapsedTime += Time.deltaTime;
+            elapsedTime += intervalTime;
             index++;
             yield return new WaitForSeconds( intervalTime );
         }

@@ -89,6 +89,8 @@ public class Bullet : MonoBehaviour
 	protected virtual void OnDisable ()
 	{
 		StopAllCoroutines ();
+		// The flight runs on TTCoroutineManager, so a bullet recycled mid-flight ends it here.
+		TTCoroutineManager.DestroyCoroutine (crShoot);
 		EventsManager.onChangeGameStateEvent -= HandleonChangeGameStateEvent;
 	}
 	

@@ -348,14 +348,13 @@ public class EnemyClass : FSMSystem
     }
     protected IEnumerator Flash(float time, float intervalTime)
     {
-        // Time advances by Time.deltaTime per pass, not by the interval. At 60 fps, 0.05 s gives
-        // about three white/red swaps.
+        // Time advances by the interval per pass, so 0.05 s at 0.02 s gives three white/red swaps.
         float elapsedTime = 0;
         int index = 0;
         while (elapsedTime < time)
         {
             mv.movieClip.colorTransform = colors[index % 2];
-            elapsedTime += Time.deltaTime;
+            elapsedTime += intervalTime;
             index++;
             yield return new TTCoroutineManager.WaitForSeconds(intervalTime);
         }

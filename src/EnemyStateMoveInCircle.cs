@@ -202,6 +202,7 @@ public class EnemyStateMoveInCircle : FSMState
 				EventsManager.SpawnEnemyBulletTrigger(this.enemy.transform.position + new Vector3(50f, 0f, 0f), new Vector3(0f, 0f, 0f), this.enemy._bulletType, this.enemy._bulletSpeed);
 				EventsManager.SpawnEnemyBulletTrigger(this.enemy.transform.position + new Vector3(0f, 0f, 0f), new Vector3(0f, 0f, 0f), this.enemy._bulletType, this.enemy._bulletSpeed);
 			}
+			this.enemy._bulletAmmo--;
 			yield return new TTCoroutineManager.WaitForSeconds(this.enemy._shootDelay);
 		}
 		yield break;

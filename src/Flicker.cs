@@ -38,7 +38,7 @@ public class Flicker : MonoBehaviour {
         while (elapsedTime < time)
         {
             mv.movieClip.colorTransform = colors[index % 2];
-            elapsedTime += Time.deltaTime;
+            elapsedTime += intervalTime;
             index++;
             yield return new WaitForSeconds(intervalTime);
         }

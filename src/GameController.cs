@@ -779,7 +779,7 @@ public class GameController : MonoBehaviour {
 	}
 	private void HandleonPowerUpRemoveFromStage (int type)
 	{
-		// Zeroing a count lets that item drop again. Type 4 resets nothing here.
+		// Zeroing a count lets that item drop again.
 		switch (type){
 			case (1):
 			{
@@ -798,6 +798,7 @@ public class GameController : MonoBehaviour {
 			}
 			case (4):
 			{
+				_shieldUpSpawnCount = 0;
 				break;
 			}
 		}
@@ -921,7 +922,8 @@ public class GameController : MonoBehaviour {
 					MoPubAndroid.showInterstitalAd();
 				}
 				
-				break;
+				// Returns early because the EndGame change above has already set the state.
+				return;
 			}
 			case (GameState.EndGame):
 			{
@@ -994,7 +996,7 @@ public class GameController : MonoBehaviour {
 			_magnetUpSpawnCount ++;
 			
 		}
-		else if ( rnd > 92 && _powerUpSpawnCount ==0 && !heroClass.IsShield && !heroClass.PegacornMode) {
+		else if ( rnd > 92 && _shieldUpSpawnCount ==0 && !heroClass.IsShield && !heroClass.PegacornMode) {
 			ObjectPoolExtensions.Spawn<ShieldPwClass>( shieldPwPrefab, trn.position, trn.rotation);
 			_shieldUpSpawnCount ++;
 		}
@@ -1050,7 +1052,7 @@ public class GameController : MonoBehaviour {
 			_magnetUpSpawnCount ++;
 			
 		}
-		else if ( rnd > 96 && _powerUpSpawnCount ==0 && !heroClass.IsShield && !heroClass.PegacornMode) {
+		else if ( rnd > 96 && _shieldUpSpawnCount ==0 && !heroClass.IsShield && !heroClass.PegacornMode) {
 			ObjectPoolExtensions.Spawn<ShieldPwClass>( shieldPwPrefab, trn.position, trn.rotation);
 			_shieldUpSpawnCount ++;
 
@@ -2114,7 +2116,7 @@ public class GameController : MonoBehaviour {
 	}
 	
 	IEnumerator spawnEnemyTypeC(){
-		int rnd = UnityEngine.Random.Range(0,9);
+		int rnd = UnityEngine.Random.Range(0,6);
 		_enemySpawnCounter = 3f;
 		Debug.Log ("_enemyTypeCCount Count  " +_enemyTypeCCount);
 		
@@ -2195,16 +2197,16 @@ public class GameController : MonoBehaviour {
 		
 		switch (type){
 			case (1):{
-				dash = 100;
+				dash = DistanceManager.Distance + 100;
 				break;
 			}
 			
 			case (2):{
-				dash = 200;
+				dash = DistanceManager.Distance + 200;
 				break;
 			}
 			case (3):{
-				dash = 300;
+				dash = DistanceManager.Distance + 300;
 				break;
 			}
 		}

@@ -98,13 +98,12 @@ public class GameOverScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// GameController leaves its state at SaveEndGame under this screen. EndGame is recorded first,
-	/// so the leaderboard's Back returns here instead of saving the run again.
+	/// The state under this screen is EndGame, so the leaderboard's Back returns here instead of
+	/// saving the run again.
 	/// </summary>
 	public void OnClickLeaderBoard()
 	{
 		GameController.PlaySound("sfxButton");
-		GameController.CurrentGameState = GameController.GameState.EndGame;
 		EventsManager.ChangeGameState(GameController.GameState.LeaderBoard);
 	}
 }

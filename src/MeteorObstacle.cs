@@ -169,6 +169,7 @@ public class MeteorObstacle : EntityClass {
 			} else {
 				this._meteor.transform.localPosition = this._tempPos;
 			}
+			yield return new TTCoroutineManager.WaitForSeconds(0);
 		}
 
 		yield return new TTCoroutineManager.WaitForSeconds(0.01f);

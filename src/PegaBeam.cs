@@ -72,7 +72,8 @@ public class PegaBeam : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// On start the beam appears after 1.5 s; on end it is hidden immediately.
+	/// On start the beam appears after 1.5 s; on end it is hidden immediately, and a beam still
+	/// waiting to appear is stopped.
 	/// </summary>
 	private void HandleonChangePegacornMode (bool value) {
 		
@@ -81,6 +82,7 @@ public class PegaBeam : MonoBehaviour
 		if (value) {
 			StartCoroutine (shootPegaCornBeam ());
 		} else {
+			StopAllCoroutines ();
 			_mv.movieClip.stop ();
 			_mr.enabled = false;
 		}

@@ -22,17 +22,17 @@ public class ProbClass : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A row is returned when the roll is at or below the summed weights of the rows before it. Any
-	/// roll beyond all those sums yields sprite 39.
+	/// A row is returned when the roll is at or below the summed weights of the rows up to and
+	/// including it. Any roll beyond the sum of all rows yields sprite 39.
 	/// </summary>
 	private int GetRandomSideSprite(ArrayList[] sideProp) {
 		int log = 0;
 		int rnd = Random.Range(0, 101);
 		for (int i = 0; i < sideProp.Length; i++) {
+			log += (int)sideProp[i][1];
 			if (rnd <= log) {
 				return (int)sideProp[i][0];
 			}
-			log += (int)sideProp[i][1];
 		}
 		return 39;
 	}

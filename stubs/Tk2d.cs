@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A sprite: its colour. Nothing reads the sprite id, so SetSprite keeps none.</summary>
+/// <summary>A sprite: its colour and sprite id.</summary>
 public class tk2dBaseSprite : MonoBehaviour
 {
 	[SerializeField]
@@ -18,8 +18,11 @@ public class tk2dBaseSprite : MonoBehaviour
 		set { _color = value; }
 	}
 
+	public int spriteId { get; private set; }
+
 	public void SetSprite(int newSpriteId)
 	{
+		spriteId = newSpriteId;
 	}
 }
 

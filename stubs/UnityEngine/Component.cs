@@ -56,6 +56,8 @@ namespace UnityEngine
 		// Stops only the coroutines that were started by that method name, and none is started by name here.
 		public void StopCoroutine(string methodName) { }
 
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
+
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 }

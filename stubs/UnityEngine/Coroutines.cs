@@ -66,6 +66,13 @@ namespace UnityEngine
 			foreach (Coroutine co in owner.m_Coroutines.ToArray()) Stop(co);
 		}
 
+		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			if (owner.m_Coroutines == null) return;
+			foreach (Coroutine co in owner.m_Coroutines.ToArray())
+				if (co.m_Routine == routine) Stop(co);
+		}
+
 		static void Stop(Coroutine co)
 		{
 			if (co.m_Done) return;

@@ -110,6 +110,11 @@ public class ProgressTests : GameTests
 		Assert.Equal(3, MissionManager.MissionData.GetLength(0));
 		Assert.Equal(3, Enumerable.Range(0, 3).Select(i => MissionManager.MissionData[i, 1]).Distinct().Count());
 		Assert.Equal(0, MissionManager.Instance.CheckMission());
+		// Each mission's goal is the number its title gives.
+		Assert.All(MissionManager.MissionList, m => Assert.Contains(" " + m[6] + " ", (string)m[2]));
+		// Earlier runs travelled 1950 m, so this run completes "Travel 2000 Meter" (one of seed 7's three).
+		MissionManager.MissionCounters[5] = 1950;
+		MissionManager.Instance.SaveMissionCounter();
 
 		game.Run(FirstRun);
 		Survive(game, 50);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,9 +25,9 @@ public class RunTests : GameTests
 	/// A first launch: the intro, then Start on the title screen and the four tutorial pages into
 	/// the run. setup changes the saved player first (what the shop would have sold).
 	/// </summary>
-	static GameSession FirstRun(Action<PlayerInfo> setup = null)
+	static GameSession FirstRun(Action<PlayerInfo> setup = null, string seed = "7")
 	{
-		GameSession game = new GameSession();
+		GameSession game = new GameSession(null, seed);
 		game.Run("wait 20");
 		if (setup != null) {
 			setup(PlayerInfo.Instance);
@@ -187,6 +188,9 @@ public class RunTests : GameTests
 		game.Run("wait 10");
 		Assert.InRange(DistanceManager.Distance - start, 49f, 51f);
 		Assert.Equal(Mathf.Round(DistanceManager.Distance).ToString(), Shown(Hud + "HUDDistance/txtDistance"));
+		// Road props take their sprite by the weights of its table: 11 (30) before 18, 19, 20 (5 each).
+		int[] road = Active<ProbClass>().Where(p => Mathf.Abs(p.transform.position.x) <= 200).Select(p => p.GetComponent<tk2dSprite>().spriteId).ToArray();
+		Assert.True(road.Count(id => id == 11) > road.Count(id => id >= 18 && id <= 20));
 		Assert.True(Until(game, () => DistanceManager.Distance >= 100, 12));
 		game.Run("wait 0.1");
 		Assert.Equal(2, DistanceManager.Instance._stagePart);
@@ -210,7 +214,14 @@ public class RunTests : GameTests
 		Assert.True(Until(game, () => (meteor = Active<MeteorObstacle>().FirstOrDefault()) != null, 20));
 		Transform rock = meteor.transform.FindChild("Meteor");
 		Assert.True(rock.localPosition.y > 0);
-		Assert.True(Until(game, () => rock.localPosition.y == 0, 3));
+		// The rock drops frame by frame, not at once.
+		HashSet<float> heights = new HashSet<float>();
+		for (int frame = 0; frame < 180 && rock.localPosition.y > 0; frame++) {
+			Engine.Frame();
+			heights.Add(rock.localPosition.y);
+		}
+		Assert.Equal(0f, rock.localPosition.y);
+		Assert.True(heights.Count > 3);
 		Assert.True(meteor.OnScreen);
 	}
 
@@ -218,12 +229,12 @@ public class RunTests : GameTests
 	/// Up to the first boss fast: a 300 m dash (shop-bought) and fire level 4 (40 a shot); the hero
 	/// is kept alive by the debug god mode.
 	/// </summary>
-	static GameSession ToFirstBoss(out float bossAt)
+	static GameSession ToFirstBoss(out float bossAt, string seed = "7")
 	{
 		GameSession game = FirstRun(p => {
 			p.dash1 = 3;
 			p.bulletDamageLevel = 4;
-		});
+		}, seed);
 		bossAt = DistanceManager.Instance._nextBossIn;
 		heroClass.Instance._godMode = true;
 		game.Run(Entry + "\n" + DashButton);
@@ -238,6 +249,10 @@ public class RunTests : GameTests
 		GameSession game = ToFirstBoss(out bossAt);
 		Assert.InRange(DistanceManager.Distance, bossAt, bossAt + 1);
 		Assert.InRange(bossAt, 500, 650);
+		// The background's three tiles, wrapped many times on the way, still stand 1280 apart.
+		float[] tiles = Enumerable.Range(1, 3).Select(i => GameObject.Find("BackgroundQuad" + i).transform.position.y).OrderBy(y => y).ToArray();
+		Assert.Equal(1280f, tiles[1] - tiles[0], 0);
+		Assert.Equal(1280f, tiles[2] - tiles[1], 0);
 		BossClass boss = Assert.Single(Active<BossFlyingCyclop>());
 		Assert.Equal("DANGER!", Shown(Hud + "HUDDanger/SpriteDanger"));
 		Assert.Null(Shown(Hud + "HUDBossHealthBar"));
@@ -264,13 +279,13 @@ public class RunTests : GameTests
 	public void AfterTheBossTheChestFliesInAndShotDropsItsPrize()
 	{
 		float bossAt;
-		GameSession game = ToFirstBoss(out bossAt);
+		GameSession game = ToFirstBoss(out bossAt, "3");
 		Assert.True(Until(game, () => !GameController.BossFight, 60));
 		FlyingChest chest = null;
 		Assert.True(Until(game, () => (chest = Active<FlyingChest>().FirstOrDefault()) != null, 1));
 		Assert.InRange(Mathf.Abs(chest.transform.position.x), 470f, 500f);
 		Assert.True(Until(game, () => chest.IsDead(), 10));
-		// The roll (seed 7) gives goo, which falls onto the hero.
+		// The roll (seed 3) gives goo, which falls onto the hero.
 		Assert.True(Until(game, () => PlayerInfo.Instance.unicornGoo == 1, 5));
 		Assert.Equal("1", Shown(Hud + "HUDGoo/txtGoo"));
 		// The next stage starts 5 s after the last boss explosion; its cloud ends the safe region.
@@ -392,16 +407,25 @@ public class RunTests : GameTests
 		GameSession game = FirstRun(p => p.dash1 = 1);
 		game.Run(Entry);
 		Assert.Equal("DASH", Shown("UIHUD/UICamera/Anchor (LowerCenter)/HUDDashButton/Label"));
+		float from = DistanceManager.Distance;
 		game.Run(DashButton);
 		Assert.True(heroClass.IsDash);
 		Assert.Equal(5000f, GameController.Speed);
 		Assert.Equal(0, PlayerPrefs.GetInt("Dash1"));
 		Assert.Null(Shown("UIHUD/UICamera/Anchor (LowerCenter)/HUDDashButton/Label"));
 		game.Run("wait 1");
-		Assert.InRange(DistanceManager.Distance, 45f, 60f);
+		Assert.InRange(DistanceManager.Distance - from, 45f, 60f);
 		Assert.True(Until(game, () => !heroClass.IsDash, 2));
-		Assert.InRange(DistanceManager.Distance, 100f, 101f);
+		Assert.InRange(DistanceManager.Distance - from, 100f, 101f);
 		Assert.Equal(450f, GameController.Speed);
+
+		// A dash bought for stage 2 and taken after the free life's entry, past 100 m, runs 200 m on.
+		PlayerInfo.Instance.dash1 = 2;
+		game.Run("key D\nwait 2.5\npress " + Hud + "HUDFreeLife/ButtonYes\n" + Entry);
+		from = DistanceManager.Distance;
+		game.Run(DashButton);
+		Assert.True(Until(game, () => !heroClass.IsDash, 6));
+		Assert.InRange(DistanceManager.Distance - from, 200f, 202f);
 	}
 
 	[Fact]
