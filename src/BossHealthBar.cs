@@ -38,6 +38,7 @@ public class BossHealthBar : MonoBehaviour
     }
     private void HandleonHideBossHealthBarEvent()
     {
+        _mr = GetComponent<MeshRenderer>();
         _mr.enabled = false;
         ResetHealthBar();
     }
@@ -46,6 +47,7 @@ public class BossHealthBar : MonoBehaviour
     {
         // Reset before showing so the previous fight's width never appears.
         ResetHealthBar();
+        _mr = GetComponent<MeshRenderer>();
         _mr.enabled = true;
     }
     

@@ -13,6 +13,8 @@ public class NewAchievementNotification : MonoBehaviour
     }
     void OnEnable()
     {
+        // Fetched here too: a handler subscribed below can run before Start.
+        _ms = GetComponent<MeshRenderer>();
         EventsManager.onChangeGameStateEvent += HandleonChangeGameStateEvent;
         EventsManager.onShowNewAchievementNotificationEvent +=  HandleonShowNewAchievementNotificationEvent;
 

@@ -291,13 +291,13 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 				HTTPRequest request = new HTTPRequest (new Uri ("https://baas.kinvey.com/user/YOUR_KINVEY_APP_ID"), HTTPMethods.Post, (origin, response) => {
 					// 206 means the identity already belongs to an account, so a regular login
 					// follows to obtain the token.
-					if (response.StatusCode == 206) {
+					if (response != null && response.StatusCode == 206) {
 						Debug.Log ("TTFBLogin: Facebook linked");
 
 						// goes to login to server - as usual
 						parent.GoToState (parent.s_LoginToServer);
 
-					} else if (response.StatusCode == 201) {
+					} else if (response != null && response.StatusCode == 201) {
 						// 201 means a new account was created. Its response already carries the id
 						// and auth token, so LoginToServer is skipped.
 						JsonData data2 = JsonMapper.ToObject (response.DataAsText);
@@ -312,7 +312,7 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 						parent.GoToState (parent.s_UpdateUserData);
 					
 					} else {
-						Debug.LogError ("TTFBLogin: Link Facebook returned wrong status code (" + response.StatusCode + ")");
+						Debug.LogError ("TTFBLogin: Link Facebook returned wrong status code (" + (response != null ? response.StatusCode.ToString () : "no answer") + ")");
 						parent.CompleteLogin (false);
 					}
 				});
@@ -362,8 +362,8 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 
 			// logs in to server
 			HTTPRequest request = new HTTPRequest (new Uri ("https://baas.kinvey.com/user/YOUR_KINVEY_APP_ID/login"), HTTPMethods.Post, (origin, response) => {
-				// Any status other than 200 ends the chain as a failed login.
-				if (response.StatusCode == 200) {
+				// Any status other than 200, or no answer, ends the chain as a failed login.
+				if (response != null && response.StatusCode == 200) {
 					JsonData data2 = JsonMapper.ToObject (response.DataAsText);
 
 					// register user session data
@@ -377,7 +377,7 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 					parent.GoToState (parent.s_UpdateUserData);
 
 				} else {
-					Debug.LogError ("TTFBLogin: Login to server returned wrong status code (" + response.StatusCode + ")");
+					Debug.LogError ("TTFBLogin: Login to server returned wrong status code (" + (response != null ? response.StatusCode.ToString () : "no answer") + ")");
 					parent.CompleteLogin (false);
 				}
 			});
@@ -406,7 +406,7 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 			facebookData.Add ("email", parent.currentUser.Email);
 			facebookData.Add ("gender", parent.currentUser.Gender);
 			// Sent as month/day/year, so 1 January 1970 becomes 01/01/1970.
-			facebookData.Add ("birthday", parent.currentUser.Birthday.ToString ("MM/dd/yyyy"));
+			facebookData.Add ("birthday", parent.currentUser.Birthday.ToString ("MM/dd/yyyy", CultureInfo.InvariantCulture));
 			facebookData.Add ("location", parent.currentUser.Location);
 			facebookData.Add ("locale", parent.currentUser.Locale);
 			facebookData.Add ("photoURL", parent.currentUser.PhotoURL);
@@ -421,12 +421,12 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 
 			// Needs ObjectID and sessionToken, which both preceding states set before coming here.
 			HTTPRequest request = new HTTPRequest (new Uri ("https://baas.kinvey.com/user/YOUR_KINVEY_APP_ID/" + parent.currentUser.ObjectID), HTTPMethods.Put, (origin, response) => {
-				if (response.StatusCode == 200) {
+				if (response != null && response.StatusCode == 200) {
 					Debug.Log ("TTFBLogin: User data updated");
 					parent.CompleteLogin (true);
 
 				} else {
-					Debug.LogError ("TTFBLogin: Update user data returned wrong status code (" + response.StatusCode + ")");
+					Debug.LogError ("TTFBLogin: Update user data returned wrong status code (" + (response != null ? response.StatusCode.ToString () : "no answer") + ")");
 					parent.CompleteLogin (false);
 				}
 			});

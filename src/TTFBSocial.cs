@@ -100,7 +100,7 @@ public static class TTFBSocial
 		// 500, so 800 IDs yield a different random 500 on each call. The IDs are sent as a JSON
 		// array under friendIds.
 		HTTPRequest request = new HTTPRequest (new Uri ("https://baas.kinvey.com/user/YOUR_KINVEY_APP_ID/" + TTLoginManager.User.ObjectID + "?query={\"friendIds\":" + JsonMapper.ToJson ((facebookIDs.Length > 499 ? facebookIDs.OrderBy (x => Guid.NewGuid ()).Take (500).ToArray () : facebookIDs)) + "}"), HTTPMethods.Get, (origin, response) => {
-			if (response.StatusCode == 200) {
+			if (response != null && response.StatusCode == 200) {
 				List<TTFriend> friends = new List<TTFriend> ();
 
 				// The body is expected to be a JSON array of user documents, each parsed by the
@@ -117,7 +117,7 @@ public static class TTFBSocial
 					callback (friends.ToArray ());
 				}
 
-			} else if (response.StatusCode == 204) {
+			} else if (response != null && response.StatusCode == 204) {
 				// 204 means none of the IDs matched a user. It is reported as null, like an error.
 				Debug.LogWarning ("TTFBSocial: No user associated with such Facebook IDs");
 
@@ -126,7 +126,7 @@ public static class TTFBSocial
 				}
 
 			} else {
-				Debug.LogError ("TTFBSocial: Bad status code in retrieving user IDs (" + response.StatusCode + ")");
+				Debug.LogError ("TTFBSocial: Bad status code in retrieving user IDs (" + (response != null ? response.StatusCode.ToString () : "no answer") + ")");
 
 				if (callback != null) {
 					callback (null);

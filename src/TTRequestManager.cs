@@ -44,7 +44,7 @@ public static class TTRequestManager
 														 // The body is parsed twice: once here to read the
 														 // status, then again by the TTInventory constructor
 														 // from the raw text.
-														 if (response.StatusCode == 200)
+														 if (response != null && response.StatusCode == 200)
 			                                             {
 			                                                JsonData jsonReturns = JsonMapper.ToObject(response.DataAsText);
 															if((string)jsonReturns["status"] == "active")
@@ -64,7 +64,7 @@ public static class TTRequestManager
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(null);
 														 }
@@ -87,7 +87,7 @@ public static class TTRequestManager
 		HTTPRequest request = new HTTPRequest(new System.Uri(TTConstants.API_URL + "/appdata/" + TTConstants.API_KEY + "/inventory?query={\"game._id\":\"" + TTConstants.GAME_ID + "\"}"), HTTPMethods.Get,
 		                                          delegate(HTTPRequest origin, HTTPResponse response)
 		                                          {
-														 if (response.StatusCode == 200)
+														 if (response != null && response.StatusCode == 200)
 			                                             {	
 			                                                JsonData jsonReturns = JsonMapper.ToObject(response.DataAsText);
 															List<TTInventory> inventoryItems = new List<TTInventory>();
@@ -115,7 +115,7 @@ public static class TTRequestManager
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(null);
 														 }
@@ -156,7 +156,7 @@ public static class TTRequestManager
 		                                                     "&sort={\"_kmd.lmt\":-1}&resolve=item,sender,giver"), HTTPMethods.Get,
 		                                          delegate(HTTPRequest origin, HTTPResponse response)
 		                                          {
-														 if (response.StatusCode == 200)
+														 if (response != null && response.StatusCode == 200)
 			                                             {	
 			                                                JsonData jsonReturns = JsonMapper.ToObject(response.DataAsText);
 															List<TTRequest> requests = new List<TTRequest>();
@@ -179,14 +179,15 @@ public static class TTRequestManager
 															// returned, or null if the cleanup delete fails.
 															CleanRequests(requests, delegate(TTRequest[] cleanedRequests)
             		                                        {	
-																Debug.Log ("TTRequestManager: " + cleanedRequests.Length + " Requests retrieved");
+																if (cleanedRequests != null)
+																	Debug.Log ("TTRequestManager: " + cleanedRequests.Length + " Requests retrieved");
 				                                                if (callback != null)
 				                                                    callback (cleanedRequests);
 															}); 
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(null);
 														 }
@@ -271,7 +272,7 @@ public static class TTRequestManager
 		                                          delegate(HTTPRequest origin, HTTPResponse response)
 		                                          {
 														 // Both 200 and 201 count as a successful create.
-														 if (response.StatusCode == 200 || response.StatusCode == 201)
+														 if (response != null && (response.StatusCode == 200 || response.StatusCode == 201))
 			                                             {
 			                                                JsonData jsonReturns = JsonMapper.ToObject(response.DataAsText);
 															// The create response carries unresolved references,
@@ -291,7 +292,7 @@ public static class TTRequestManager
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(null);
 														 }
@@ -328,7 +329,7 @@ public static class TTRequestManager
 		HTTPRequest request = new HTTPRequest(new System.Uri(TTConstants.API_URL + "/appdata/" + TTConstants.API_KEY + "/request/" + requestId), HTTPMethods.Put,
 		                                          delegate(HTTPRequest origin, HTTPResponse response)
 		                                          {
-														 if (response.StatusCode == 200)
+														 if (response != null && response.StatusCode == 200)
 			                                             {
 				                                            Debug.Log ("TTRequestManager: Request accepted successfully");
 			                                                if (callback != null)
@@ -336,7 +337,7 @@ public static class TTRequestManager
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(false);
 														 }
@@ -370,7 +371,7 @@ public static class TTRequestManager
 		HTTPRequest request = new HTTPRequest(new System.Uri(TTConstants.API_URL + "/appdata/" + TTConstants.API_KEY + "/request/" + requestId), HTTPMethods.Put,
 		                                          delegate(HTTPRequest origin, HTTPResponse response)
 		                                          {
-														 if (response.StatusCode == 200)
+														 if (response != null && response.StatusCode == 200)
 			                                             {
 				                                            Debug.Log ("TTRequestManager: Request denied successfully");
 			                                                if (callback != null)
@@ -378,7 +379,7 @@ public static class TTRequestManager
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(false);
 														 }
@@ -412,7 +413,7 @@ public static class TTRequestManager
 		HTTPRequest request = new HTTPRequest(new System.Uri(TTConstants.API_URL + "/appdata/" + TTConstants.API_KEY + "/request/" + requestId), HTTPMethods.Put,
 		                                          delegate(HTTPRequest origin, HTTPResponse response)
 		                                          {
-														 if (response.StatusCode == 200)
+														 if (response != null && response.StatusCode == 200)
 			                                             {
 				                                            Debug.Log ("TTRequestManager: Request redeemed successfully");
 			                                                if (callback != null)
@@ -420,7 +421,7 @@ public static class TTRequestManager
 		                                                 }
 														 else
 														 {
-															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + response.StatusCode + ")");
+															Debug.LogError ("TTRequestManager: Bad status code in retrieving leaderboard (" + (response != null ? response.StatusCode.ToString() : "no answer") + ")");
 			                                                if (callback != null)
 			                                                    callback(false);
 														 }
@@ -477,7 +478,7 @@ public static class TTRequestManager
 			                                                     "{\"_id\":{\"$in\":" + JsonMapper.ToJson(toBeDeleted) + "}}"), HTTPMethods.Delete,
 			                                      delegate(HTTPRequest origin, HTTPResponse response)
 			                                      {
-														if (response.StatusCode == 200)
+														if (response != null && response.StatusCode == 200)
 														{
 															Debug.Log ("TTRequestManager: Requests cleaned");
 			                                                if (callback != null)

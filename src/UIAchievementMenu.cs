@@ -120,7 +120,7 @@ public class UIAchievementMenu : MonoBehaviour
 	void DisableEndingButton()
 	{
 		_frameEnding.GetComponent<tk2dSprite>().SetSprite(35);
-		_frameEnding.GetComponent<tk2dSprite>().color = new Color(174,0,133);
+		_frameEnding.GetComponent<tk2dSprite>().color = new Color(174/255f,0,133/255f);
 		_txtInfo.GetComponent<MeshRenderer>().enabled = true;
 		_txtTitle.GetComponent<MeshRenderer>().enabled = false;
 	}

@@ -44,6 +44,7 @@ public class UIHUD : MonoBehaviour {
 
     private MovieClipBehaviour pegaButtonMv;
     private GameObject dashbtn;
+    private TTCoroutineBase dashbtnTimer;
     private tk2dUIItem dashButtonItem;
 
     //hud power up
@@ -325,9 +326,10 @@ public class UIHUD : MonoBehaviour {
         if (PlayerInfo.Instance.dash1 > 0 && heroClass.IsEnter)
         {
             dashbtn.SetActive(true);
-            // Each show starts its own 5 s timer. Earlier timers are not cancelled when the button
-            // is shown again.
-            TTCoroutineManager.StartCoroutine(HideDashButtonTimer());
+            // Each show starts a new 5 s timer and cancels the earlier one, so a show again gets
+            // its full 5 s.
+            TTCoroutineManager.DestroyCoroutine(dashbtnTimer);
+            dashbtnTimer = TTCoroutineManager.StartCoroutine(HideDashButtonTimer());
         }
     }
 

@@ -100,6 +100,7 @@ public class UIIntro : MonoBehaviour
         if (mv == null)
         {
             mv = mvIntro.movieClip;
+            if (mv == null) return;
         }
 
         // Every check compares one exact child frame with ==. A cue fires only if Update runs

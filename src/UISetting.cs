@@ -152,8 +152,9 @@ public class UISetting : MonoBehaviour
         }
     }
     /// <summary>
-    /// Turning sound off also calls AudioController.StopAll. The button sound plays only when
-    /// turning sound on.
+    /// Turning sound off also calls AudioController.StopAll, which stops the music too, so the title
+    /// music starts again (PlayMusic plays only while music is on). The button sound plays only
+    /// when turning sound on.
     /// </summary>
     void onSoundButtonClick()
     {
@@ -163,6 +164,7 @@ public class UISetting : MonoBehaviour
             buttonSoundOff.SetActive(true);
             GameController.IsSoundOn = false;
             AudioController.StopAll();
+            GameController.PlayMusic("msxTitleScreen");
         }
         else
         {

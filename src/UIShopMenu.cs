@@ -291,7 +291,7 @@ public class UIShopMenu : MonoBehaviour {
             if (scrollCoinMenu.transform.position.y <= 680) {
                 scrollCoinMenu.transform.position = new Vector3(scrollCoinMenu.transform.position.x, 681, scrollCoinMenu.transform.position.z);
             } else if (scrollCoinMenu.transform.position.y >= 681) {
-                scrollCoinMenu.transform.position = new Vector3(scrollCoinMenu.transform.position.x, 680, scrollCoinMenu.transform.position.z);
+                scrollCoinMenu.transform.position = new Vector3(scrollCoinMenu.transform.position.x, 681, scrollCoinMenu.transform.position.z);
             }
         }
 

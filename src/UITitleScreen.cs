@@ -74,7 +74,6 @@ public class UITitleScreen : MonoBehaviour
 		switch(state){
 		case GameController.GameState.TitleScreen:
 			GameController.PlayMusic("msxTitleScreen");
-			StartCoroutine(PlaySoundTapToPlay());
 			// The badge under titleScreen was off when this state was raised, so it is told here.
 			EventsManager.ShowNewAchievementNotificationMethod(PlayerInfo.Instance._gotNewAchievement);
 			// This runs once per saved profile, because the counter is raised to 1 and saved.
@@ -88,6 +87,8 @@ public class UITitleScreen : MonoBehaviour
 					gameObject.SetActive(true);
 				}
 			}
+			// Started after the deactivation above, which stops this object's coroutines.
+			StartCoroutine(PlaySoundTapToPlay());
 
 			break;
 		}

@@ -156,6 +156,10 @@ public class ShopTests : GameTests
 		Assert.True(list.position.y > dragged, "glides on");
 		game.Run("drag 0 -30 200\nwait 1");
 		Assert.InRange(list.position.y, 680f, 681f);
+
+		// The three coin packs fit on the screen: the coin list stays where the shop opened it.
+		game.Run(CoinsMenu + "\ndrag 0 20 10\nwait 1");
+		Assert.Equal(681f, UIShopMenu.Instance().scrollCoinMenu.transform.position.y);
 	}
 
 	[Fact]

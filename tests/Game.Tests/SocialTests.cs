@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using BestHTTP;
 using UnityEngine;
 using Xunit;
@@ -77,6 +78,12 @@ public sealed class SocialTests : IDisposable
 		return serverLog.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 	}
 
+	/// <summary>Runs no frame until the server has answered that call, so its callback, run at the next frame, meets what the test changes meanwhile.</summary>
+	void AwaitAnswer(string call)
+	{
+		Assert.True(SpinWait.SpinUntil(() => { lock (server.Log) return ServerCalls().Contains(call); }, 5000), call);
+	}
+
 	[Fact]
 	public void FacebookLoginCreatesThenLinksThePlayerSavesItAndLogoutClearsIt()
 	{
@@ -111,16 +118,27 @@ public sealed class SocialTests : IDisposable
 	[InlineData("before the login module starts")]
 	[InlineData("no Facebook user")]
 	[InlineData("server answers 404")]
+	[InlineData("no network")]
+	[InlineData("no network after POST " + App + " 201")]
+	[InlineData("no network after POST " + App + " 206")]
 	public void LoginFailuresReportFalseAndSaveNothing(string failure)
 	{
 		GameSession session = failure == "before the login module starts" ? new GameSession() : Start(null);
-		if (failure == "server answers 404") {
-			Environment.SetEnvironmentVariable("BAAS_URL", server.Url + "/offline");
+		// "no network after" a call: the server answers that call, and the next one finds no network.
+		string answered = failure.StartsWith("no network after ") ? failure.Substring(17) : null;
+		if (failure == "server answers 404" || failure.StartsWith("no network")) {
+			Environment.SetEnvironmentVariable("BAAS_URL", failure == "server answers 404" ? server.Url + "/offline" : answered == null ? null : server.Url);
 			Environment.SetEnvironmentVariable("FB_USER", Ana);
 			FacebookSNS.Reset();
 		}
+		if (failure.EndsWith("206"))
+			server.Insert("user", "{\"_id\":\"known\",\"_socialIdentity\":{\"facebook\":{\"id\":\"1001\"}}}");
 		bool? result = null;
 		TTLoginManager.Login(TTLoginType.Facebook, ok => result = ok);
+		if (answered != null) {
+			AwaitAnswer(answered);
+			Environment.SetEnvironmentVariable("BAAS_URL", null);
+		}
 		Settle(session);
 
 		Assert.False(result);
@@ -279,6 +297,37 @@ public sealed class SocialTests : IDisposable
 		Settle(session);
 		Assert.True(denied);
 		Assert.Empty(listed);
+	}
+
+	[Fact]
+	public void CallsTheServerRefusesOrNeverAnswersReportTheirFailure()
+	{
+		GameSession session = Start(Ana);
+		string ana = TTLoginManager.User.ObjectID;
+		TTRequestManager.CreateRequest("life", 1, ana, ana, null);
+		Settle(session);
+		// The list is read, then the delete of that request to herself is refused.
+		TTRequest[] listed = new TTRequest[0];
+		TTRequestManager.RetrieveRequests(new[] { "life" }, requests => listed = requests);
+		AwaitAnswer("GET /appdata/" + TTConstants.API_KEY + "/request 200");
+		Environment.SetEnvironmentVariable("BAAS_URL", server.Url + "/offline");
+		Settle(session);
+		Assert.Null(listed);
+
+		Environment.SetEnvironmentVariable("BAAS_URL", null);
+		object[] found = { new TTFriend[0], new TTInventory(), new TTInventory[0], new TTRequest[0], new TTRequest() };
+		bool?[] changed = new bool?[3];
+		TTFBSocial.RetrieveUsers(new[] { "1002" }, result => found[0] = result);
+		TTRequestManager.RetrieveItem("life", result => found[1] = result);
+		TTRequestManager.RetrieveAllItems(result => found[2] = result);
+		TTRequestManager.RetrieveRequests(new[] { "life" }, result => found[3] = result);
+		TTRequestManager.CreateRequest("life", 1, ana, ana, result => found[4] = result);
+		TTRequestManager.AcceptRequest("r1", ok => changed[0] = ok);
+		TTRequestManager.DenyRequest("r1", ok => changed[1] = ok);
+		TTRequestManager.RedeemRequest("r1", ok => changed[2] = ok);
+		Settle(session);
+		Assert.Equal(new object[5], found);
+		Assert.Equal(new bool?[] { false, false, false }, changed);
 	}
 
 	[Fact]
