@@ -21,6 +21,8 @@ public class BossHealthBar : MonoBehaviour
 
     private void OnEnable()
     {
+        // Fetched here too: the show and hide handlers subscribed below can run before Start.
+        _mr = GetComponent<MeshRenderer>();
         EventsManager.onBossEncounterEvent       += HandleonBossEncounterEvent;
         EventsManager.onChangeGameStateEvent     += HandleonChangeGameStateEvent;
         EventsManager.onUpdateBossHealthBarEvent += HandleonUpdateBossHealthBarEvent;
@@ -38,7 +40,6 @@ public class BossHealthBar : MonoBehaviour
     }
     private void HandleonHideBossHealthBarEvent()
     {
-        _mr = GetComponent<MeshRenderer>();
         _mr.enabled = false;
         ResetHealthBar();
     }
@@ -47,7 +48,6 @@ public class BossHealthBar : MonoBehaviour
     {
         // Reset before showing so the previous fight's width never appears.
         ResetHealthBar();
-        _mr = GetComponent<MeshRenderer>();
         _mr.enabled = true;
     }
     
