@@ -19,11 +19,11 @@ public class AchievementItem : MonoBehaviour
 	}
 	
 	//Setting Parameter of Achievement Items
-	public void SetParameter(string sTitle, string sDetail, int sPrize)
+	public void SetParameter(string sTitle, string sDetail, int iPrize)
 	{
 		_txtTitle.text			= sTitle;
 		_txtDetail.text			= sDetail;
-		_txtPrize.text			= "Bonus : " + sPrize + " Gold";
+		_txtPrize.text			= "Bonus : " + iPrize + " Gold";
 
 		_txtTitle.Commit ();
 		_txtDetail.Commit ();

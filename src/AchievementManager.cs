@@ -269,9 +269,9 @@ public class AchievementManager : MonoBehaviour
 
 	void HandleonShowAchiementNotificationEvent ( string textTitle, string textDetail , int type )
 	{
-		AchievementNotification an = _achievementPrefab.Spawn(new Vector3(4500f, 700f, -110f), this.transform.localRotation);
-		an.SetParameter(textTitle,textDetail,type);
-		_achievementQueue.Enqueue(an);
+		AchievementNotification notification = _achievementPrefab.Spawn(new Vector3(4500f, 700f, -110f), this.transform.localRotation);
+		notification.SetParameter(textTitle,textDetail,type);
+		_achievementQueue.Enqueue(notification);
 		// A count of 1 means the queue was empty before. Otherwise the finish handler shows this
 		// banner later.
 		if(_achievementQueue.Count == 1 && !_achievementShowing){
@@ -297,8 +297,8 @@ public class AchievementManager : MonoBehaviour
 		GameController.PlaySound ( "sfxAchievementUnlocked" );
 
 		_achievementShowing = true;
-		AchievementNotification an = (AchievementNotification)(_achievementQueue.Dequeue());
-		an.ShowNotification();
+		AchievementNotification notification = (AchievementNotification)(_achievementQueue.Dequeue());
+		notification.ShowNotification();
 
 	}
 
@@ -310,52 +310,52 @@ public class AchievementManager : MonoBehaviour
 	/// </summary>
 	public void AchievementCheck(int type, int value = 0)
 	{
-		int num = type - 1;
+		int index = type - 1;
 		
 		switch (type)
 		{
 		case 1:
 		case 8:
-			AchievementManager._achievementCounters[num] = AchievementManager._achievementCounters[num] + 1;
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = AchievementManager._achievementCounters[index] + 1;
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 2:
 		case 10:
-			AchievementManager._achievementCounters[num] = AchievementManager._achievementCounters[num] + value;
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = AchievementManager._achievementCounters[index] + value;
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 3:
-			AchievementManager._achievementCounters[num] = AchievementManager._achievementCounters[num] + value;
-			Debug.Log( "_achievementCounters  = "+_achievementCounters[num]+"   val  = "+ value );
+			AchievementManager._achievementCounters[index] = AchievementManager._achievementCounters[index] + value;
+			Debug.Log( "_achievementCounters  = "+_achievementCounters[index]+"   val  = "+ value );
 			SaveAchievementCounter ();
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 4:
-			AchievementManager._achievementCounters[num] = (int)PlayerInfo.Instance.gold;
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = (int)PlayerInfo.Instance.gold;
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 5:
-			AchievementManager._achievementCounters[num] = AchievementManager._achievementCounters[num] + value;
-			Debug.Log( "_achievementCounters  = "+_achievementCounters[num]+"   val  = "+ value );
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = AchievementManager._achievementCounters[index] + value;
+			Debug.Log( "_achievementCounters  = "+_achievementCounters[index]+"   val  = "+ value );
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 6:
-			AchievementManager._achievementCounters[num] = value;
+			AchievementManager._achievementCounters[index] = value;
 			SaveAchievementCounter();
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 7:
-			AchievementManager._achievementCounters[num] = AchievementManager._achievementCounters[num] + GameController.EnemyDestroyed;
-			Debug.Log( "_achievementCounters  = "+_achievementCounters[num]+"   val  = "+ GameController.EnemyDestroyed );
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = AchievementManager._achievementCounters[index] + GameController.EnemyDestroyed;
+			Debug.Log( "_achievementCounters  = "+_achievementCounters[index]+"   val  = "+ GameController.EnemyDestroyed );
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 9:
-			AchievementManager._achievementCounters[num] = GameController.EnemyDestroyed;
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = GameController.EnemyDestroyed;
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 11:
-			AchievementManager._achievementCounters[num] = AchievementManager._achievementCounters[num] + 1;
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			AchievementManager._achievementCounters[index] = AchievementManager._achievementCounters[index] + 1;
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		case 12:
 		{
@@ -363,18 +363,18 @@ public class AchievementManager : MonoBehaviour
 			// Only value 0 counts a play. Any other value still runs the unlock check.
 			if (value == 0)
 			{
-				AchievementManager._achievementCounters[num]++;
+				AchievementManager._achievementCounters[index]++;
 			}
 
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		}
 		case 13:
 		{
 
-				AchievementManager._achievementCounters[num]++;
+				AchievementManager._achievementCounters[index]++;
 			
-			UnlockAchievement(type, AchievementManager._achievementCounters[num]);
+			UnlockAchievement(type, AchievementManager._achievementCounters[index]);
 			break;
 		}
 		default:

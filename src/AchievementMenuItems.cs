@@ -34,16 +34,16 @@ public class AchievementMenuItems : MonoBehaviour
 		// Load Item Array
 		_achievementItemsList = new ArrayList();
 
-		loadShopItems(_scrollMenu, AchievementManager.AchievementList, ref _achievementItemsList);
+		loadAchievementItems(_scrollMenu, AchievementManager.AchievementList, ref _achievementItemsList);
 	}
 
 	/// <summary>
 	/// Row i sits at 1460 - 135 * i above the scroll menu, so the fourth row (i = 3) lands at 1055.
 	/// </summary>
-	void loadShopItems(GameObject scrollMenu, ArrayList[] menuArray, ref ArrayList itemList) {
+	void loadAchievementItems(GameObject scrollMenu, ArrayList[] menuArray, ref ArrayList itemList) {
 		float posY = 1460.0f;
 		float distY = 135.0f; //Distance Y
-		GameObject temp = null;
+		GameObject itemObject = null;
 		
 		for(int i=0;i<menuArray.Length;i++)
 		{
@@ -54,18 +54,18 @@ public class AchievementMenuItems : MonoBehaviour
 			int iPrize		= (int)menuArray[i][4];
 
 			//Create Item
-			temp = Instantiate(_achievementItemPrefab,
-			                   scrollMenu.transform.position + new Vector3(0,posY,10),
-			                   scrollMenu.transform.rotation) as GameObject;
+			itemObject = Instantiate(_achievementItemPrefab,
+			                         scrollMenu.transform.position + new Vector3(0,posY,10),
+			                         scrollMenu.transform.rotation) as GameObject;
 			
 			// Parented so every row moves with the scroll menu while dragging.
-			temp.transform.parent = scrollMenu.transform;
+			itemObject.transform.parent = scrollMenu.transform;
 			
-			temp.gameObject.GetComponent<AchievementItem>().SetParameter(sTitle, sDetail, iPrize);
+			itemObject.gameObject.GetComponent<AchievementItem>().SetParameter(sTitle, sDetail, iPrize);
 			
 			// List order matches menuArray order; ReloadData relies on list index i matching
 			// AchievementData row i.
-			itemList.Add(temp);
+			itemList.Add(itemObject);
 
 			posY -= distY;
 		}

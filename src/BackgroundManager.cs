@@ -249,8 +249,8 @@ public class BackgroundManager : MonoBehaviour {
 		_randomStage = Random.Range(1, 7);
 		
 		if (_cloudFollow != null) {
-			GameObject pd = _cloudFollow.FindChild("BaseBackground").gameObject;
-			pd.renderer.material.mainTexture = bgtexture[_randomStage - 1];
+			GameObject baseBackground = _cloudFollow.FindChild("BaseBackground").gameObject;
+			baseBackground.renderer.material.mainTexture = bgtexture[_randomStage - 1];
 			_cloudTransition.transform.position = new Vector3(_cloudTransition.transform.position.x, _cloudFollow.position.y - 450, _cloudTransition.transform.position.z);
 		}
 	}
