@@ -76,8 +76,7 @@ public class Bullet : MonoBehaviour
 			} else {
 				// (255/255, 0, 255/255) gives full red and blue, a magenta trail for characters
 				// other than 1.
-				Color _r = new Color(255f/255f, 0f/255f, 255f/255f);
-				_trailRender.material.SetColor ("_TintColor", _r);
+				_trailRender.material.SetColor ("_TintColor", new Color(255f/255f, 0f/255f, 255f/255f));
 			}
 		}
 		// Subscribed on every enable and removed in OnDisable, so a pooled bullet holds at most

@@ -195,8 +195,7 @@ public class DistanceManager : MonoBehaviour {
     {
         Debug.Log("calculate next  Boss Distance" );
         // The upper bound is exclusive for ints, so the boss comes 500 to 649 units ahead.
-        int _next = Random.Range(500, 650);
-        _nextBossIn = Distance + _next;
+        _nextBossIn = Distance + Random.Range(500, 650);
     }
     
     public void CalculateNextStageDistanceProgress()
