@@ -10,10 +10,10 @@ public class EnemyBullet2D : MonoBehaviour
 	private int _type = 1;
 	public float _bulletSpeed = 50f;
 	/// <summary>
-	/// In seconds, not units: _distance accumulates Time.deltaTime.
+	/// In seconds: _flightTime accumulates Time.deltaTime.
 	/// </summary>
-	private float _maxDistance = 4;
-	private float _distance = 0;
+	private float _maxFlightTime = 4;
+	private float _flightTime = 0;
 	private bool _isPause = false;
 	
 	private void Awake ()
@@ -51,8 +51,8 @@ public class EnemyBullet2D : MonoBehaviour
 		// scroll speed plus _bulletSpeed.
 		if (transform.position.y > -650) {
 			transform.position += transform.up * -1f * (GameController.Speed + _bulletSpeed) * Time.deltaTime;
-			_distance = _distance + Time.deltaTime;
-			if (_distance >= _maxDistance) {
+			_flightTime = _flightTime + Time.deltaTime;
+			if (_flightTime >= _maxFlightTime) {
 				this.Recycle ();
 			}
 		} else {
@@ -109,7 +109,7 @@ public class EnemyBullet2D : MonoBehaviour
 	private void initBullet ()
 	{
 		tk2dSprite sprite = GetComponent<tk2dSprite> ();
-		_distance = 0;
+		_flightTime = 0;
 		switch (_type) {
 		case 1:
 			sprite.SetSprite (0);

@@ -62,9 +62,9 @@ public class EnemyD1PatternState : FSMState
     }
 	
 	private void setPathA(int type) {
-		int num = UnityEngine.Random.Range(5, 10);
+		int time = UnityEngine.Random.Range(5, 10);
 		
-		num = 10;
+		time = 10;
 		
 		// Types 0 and 1 fly mirrored 12 s paths from x = ∓500 and use burst A. Types 2 and 3 start
 		// at (0, 450) on 5 s paths and use burst B. Any other type leaves the ship where it is and

@@ -1217,8 +1217,8 @@ public class EnemyDispenser : MonoBehaviour {
 	private void SpawnRandomBoss()
 	{
 		// Range(1,4) gives 1 to 3, one value per boss.
-		int randMaxBoss = Random.Range(1,4);
-		switch(randMaxBoss)
+		int randBoss = Random.Range(1,4);
+		switch(randBoss)
 		{
 		case 1 : 
 			boss1Prefab.Spawn(new Vector3(0,800,-4f));

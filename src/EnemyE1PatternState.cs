@@ -62,9 +62,9 @@ public class EnemyE1PatternState : FSMState
     }
 	
 	private void setPathA(int type) {
-		int num = UnityEngine.Random.Range(5, 10);
+		int time = UnityEngine.Random.Range(5, 10);
 		
-		num = 10;
+		time = 10;
 		
 		// Types 0 and 1 start at x = ∓600, y = 150 on 10 s paths and use burst A. Types 2 and 3
 		// start at y = 30 on 15 s paths and use burst B. Other types neither move nor fire.

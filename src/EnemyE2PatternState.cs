@@ -70,8 +70,8 @@ public class EnemyE2PatternState : FSMState
 
 	void setPathA (int type)
 	{
-		int _tempMoveTime = Random.Range (5, 10);
-		_tempMoveTime = 10;
+		int time = Random.Range (5, 10);
+		time = 10;
 		// Types 0 and 1 mirror each other at x -600/600, height 150, over 10 s with volley A.
 		// Types 2 and 3 use height 30 over 15 s with volley B. Any other type starts neither
 		// movement nor shooting.

@@ -69,8 +69,8 @@ public class EnemyE3PatternState : FSMState
 
 	void setPathA (int type)
 	{
-		int _tempMoveTime = Random.Range (5, 10);
-		_tempMoveTime = 10;
+		int time = Random.Range (5, 10);
+		time = 10;
 		// Types 0/1 start at x -600/600, height 150, take 10 s and fire volley A. Types 2/3 start
 		// at height 30, take 15 s and fire volley B. These use the same path names as the E2
 		// pattern. Other values do nothing.
