@@ -706,8 +706,7 @@ public class EnemyDispenser : MonoBehaviour {
 			case 1:
 				// Range(0,1000) gives 0 to 999, and > 800 keeps 199 of those 1000 draws. About one
 				// meteor in five drops straight above the hero.
-				int tempRand = Random.Range(0,1000);
-				if(tempRand > 800)
+				if(Random.Range(0,1000) > 800)
 				{
 					_heroTrn = heroClass.Instance.transform;
 					// Abs keeps the meteor at or above the hero's y, 0 to 350 units up.

@@ -33,18 +33,17 @@ public class EnemyStateMoveIn : FSMState
 
 	private void OnEnabled()
 	{
-		EventsManager.onChangeGameStateEvent += new EventsManager.GameStateHandler(this.HandleonChangeGameStateEvent);
+		EventsManager.onChangeGameStateEvent += this.HandleonChangeGameStateEvent;
 	}
 
 	private void OnDisable()
 	{
-		EventsManager.onChangeGameStateEvent -= new EventsManager.GameStateHandler(this.HandleonChangeGameStateEvent);
+		EventsManager.onChangeGameStateEvent -= this.HandleonChangeGameStateEvent;
 	}
 
 	private void HandleonChangeGameStateEvent(GameController.GameState state)
 	{
-		GameController.GameState gameState = state;
-		if (gameState == GameController.GameState.Pause)
+		if (state == GameController.GameState.Pause)
 		{
 			return;
 		}
