@@ -101,7 +101,7 @@ public class EnemyStateMoveBat : FSMState
 				float angle = Mathf.Atan2(yd, xd);
 				// Converts radians to degrees. Example: a hero straight below gives xd 0 and yd
 				// negative, so angle is -90 degrees and the bullet's z rotation is -90 + 90 = 0.
-				float deg = angle * 180f / 3.14159274f;
+				float deg = angle * 180f / Mathf.PI;
 				// Three parallel bullets at x offsets -30, +30 and 0, all with the same rotation.
 				EventsManager.SpawnEnemyBulletTrigger(this.enemy.transform.position + new Vector3(-30f, 0f, 0f), new Vector3(0f, 0f, deg + 90f), this.enemy._bulletType, this.enemy._bulletSpeed);
 				EventsManager.SpawnEnemyBulletTrigger(this.enemy.transform.position + new Vector3(30f, 0f, 0f), new Vector3(0f, 0f, deg + 90f), this.enemy._bulletType, this.enemy._bulletSpeed);
