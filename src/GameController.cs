@@ -1946,9 +1946,9 @@ public class GameController : MonoBehaviour {
 	/// half the time.
 	/// </summary>
 	private void spawnFlyingChest(){
-		int a = UnityEngine.Random.Range(0, 2);
+		int side = UnityEngine.Random.Range(0, 2);
 		
-		if (a == 0){
+		if (side == 0){
 			spawnEnemyType(9999, -500, 328, 0, 1);
 		}
 		else{

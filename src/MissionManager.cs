@@ -116,11 +116,11 @@ public class MissionManager : MonoBehaviour {
 	/// Sums the done flags, so the result is the number of finished missions, 0 to 3.
 	/// </summary>
 	public int CheckMission(){
-		int g = 0;
+		int doneCount = 0;
 		for (int i=0; i<_missionData.GetLength(0); i++) { 
-			g += _missionData[i,2];
+			doneCount += _missionData[i,2];
 		}
-		return g;
+		return doneCount;
 	}
 	
 	/// <summary>
@@ -128,7 +128,7 @@ public class MissionManager : MonoBehaviour {
 	/// at least three distinct types.
 	/// </summary>
 	public void CreateMission(){
-		int[] fel = new int [3];
+		int[] pickedTypes = new int [3];
 		int curr = 0;
 		_missionData  = new int[3, 3];
 		// The int overload of Random.Range excludes the max, so r stays inside the list.
@@ -137,27 +137,27 @@ public class MissionManager : MonoBehaviour {
 		_missionData[0,0]=r;
 		_missionData[0,1]=curr;
 		_missionData[0,2]=0;
-		fel[0]=curr;
+		pickedTypes[0]=curr;
 		
-		while(curr==fel[0]){
+		while(curr==pickedTypes[0]){
 			r = UnityEngine.Random.Range(0, _missionList.Length);
 			curr = (int)_missionList[r][1];
 		}
 		_missionData[1,0]=r;
 		_missionData[1,1]=curr;
 		_missionData[1,2]=0;
-		fel[1]=curr;
+		pickedTypes[1]=curr;
 
 
 		
-		while(curr==fel[0] || curr==fel[1]){
+		while(curr==pickedTypes[0] || curr==pickedTypes[1]){
 			r = UnityEngine.Random.Range(0, _missionList.Length);
 			curr = (int)_missionList[r][1];
 		}
 		_missionData[2,0]=r;
 		_missionData[2,1]=curr;
 		_missionData[2,2]=0;
-		fel[2]=curr;
+		pickedTypes[2]=curr;
 	}
 	
 	void OnEnable() {

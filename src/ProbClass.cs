@@ -26,11 +26,11 @@ public class ProbClass : MonoBehaviour {
 	/// including it. Any roll beyond the sum of all rows yields sprite 39.
 	/// </summary>
 	private int GetRandomSideSprite(ArrayList[] sideProp) {
-		int log = 0;
+		int weightSum = 0;
 		int rnd = Random.Range(0, 101);
 		for (int i = 0; i < sideProp.Length; i++) {
-			log += (int)sideProp[i][1];
-			if (rnd <= log) {
+			weightSum += (int)sideProp[i][1];
+			if (rnd <= weightSum) {
 				return (int)sideProp[i][0];
 			}
 		}
