@@ -178,7 +178,7 @@ public class MissionManager : MonoBehaviour {
 	
 	//Mission SECTION################################################################################
 	public void MissionCheck(int type,int value=0){
-		int id = (int)type-1;
+		int id = type-1;
 		switch (type)
 		{
 			case 1: 
@@ -230,7 +230,7 @@ public class MissionManager : MonoBehaviour {
 		while(i<_missionData.GetLength(0))
 		{
 			int id = _missionData[i,0];
-			if((int)_missionData[i,1]==type && _missionData[i,2]==0){
+			if(_missionData[i,1]==type && _missionData[i,2]==0){
 				int bonus=(int)MissionList[id][4];
 				int bonusType=(int)MissionList[id][5];
 				int acGoal=(int)MissionList[id][6];
