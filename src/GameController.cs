@@ -436,7 +436,7 @@ public class GameController : MonoBehaviour {
 			return;
 		}
 		
-		AudioObject obj = AudioController.Play(soundName);
+		AudioController.Play(soundName);
 		
 	}
 	
@@ -2188,9 +2188,8 @@ public class GameController : MonoBehaviour {
 	#region DAsh
 
 	IEnumerator performDash(int type){
-		bool b = true;
-		heroClass.IsInvincible = b;
-		heroClass.IsDash = b;
+		heroClass.IsInvincible = true;
+		heroClass.IsDash = true;
 		_speed = _dashSpeed;
 		
 		float dash = DistanceManager.Distance + 500*type;
@@ -2222,9 +2221,8 @@ public class GameController : MonoBehaviour {
 		}
 		
 		TTCoroutineManager.StartCoroutine(zoomInCamera());
-		b = false;
-		heroClass.IsInvincible = b;
-		heroClass.IsDash = b;
+		heroClass.IsInvincible = false;
+		heroClass.IsDash = false;
 		_speed = _normalSpeed;
 		yield return new TTCoroutineManager.WaitForSeconds(0.01f);	
 		

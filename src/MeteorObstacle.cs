@@ -69,9 +69,7 @@ public class MeteorObstacle : EntityClass {
 		this._meteor = base.transform.FindChild("Meteor").gameObject.GetComponent<tk2dSpriteAnimator>();
 		this._shadow = base.transform.FindChild("Shadow").gameObject.GetComponent<tk2dSprite>();
 		this._sprite = this._meteor.gameObject.GetComponent<tk2dSprite>();
-		MeshRenderer EnemyRender = this._shadow.GetComponent<MeshRenderer>();
-
-		EnemyRender.enabled = true;
+		this._shadow.GetComponent<MeshRenderer>().enabled = true;
 
 		// InitStats sets _sprite.color, so _sprite must be assigned first.
 		this.InitStats();
