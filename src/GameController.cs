@@ -656,7 +656,7 @@ public class GameController : MonoBehaviour {
 	{
 		switch (powerUpType)
 		{
-			case (1):
+			case ((int)PowerUpType.PowerUp):
 			{
 				TTCoroutineManager.StartCoroutine(SpawnPowerUpBullet());
 				PlaySound("sfxPowerUp");
@@ -690,7 +690,7 @@ public class GameController : MonoBehaviour {
 				}
 				break;
 			}
-			case (2):
+			case ((int)PowerUpType.GogeHealth):
 			{
 				PlayerInfo.Instance.AddUnicornGoo(1);
 				PlayerInfo.Instance.SaveData();
@@ -714,7 +714,7 @@ public class GameController : MonoBehaviour {
 				
 				break;
 			}
-			case (3):
+			case ((int)PowerUpType.GemMagnet):
 			{
 				TTCoroutineManager.StartCoroutine(PerformMagnetDuration());
 				PlaySound("sfxPowerUp");
@@ -728,7 +728,7 @@ public class GameController : MonoBehaviour {
 				}
 				break;
 			}
-			case (4):
+			case ((int)PowerUpType.ShieldItem):
 			{
 				TTCoroutineManager.StartCoroutine(PerformShieldDuration());
 				PlaySound("sfxPowerUp");
@@ -781,22 +781,22 @@ public class GameController : MonoBehaviour {
 	{
 		// Zeroing a count lets that item drop again.
 		switch (type){
-			case (1):
+			case ((int)PowerUpType.PowerUp):
 			{
 				_powerUpSpawnCount = 0;
 				break;
 			}
-			case (2):
+			case ((int)PowerUpType.GogeHealth):
 			{
 				_gooSpawnCount = 0;
 				break;
 			}
-			case (3):
+			case ((int)PowerUpType.GemMagnet):
 			{
 				_magnetUpSpawnCount = 0;
 				break;
 			}
-			case (4):
+			case ((int)PowerUpType.ShieldItem):
 			{
 				_shieldUpSpawnCount = 0;
 				break;
@@ -1553,7 +1553,7 @@ public class GameController : MonoBehaviour {
 		}
 		
 		EventsManager.HidePowerUpIndicatorMethod(2);
-		EventsManager.EndPowerUpDuratioMethod(4);
+		EventsManager.EndPowerUpDuratioMethod((int)PowerUpType.ShieldItem);
 		heroClass.IsInvincible = false;
 		_shieldUpSpawnCount = 0;
 		heroClass.IsShield = false;
