@@ -300,11 +300,11 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 					} else if (response != null && response.StatusCode == 201) {
 						// 201 means a new account was created. Its response already carries the id
 						// and auth token, so LoginToServer is skipped.
-						JsonData data2 = JsonMapper.ToObject (response.DataAsText);
+						JsonData responseData = JsonMapper.ToObject (response.DataAsText);
 
-						parent.currentUser.ObjectID = (string)data2 ["_id"];
-						parent.currentUser.UserName = (string)data2 ["username"];
-						parent.sessionToken = (string)data2 ["_kmd"] ["authtoken"];
+						parent.currentUser.ObjectID = (string)responseData ["_id"];
+						parent.currentUser.UserName = (string)responseData ["username"];
+						parent.sessionToken = (string)responseData ["_kmd"] ["authtoken"];
 
 						Debug.Log ("TTFBLogin: Facebook linked, new user detected");
 
@@ -364,12 +364,12 @@ public class TTFBLogin : TTFSMSystem, ITTSocialLogin
 			HTTPRequest request = new HTTPRequest (new Uri ("https://baas.kinvey.com/user/YOUR_KINVEY_APP_ID/login"), HTTPMethods.Post, (origin, response) => {
 				// Any status other than 200, or no answer, ends the chain as a failed login.
 				if (response != null && response.StatusCode == 200) {
-					JsonData data2 = JsonMapper.ToObject (response.DataAsText);
+					JsonData responseData = JsonMapper.ToObject (response.DataAsText);
 
 					// register user session data
-					parent.currentUser.ObjectID = (string)data2 ["_id"];
-					parent.currentUser.UserName = (string)data2 ["username"];
-					parent.sessionToken = (string)data2 ["_kmd"] ["authtoken"];
+					parent.currentUser.ObjectID = (string)responseData ["_id"];
+					parent.currentUser.UserName = (string)responseData ["username"];
+					parent.sessionToken = (string)responseData ["_kmd"] ["authtoken"];
 
 					Debug.Log ("TTFBLogin: Logged in to Fentaza server");
 
