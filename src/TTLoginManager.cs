@@ -160,7 +160,7 @@ public static class TTLoginManager
 	private static void SetupLoginModules(Action callback = null)
 	{
 		loginSessions = new Dictionary<TTLoginType, ITTSocialLogin>();
-		loginSessions.Add(TTLoginType.Facebook, (ITTSocialLogin)new TTFBLogin());
+		loginSessions.Add(TTLoginType.Facebook, new TTFBLogin());
 		if (callback != null)
 		{
 			loginSessions[TTLoginType.Facebook].LoginReady += callback;

@@ -72,7 +72,7 @@ public static class TTRequestManager
 		// The header carries the session token saved at login, so these calls expect a signed-in
 		// user.
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.Send ();
 	}
 
@@ -121,7 +121,7 @@ public static class TTRequestManager
 														 }
 		                                          });
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.Send ();
 	}
 
@@ -193,7 +193,7 @@ public static class TTRequestManager
 														 }
 		                                          });
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.Send ();
 	}
 	
@@ -298,7 +298,7 @@ public static class TTRequestManager
 														 }
 		                                          });
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.SetHeader("Content-Type", "application/json");
 		request.RawData = postData;
 		request.Send ();
@@ -343,7 +343,7 @@ public static class TTRequestManager
 														 }
 		                                          });
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.SetHeader("Content-Type", "application/json");
 		request.RawData = postData;
 		request.Send ();
@@ -385,7 +385,7 @@ public static class TTRequestManager
 														 }
 		                                          });
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.SetHeader("Content-Type", "application/json");
 		request.RawData = postData;
 		request.Send ();
@@ -427,7 +427,7 @@ public static class TTRequestManager
 														 }
 		                                          });
 		request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+		request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 		request.SetHeader("Content-Type", "application/json");
 		request.RawData = postData;
 		request.Send ();
@@ -492,7 +492,7 @@ public static class TTRequestManager
 														}
 		                                          });
 			request.SetHeader("Authorization", "Kinvey " + TTLoginManager.SessionToken);
-			request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION.ToString());
+			request.SetHeader("X-Kinvey-API-Version", TTConstants.API_VERSION);
 			request.Send ();
 		}
 		else
