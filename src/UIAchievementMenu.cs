@@ -143,7 +143,7 @@ public class UIAchievementMenu : MonoBehaviour
 			// Each visit starts at the top of the list, just above the lower clamp of 680, with
 			// any inertia stopped.
 			scrollMenu.transform.position = new Vector3(scrollMenu.transform.position.x, 681,scrollMenu.transform.position.z );
-			pp.y = 0;
+			scrollVelocity.y = 0;
 			AchievementMenuItems.Instance.ReloadData();
 			break;
 
@@ -169,7 +169,7 @@ public class UIAchievementMenu : MonoBehaviour
 
 	void OnLongTap (Tap tap)
 	{
-		pp = new Vector3(0,0,0);
+		scrollVelocity = new Vector3(0,0,0);
 	}
 	
 	void OnDraggingStart (DragInfo dragInfo)
@@ -180,7 +180,7 @@ public class UIAchievementMenu : MonoBehaviour
 		fdrag = mouse.y; //Drag Start
 		fdragb = mouse.y;
 		
-		pp = new Vector3(0,0,0);
+		scrollVelocity = new Vector3(0,0,0);
 		
 		_IsReleased = false;
 
@@ -215,9 +215,9 @@ public class UIAchievementMenu : MonoBehaviour
 		_IsReleased = false;
 		
 		// The last step is kept so that on release the list keeps moving at this speed.
-		pp = new Vector3(0, fmove,0);
+		scrollVelocity = new Vector3(0, fmove,0);
 		
-		scrollMenu.transform.position += pp; 
+		scrollMenu.transform.position += scrollVelocity; 
 		
 		checkScrollMenuLimit();
 	}
@@ -234,7 +234,7 @@ public class UIAchievementMenu : MonoBehaviour
 	void OnDraggingEnd (DragInfo dragInfo)
 	{
 		_IsReleased = true;
-		scrollMenu.transform.position += pp;
+		scrollMenu.transform.position += scrollVelocity;
 		checkScrollMenuLimit();
 	}
 	
@@ -251,7 +251,7 @@ public class UIAchievementMenu : MonoBehaviour
 		}
 	}
 	
-	private Vector3 pp = new Vector3 (0, 0, 0);
+	private Vector3 scrollVelocity = new Vector3 (0, 0, 0);
 	private float fdrag = 0.0f;
 	private float fdragb = 0.0f;
 	private float fmove = 0.0f;
@@ -260,27 +260,27 @@ public class UIAchievementMenu : MonoBehaviour
 	{
 		// Inertia decays by 40 units per second: a release at 30 per frame stops after 0.75 s.
 		if (_IsReleased == true) {
-			scrollMenu.transform.position += pp;
+			scrollMenu.transform.position += scrollVelocity;
 
-			if(pp.y > 0)
+			if(scrollVelocity.y > 0)
 			{
-				pp.y -= 40 * Time.deltaTime;
-				if(pp.y <= 0)
+				scrollVelocity.y -= 40 * Time.deltaTime;
+				if(scrollVelocity.y <= 0)
 				{
-					pp.y = 0;
+					scrollVelocity.y = 0;
 				}
 			}
-			else if(pp.y < 0)
+			else if(scrollVelocity.y < 0)
 			{
-				pp.y += 40 * Time.deltaTime;
-				if(pp.y >= 0)
+				scrollVelocity.y += 40 * Time.deltaTime;
+				if(scrollVelocity.y >= 0)
 				{
-					pp.y = 0;
+					scrollVelocity.y = 0;
 				}
 			}
 			else
 			{
-				pp.y = 0;
+				scrollVelocity.y = 0;
 			}
 			
 			checkScrollMenuLimit();
@@ -320,7 +320,7 @@ public class UIAchievementMenu : MonoBehaviour
 	/// </summary>
 	public void UpdateScrollBarPosition()
 	{
-		Vector3 vTemp = _scrollBarValue.transform.position;
+		Vector3 barPosition = _scrollBarValue.transform.position;
 		float fPercentage = 0;
 		float fMaxLimit = 0;
 		
@@ -331,14 +331,14 @@ public class UIAchievementMenu : MonoBehaviour
 		fPercentage = ((scrollMenu.transform.position.y - 680) * 100)/ fMaxLimit;
 		
 		// Update Postion
-		vTemp.y = (fPercentage * -660)/100 + 2338;
+		barPosition.y = (fPercentage * -660)/100 + 2338;
 		
-		_scrollBarValue.transform.position = vTemp;
+		_scrollBarValue.transform.position = barPosition;
 	}
 	
 	public void DragDetailScroll()
 	{
-		pp = new Vector3(0,5,0);
+		scrollVelocity = new Vector3(0,5,0);
 	}
 	
 	private void LoadData()

@@ -65,8 +65,8 @@ public class UICharacterSelect : MonoBehaviour
 
 		// Integer Random.Range excludes the max, so this gives 0 or 1: an even chance for each
 		// voice line.
-		int iTemp = Random.Range(0, 2);
-		if(iTemp == 0)
+		int random = Random.Range(0, 2);
+		if(random == 0)
 		{
 			GameController.PlaySound("sfxPegaSelect");
 		}
@@ -83,8 +83,8 @@ public class UICharacterSelect : MonoBehaviour
 	{
 		GameController.PlaySound("sfxButton");
 
-		int iTemp = Random.Range(0, 2);
-		if(iTemp == 0)
+		int random = Random.Range(0, 2);
+		if(random == 0)
 		{
 			GameController.PlaySound("sfxDaisySelect");
 		}
@@ -126,14 +126,14 @@ public class UICharacterSelect : MonoBehaviour
 		MoPubAndroid.hideBanner (false);
 		
 		//Sound
-		int iTemp = Random.Range(0, 3);
+		int random = Random.Range(0, 3);
 		if(PlayerInfo.Instance._characterSelected == 1)
 		{
 			GameController.PlaySound("sfxPegacornYeah");
 		}
 		else
 		{
-			if(iTemp == 0)
+			if(random == 0)
 			{
 				GameController.PlaySound("sfxLetsGoDaisy");
 			}

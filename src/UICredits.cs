@@ -106,8 +106,8 @@ public class UICredits : MonoBehaviour
 	public void OnClickJojo()
 	{
 		// Gives 1..9, one sound for each case with equal odds; sfxNya follows every time.
-		int iTemp = Random.Range(1, 10);
-		switch(iTemp)
+		int random = Random.Range(1, 10);
+		switch(random)
 			{
 				case 1:
 					GameController.PlaySound("sfxPegacornShield");

@@ -357,7 +357,7 @@ public class UIHUD : MonoBehaviour {
         if (heroClass.IsDead || heroClass.PegacornMode)
             return;
 
-        int num = PlayerInfo.Instance.dash1;
+        int dashCount = PlayerInfo.Instance.dash1;
         // The upper bound is exclusive, so this gives 1 or 2 with about equal odds.
         int random = Random.Range(1, 3);
         if(PlayerInfo.Instance._characterSelected == 1)
@@ -385,8 +385,8 @@ public class UIHUD : MonoBehaviour {
 
         // Listeners get the dash count from before UseDash consumes it. The result is saved right
         // away.
-        EventsManager.useDashButtonMethod(num);
-        PlayerInfo.Instance.UseDash(num);
+        EventsManager.useDashButtonMethod(dashCount);
+        PlayerInfo.Instance.UseDash(dashCount);
         PlayerInfo.Instance.SaveData();
         
         //update UI/HUD/HUDDashButton is not active

@@ -257,10 +257,10 @@ public class UIShop : MonoBehaviour
     {
         this.RefreshGold();
         ShopData.Instance.ReloadData();
-        int item = 0;
+        int itemIndex = 0;
         foreach (ShopItem itemData in ShopData.Instance.itemList)
         {
-            var itemSelectedMC = Item[item].GetComponent<MovieClipBehaviour>();
+            var itemSelectedMC = Item[itemIndex].GetComponent<MovieClipBehaviour>();
 
             //GET MOVIECLIP BEHAVIOURS
             var itemMovieClip = itemSelectedMC.movieClip.getChildByName("items") as pumpkin.display.MovieClip;
@@ -270,7 +270,7 @@ public class UIShop : MonoBehaviour
             itemSoldMovieClip.visible = false;
             itemEquippedMovieClip.visible = false;
 
-            item++;
+            itemIndex++;
         }
 
         //UnicornGoo upgradeFrame skip from 19,20,21
@@ -464,12 +464,12 @@ public class UIShop : MonoBehaviour
        
     }
 
-    private void OnShopItemPressed(tk2dUIItem obj)
+    private void OnShopItemPressed(tk2dUIItem uiItem)
     {
         GameController.PlaySound("sfxItem");
-        GameObject child = obj.gameObject;
+        GameObject child = uiItem.gameObject;
         Debug.Log("item pressed  " + child.name);
-        int itemNumber = int.Parse(obj.name);
+        int itemNumber = int.Parse(uiItem.name);
         previousItem = itemSelected;
         itemSelected = itemNumber;
 

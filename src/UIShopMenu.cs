@@ -42,7 +42,7 @@ public class UIShopMenu : MonoBehaviour {
     private float fdragb = 0;
     private float fmove = 0;
     private float _dragLimit = 30f;
-    private Vector3 pp = new Vector3(0, 0, 0);
+    private Vector3 scrollVelocity = new Vector3(0, 0, 0);
     private float _scrollBarTime = 1.2f;
     private float _scrollBarCounter = 1.2f;
     private static Dictionary<string, int> ma;
@@ -191,7 +191,7 @@ public class UIShopMenu : MonoBehaviour {
                 scrollSubscribeUsMenu.SetActive(false);
 
 
-                pp.y = 0;
+                scrollVelocity.y = 0;
 
                 MoPubAndroid.hideBanner(false);
                 break;
@@ -202,18 +202,18 @@ public class UIShopMenu : MonoBehaviour {
     }
 
     private void OnLongTap(Tap tap) {
-        pp = new Vector3(0, 0, 0);
+        scrollVelocity = new Vector3(0, 0, 0);
     }
 
     private void HandleonShortTapE(Vector2 pos) {
-        pp = new Vector3(0, 0, 0);
+        scrollVelocity = new Vector3(0, 0, 0);
     }
 
     private void OnDraggingStart(DragInfo dragInfo) {
         Vector3 pos = _camera.ScreenToWorldPoint(new Vector3(dragInfo.pos.x, dragInfo.pos.y, 0));
         fdrag = pos.y;
         fdragb = pos.y;
-        pp = new Vector3(0, 0, 0);
+        scrollVelocity = new Vector3(0, 0, 0);
 
         _IsReleased = false;
         ShowScrollBar();
@@ -233,16 +233,16 @@ public class UIShopMenu : MonoBehaviour {
             }
         }
         _IsReleased = false;
-        pp = new Vector3(0, fmove, 0);
+        scrollVelocity = new Vector3(0, fmove, 0);
 
         if (scrollMenu.activeInHierarchy) {
-            scrollMenu.transform.position += pp;
+            scrollMenu.transform.position += scrollVelocity;
         }
         if (scrollCoinMenu.activeInHierarchy) {
-            scrollCoinMenu.transform.position += pp;
+            scrollCoinMenu.transform.position += scrollVelocity;
         }
         if (scrollSubscribeUsMenu.activeInHierarchy) {
-            scrollSubscribeUsMenu.transform.position += pp;
+            scrollSubscribeUsMenu.transform.position += scrollVelocity;
         }
         checkScrollMenuLimit();
     }
@@ -267,13 +267,13 @@ public class UIShopMenu : MonoBehaviour {
         _IsReleased = true;
 
         if (scrollMenu.activeInHierarchy) {
-            scrollMenu.transform.position += pp;
+            scrollMenu.transform.position += scrollVelocity;
         }
         if (scrollCoinMenu.activeInHierarchy) {
-            scrollCoinMenu.transform.position += pp;
+            scrollCoinMenu.transform.position += scrollVelocity;
         }
         if (scrollSubscribeUsMenu.activeInHierarchy) {
-            scrollSubscribeUsMenu.transform.position += pp;
+            scrollSubscribeUsMenu.transform.position += scrollVelocity;
         }
         checkScrollMenuLimit();
     }
@@ -308,26 +308,26 @@ public class UIShopMenu : MonoBehaviour {
     void Update() {
         if (_IsReleased) {
             if (scrollMenu.activeInHierarchy) {
-                scrollMenu.transform.position += pp;
+                scrollMenu.transform.position += scrollVelocity;
             }
             if (scrollCoinMenu.activeInHierarchy) {
-                scrollCoinMenu.transform.position += pp;
+                scrollCoinMenu.transform.position += scrollVelocity;
             }
             if (scrollSubscribeUsMenu.activeInHierarchy) {
-                scrollSubscribeUsMenu.transform.position += pp;
+                scrollSubscribeUsMenu.transform.position += scrollVelocity;
             }
-            if (pp.y > 0) {
-                pp.y -= 50 * Time.deltaTime;
-                if (pp.y <= 0) {
-                    pp.y = 0;
+            if (scrollVelocity.y > 0) {
+                scrollVelocity.y -= 50 * Time.deltaTime;
+                if (scrollVelocity.y <= 0) {
+                    scrollVelocity.y = 0;
                 }
-            } else if (pp.y < 0) {
-                pp.y += 50 * Time.deltaTime;
-                if (pp.y >= 0) {
-                    pp.y = 0;
+            } else if (scrollVelocity.y < 0) {
+                scrollVelocity.y += 50 * Time.deltaTime;
+                if (scrollVelocity.y >= 0) {
+                    scrollVelocity.y = 0;
                 }
             } else {
-                pp.y = 0;
+                scrollVelocity.y = 0;
             }
 
             checkScrollMenuLimit();
@@ -379,7 +379,7 @@ public class UIShopMenu : MonoBehaviour {
     }
 
     public void DragDetailScroll() {
-        pp = new Vector3(0, 5, 0);
+        scrollVelocity = new Vector3(0, 5, 0);
     }
 
     void LoadData() {

@@ -10,7 +10,7 @@ public class UITutorial : MonoBehaviour
 	/// Indices up to 5 are read, so this needs at least 6 textures.
 	/// </summary>
 	public Texture[]	_tutorialTextures;
-	private int        _t;
+	private int        _tutorialMode;
 
 	private int		_tutorialPage;
 
@@ -41,7 +41,7 @@ public class UITutorial : MonoBehaviour
 		case GameController.GameState.TutorialStart:
 			
 			_tutorialPage = 0;
-			_t = 0;
+			_tutorialMode = 0;
 
 			// The container is activated here only before the intro tutorial has been played.
 			if(PlayerInfo.Instance._introTutorialPlayed == 0){
@@ -52,7 +52,7 @@ public class UITutorial : MonoBehaviour
 		case GameController.GameState.Tutorial:
 
 			_tutorialPage = 0;
-			_t = 1;
+			_tutorialMode = 1;
 			
 			container.SetActive(true);
 			SetTutorialPage();
@@ -100,9 +100,9 @@ public class UITutorial : MonoBehaviour
 			PlayerInfo.Instance.SaveData();
 			}
 
-			// _t is 0 for TutorialStart, which continues into play, and 1 for Tutorial, which
-			// returns to settings.
-			if(_t == 0){
+			// _tutorialMode is 0 for TutorialStart, which continues into play, and 1 for Tutorial,
+			// which returns to settings.
+			if(_tutorialMode == 0){
 				EventsManager.ChangeGameState(GameController.GameState.InGame);
 			} else {
 				EventsManager.ChangeGameState(GameController.GameState.Settings);

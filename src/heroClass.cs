@@ -221,7 +221,7 @@ public class heroClass : MonoBehaviour
 	/// Same checks as OnTriggerEnter2D. Stay also catches overlaps that began while invincible, in
 	/// pegacorn mode or outside InGame, and kills once those end.
 	/// </summary>
-	void OnTriggerStay2D(Collider2D obj)
+	void OnTriggerStay2D(Collider2D other)
 	{
 		
 		if (_godMode == true)
@@ -232,16 +232,16 @@ public class heroClass : MonoBehaviour
 		
 		if (_isDead)
 			return;
-		string tag = obj.tag;
+		string tag = other.tag;
 		switch (tag) {
 		case "Enemy2D":
 			// An armored hero destroys meteor entities with 10000 damage instead of dying. This
 			// branch ignores pegacorn mode and invincibility.
-			if(obj.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
+			if(other.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
 			{
-				obj.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
+				other.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
 			}
-			else if (obj.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
+			else if (other.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
 				// _isDead is set before raising the event, so further triggers in the same frame
 				// return early.
 				_isDead = true;
@@ -250,7 +250,7 @@ public class heroClass : MonoBehaviour
 			break;
 		case "Meteor":
 		
-			if (obj.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
+			if (other.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -258,14 +258,14 @@ public class heroClass : MonoBehaviour
 	
 		case "Enemy":
 		
-			if (obj.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (other.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
 			break;
 		case "Boss":
 			
-			if (obj.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (other.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -275,7 +275,7 @@ public class heroClass : MonoBehaviour
 		}
 	}
 	
-	void OnTriggerEnter2D(Collider2D obj)
+	void OnTriggerEnter2D(Collider2D other)
 	{
 		
 		if (_godMode == true)
@@ -286,22 +286,22 @@ public class heroClass : MonoBehaviour
 		
 		if (_isDead)
 			return;
-		string tag = obj.tag;
+		string tag = other.tag;
 		switch (tag) {
 		case "Enemy2D":
 		
-			if(obj.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
+			if(other.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
 			{
-				obj.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
+				other.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
 			}
-			else if (obj.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
+			else if (other.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
 			break;
 		case "Meteor":
 		
-			if (obj.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
+			if (other.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -309,14 +309,14 @@ public class heroClass : MonoBehaviour
 			
 		case "Enemy":
 		
-			if (obj.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (other.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
 			break;
 		case "Boss":
 			
-			if (obj.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (other.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -580,23 +580,23 @@ public class heroClass : MonoBehaviour
 
 	void CheckFairy ()
 	{
-		int fair = PlayerInfo.Instance.fairy;
-		int fl = PlayerInfo.Instance.fairyLeft;
-		int fr = PlayerInfo.Instance.fairyRight;
+		int fairyCount = PlayerInfo.Instance.fairy;
+		int fairyLeft = PlayerInfo.Instance.fairyLeft;
+		int fairyRight = PlayerInfo.Instance.fairyRight;
 		// Both are reactivated first because ResetStats deactivated them. Each is then hidden
 		// again unless its flag equals 1.
 		_objfairieLeft.SetActive(true);
 		_objfairieRight.SetActive(true);
 		
 		
-		Debug.Log("fairies is " +  fair + "   fleft = " + fl + "  , fright = " + fr);
+		Debug.Log("fairies is " +  fairyCount + "   fleft = " + fairyLeft + "  , fright = " + fairyRight);
 		
-		if(fair >= 1)
+		if(fairyCount >= 1)
 		{
 			_haveFairies = true;
 
 
-			if(fl == 1) 
+			if(fairyLeft == 1) 
 			{
 				_leftFairies = true;
 				_objfairieLeft.GetComponent <MeshRenderer>().enabled = true;
@@ -609,7 +609,7 @@ public class heroClass : MonoBehaviour
 				_objfairieLeft.SetActive(false);
 			}
 			
-			if(fr == 1)
+			if(fairyRight == 1)
 			{
 				_rightFairies = true;
 				_objfairieRight.GetComponent <MeshRenderer>().enabled = true;

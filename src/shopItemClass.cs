@@ -416,12 +416,12 @@ public class shopItemClass : MonoBehaviour
 		{
 			// Only one entry stays open. The previously open one is collapsed first. An id of 0 or
 			// below counts as none open.
-			int tmp = ShopMenu.Instance().lastId;
+			int lastId = ShopMenu.Instance().lastId;
 			
-			if(tmp > 0)
+			if(lastId > 0)
 			{
-				ShopMenu.Instance().HideDetail(tmp);
-				ShopMenu.Instance().Shrink(tmp);
+				ShopMenu.Instance().HideDetail(lastId);
+				ShopMenu.Instance().Shrink(lastId);
 			}
 			
 			ShowDetail();
