@@ -111,14 +111,14 @@ public class UIIntro : MonoBehaviour
                        // At loading frame 120 the save data decides the next step. If the intro
                        // was already seen, go to the title screen; otherwise start page1 with
                        // title music.
-                       if ( (int) _pageMv.currentFrame == 120)
+                       if (_pageMv.currentFrame == 120)
                        {
                            _pageMv.stop();
 
                            PlayerInfo.Instance.LoadData();
                            GameController.IntroPlayed = true;
 
-                           if ((int)PlayerInfo.Instance.introPlayed == 1) 
+                           if (PlayerInfo.Instance.introPlayed == 1) 
                            {
                               hideContinueButton();
                               GameController.IntroPlayed = true;
@@ -140,7 +140,7 @@ public class UIIntro : MonoBehaviour
                        break;
 
             case 2 :   _pageMv = (MovieClip)mv.getChildByName("page1"); 
-                       if ( (int)_pageMv.currentFrame == 240)
+                       if (_pageMv.currentFrame == 240)
                        {
                            // The finished page is rewound before the root moves on, so it starts
                            // from frame 1 if shown again.
@@ -153,13 +153,13 @@ public class UIIntro : MonoBehaviour
                        break;
 
              case 3 :  _pageMv = (MovieClip)mv.getChildByName("page2"); 
-                           if ((int) _pageMv.currentFrame == 140)
+                           if (_pageMv.currentFrame == 140)
                        {
 
                            _pageMv.gotoAndStop(1);
 
                            // Players who have seen the intro before skip the end page.
-                           if ((int) PlayerInfo.Instance.introPlayed == 1) 
+                           if (PlayerInfo.Instance.introPlayed == 1) 
                            {
                                EndIntro();
 
@@ -178,7 +178,7 @@ public class UIIntro : MonoBehaviour
                       
 
              case 4 :  _pageMv = (MovieClip)mv.getChildByName("end"); 
-                       if ((int)_pageMv.currentFrame == 50)
+                       if (_pageMv.currentFrame == 50)
                        {
                            EndIntro();
                         }
@@ -187,33 +187,33 @@ public class UIIntro : MonoBehaviour
              // Ending sound cues are tied to endingPage1 frames. Frame 82 starts three sounds at
              // once. Frame 315 hands over to endingPage2.
              case 5 :  _pageMv = (MovieClip)mv.getChildByName("endingPage1");
-                       if ((int)_pageMv.currentFrame == 22)
+                       if (_pageMv.currentFrame == 22)
                        {
                            GameController.PlaySound("sfxGallop");
                        }
-                       if ((int)_pageMv.currentFrame == 35)
+                       if (_pageMv.currentFrame == 35)
                        {
                            GameController.PlaySound("sfxDashAmbi");
                        }
-                       if ((int)_pageMv.currentFrame == 82)
+                       if (_pageMv.currentFrame == 82)
                        {
                            GameController.PlaySound("sfxDashAnime");
                            GameController.PlaySound("sfxMorphing");
                            GameController.PlaySound("sfxFlappingWings");
                        }
-                       if ((int)_pageMv.currentFrame == 120)
+                       if (_pageMv.currentFrame == 120)
                        {
                            GameController.PlaySound("sfxFlappingWings");
                        }
-                       if ((int)_pageMv.currentFrame == 165)
+                       if (_pageMv.currentFrame == 165)
                        {
                            GameController.PlaySound("sfxFlappingWings");
                        }
-                       if ((int)_pageMv.currentFrame == 170)
+                       if (_pageMv.currentFrame == 170)
                        {
                            GameController.PlaySound("sfxLaserEnding");
                        }
-                       if ((int)_pageMv.currentFrame == 315)
+                       if (_pageMv.currentFrame == 315)
                        {
                            _pageMv.gotoAndStop(1);
                            mv.gotoAndStop(6);
@@ -223,12 +223,12 @@ public class UIIntro : MonoBehaviour
                        break;
 
              case 6 :  _pageMv = (MovieClip)mv.getChildByName("endingPage2"); 
-                       if ((int)_pageMv.currentFrame == 150)
+                       if (_pageMv.currentFrame == 150)
                        {
                            GameController.PlaySound("sfxTransformBack");
                        }
                        // The ending finishes at endingPage2 frame 540.
-                       if ((int)_pageMv.currentFrame == 540)
+                       if (_pageMv.currentFrame == 540)
                        {
                            _pageMv.gotoAndStop(1);
                            EndEnding();
@@ -330,7 +330,7 @@ public class UIIntro : MonoBehaviour
     /// </summary>
     public void OnCLickContinue()
     {
-        if ((int)mv.currentFrame == 2)
+        if (mv.currentFrame == 2)
         {
             GameController.PlaySound("sfxButton");
             _pageMv = (MovieClip)mv.getChildByName("page1");
@@ -339,11 +339,11 @@ public class UIIntro : MonoBehaviour
             _pageMv = (MovieClip)mv.getChildByName("page2");
             _pageMv.gotoAndPlay(1);
         }
-        else if ((int)mv.currentFrame == 3)
+        else if (mv.currentFrame == 3)
         {
             _pageMv = (MovieClip)mv.getChildByName("page2");
             _pageMv.gotoAndStop(1);
-            if ((int)PlayerInfo.Instance.introPlayed == 1)
+            if (PlayerInfo.Instance.introPlayed == 1)
             {
                 EndIntro();
             }

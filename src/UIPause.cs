@@ -104,7 +104,7 @@ public class UIPause : MonoBehaviour
             
             // Example: counter 3 and goal 10 gives 0.3 of the gauge width. A counter above the
             // goal is clamped to 1.
-            float scalex = (float)counter/(float)goal;
+            float scalex = counter/goal;
             Debug.Log("scalex  = " + scalex);
             if( scalex >=1 ) scalex =1;
 
