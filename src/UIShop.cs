@@ -467,8 +467,7 @@ public class UIShop : MonoBehaviour
     private void OnShopItemPressed(tk2dUIItem uiItem)
     {
         GameController.PlaySound("sfxItem");
-        GameObject child = uiItem.gameObject;
-        Debug.Log("item pressed  " + child.name);
+        Debug.Log("item pressed  " + uiItem.gameObject.name);
         int itemNumber = int.Parse(uiItem.name);
         previousItem = itemSelected;
         itemSelected = itemNumber;
@@ -503,8 +502,7 @@ public class UIShop : MonoBehaviour
         StartCoroutine(ButtonDelay());
 
         GameController.PlaySound("sfxButton");
-        float xMove = distancePerBag;
-        Vector3 move = new Vector3(xMove, 0, 0);
+        Vector3 move = new Vector3(distancePerBag, 0, 0);
         iTween.MoveTo(BagAnchor, iTween.Hash("time", 0.2f, "islocal", true, "position", BagAnchor.transform.localPosition + move, "easetype", iTween.EaseType.linear));
         currentPage--;
         if (currentPage == 0)
@@ -524,8 +522,7 @@ public class UIShop : MonoBehaviour
         StartCoroutine(ButtonDelay());
 
         GameController.PlaySound("sfxButton");
-        float xMove = distancePerBag;
-        Vector3 move = new Vector3(xMove, 0, 0);
+        Vector3 move = new Vector3(distancePerBag, 0, 0);
         iTween.MoveTo(BagAnchor, iTween.Hash("time", 0.2f, "islocal", true, "position", BagAnchor.transform.localPosition - move, "easetype", iTween.EaseType.linear));
         currentPage++;
         if (currentPage == maxBag - 1)

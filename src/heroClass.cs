@@ -232,8 +232,7 @@ public class heroClass : MonoBehaviour
 		
 		if (_isDead)
 			return;
-		string tag = other.tag;
-		switch (tag) {
+		switch (other.tag) {
 		case "Enemy2D":
 			// An armored hero destroys meteor entities with 10000 damage instead of dying. This
 			// branch ignores pegacorn mode and invincibility.
@@ -286,8 +285,7 @@ public class heroClass : MonoBehaviour
 		
 		if (_isDead)
 			return;
-		string tag = other.tag;
-		switch (tag) {
+		switch (other.tag) {
 		case "Enemy2D":
 		
 			if(other.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
