@@ -125,8 +125,8 @@ internal class BaasStore
 	{
 		JsonNode node = doc;
 		foreach (string part in path.Split ('.')) {
-			JsonObject obj = node as JsonObject;
-			if (obj == null || !obj.TryGetPropertyValue (part, out node))
+			JsonObject parent = node as JsonObject;
+			if (parent == null || !parent.TryGetPropertyValue (part, out node))
 				return null;
 		}
 		return node;

@@ -104,11 +104,11 @@ namespace UnityEngine
 			while (!co.m_Done)
 			{
 				co.m_Wait = Coroutine.Wait.Running;
-				object y;
+				object yielded;
 				try
 				{
 					if (!co.m_Routine.MoveNext()) { Finish(co); return; }
-					y = co.m_Routine.Current;
+					yielded = co.m_Routine.Current;
 				}
 				catch (Exception ex)
 				{
@@ -117,25 +117,25 @@ namespace UnityEngine
 					return;
 				}
 				if (co.m_Done) return;
-				if (y is WaitForSeconds)
+				if (yielded is WaitForSeconds)
 				{
 					co.m_Wait = Coroutine.Wait.Seconds;
-					co.m_Until = Time.s_Time + ((WaitForSeconds)y).m_Seconds;
+					co.m_Until = Time.s_Time + ((WaitForSeconds)yielded).m_Seconds;
 					co.m_Frame = Time.s_FrameCount + 1;
 				}
-				else if (y is WaitForEndOfFrame)
+				else if (yielded is WaitForEndOfFrame)
 				{
 					co.m_Wait = Coroutine.Wait.EndOfFrame;
 					co.m_Frame = InFrame && !s_InEndOfFrame ? Time.s_FrameCount : Time.s_FrameCount + 1;
 				}
-				else if (y is WaitForFixedUpdate)
+				else if (yielded is WaitForFixedUpdate)
 				{
 					co.m_Wait = Coroutine.Wait.Fixed;
 					co.m_Fixed = s_InFixedStep ? s_FixedCount : s_FixedCount + 1;
 				}
-				else if (y is Coroutine || y is IEnumerator)
+				else if (yielded is Coroutine || yielded is IEnumerator)
 				{
-					Coroutine target = y as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)y);
+					Coroutine target = yielded as Coroutine ?? StartCoroutine(co.m_Owner, (IEnumerator)yielded);
 					if (target == null || target.m_Done) continue;
 					co.m_Wait = Coroutine.Wait.Routine;
 					if (target.m_Waiters == null) target.m_Waiters = new List<Coroutine>();

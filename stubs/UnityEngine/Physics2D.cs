@@ -59,14 +59,14 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.m_Destroyed) continue;
 				Type t = mb.GetType();
-				bool l;
-				if (!s_Listens.TryGetValue(t, out l))
+				bool listens;
+				if (!s_Listens.TryGetValue(t, out listens))
 				{
-					l = Engine.FindMethod(t, "OnTriggerEnter2D", true) != null || Engine.FindMethod(t, "OnTriggerStay2D", true) != null
+					listens = Engine.FindMethod(t, "OnTriggerEnter2D", true) != null || Engine.FindMethod(t, "OnTriggerStay2D", true) != null
 						|| Engine.FindMethod(t, "OnTriggerExit2D", true) != null;
-					s_Listens[t] = l;
+					s_Listens[t] = listens;
 				}
-				if (l) return true;
+				if (listens) return true;
 			}
 			return false;
 		}
