@@ -260,8 +260,7 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go != null)
 			{
-				List<MonoBehaviour> mbs = HierarchyBehaviours(go);
-				foreach (MonoBehaviour mb in mbs) Kill(mb);
+				foreach (MonoBehaviour mb in HierarchyBehaviours(go)) Kill(mb);
 				go.transform.Detach();
 				MarkDestroyed(go);
 				return;
@@ -355,8 +354,7 @@ namespace UnityEngine
 			{
 				object[] args = null;
 				if (m.GetParameters().Length == 1) args = new object[] { arg };
-				object r = m.Invoke(mb, args);
-				System.Collections.IEnumerator routine = r as System.Collections.IEnumerator;
+				System.Collections.IEnumerator routine = m.Invoke(mb, args) as System.Collections.IEnumerator;
 				if (routine != null) StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException ex)

@@ -66,8 +66,7 @@ namespace UnityEngine
 			foreach (Transform child in st.m_Children)
 			{
 				if (child.gameObject.m_Destroyed) continue;
-				GameObject cc = CloneTree(child.gameObject, map, pairs);
-				cc.transform.AttachTo(dt);
+				CloneTree(child.gameObject, map, pairs).transform.AttachTo(dt);
 			}
 			return dst;
 		}

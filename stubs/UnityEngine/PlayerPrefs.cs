@@ -62,9 +62,8 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			Dictionary<string, object> values = Values;
 			StringBuilder sb = new StringBuilder();
-			foreach (KeyValuePair<string, object> kv in values)
+			foreach (KeyValuePair<string, object> kv in Values)
 			{
 				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
 				string text = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture)

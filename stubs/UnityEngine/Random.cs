@@ -10,8 +10,7 @@ namespace UnityEngine
 		static System.Random Create()
 		{
 			int seed;
-			string s = Environment.GetEnvironmentVariable("GAME_SEED");
-			return int.TryParse(s, out seed) ? new System.Random(seed) : new System.Random();
+			return int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out seed) ? new System.Random(seed) : new System.Random();
 		}
 
 		internal static void Reset() { s_Rng = Create(); }

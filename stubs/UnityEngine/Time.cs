@@ -23,8 +23,7 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			s_FrameCount++;
-			float dt = Math.Min(FrameSeconds, maximumDeltaTime);
-			s_Delta = dt * timeScale;
+			s_Delta = Math.Min(FrameSeconds, maximumDeltaTime) * timeScale;
 			s_Time += s_Delta;
 			s_Accumulator += s_Delta;
 		}
