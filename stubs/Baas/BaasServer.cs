@@ -110,7 +110,7 @@ public class BaasServer : IDisposable
 	{
 		lock (gate) {
 			List<JsonObject> found = store.Find (collection, null);
-			return new JsonArray (found.Select (d => (JsonNode)d.DeepClone ()).ToArray ());
+			return new JsonArray (found.Select (d => d.DeepClone ()).ToArray ());
 		}
 	}
 
