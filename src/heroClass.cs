@@ -221,7 +221,7 @@ public class heroClass : MonoBehaviour
 	/// Same checks as OnTriggerEnter2D. Stay also catches overlaps that began while invincible, in
 	/// pegacorn mode or outside InGame, and kills once those end.
 	/// </summary>
-	void OnTriggerStay2D(Collider2D other)
+	void OnTriggerStay2D(Collider2D obj)
 	{
 		
 		if (_godMode == true)
@@ -232,15 +232,15 @@ public class heroClass : MonoBehaviour
 		
 		if (_isDead)
 			return;
-		switch (other.tag) {
+		switch (obj.tag) {
 		case "Enemy2D":
 			// An armored hero destroys meteor entities with 10000 damage instead of dying. This
 			// branch ignores pegacorn mode and invincibility.
-			if(other.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
+			if(obj.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
 			{
-				other.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
+				obj.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
 			}
-			else if (other.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
+			else if (obj.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
 				// _isDead is set before raising the event, so further triggers in the same frame
 				// return early.
 				_isDead = true;
@@ -249,7 +249,7 @@ public class heroClass : MonoBehaviour
 			break;
 		case "Meteor":
 		
-			if (other.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
+			if (obj.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -257,14 +257,14 @@ public class heroClass : MonoBehaviour
 	
 		case "Enemy":
 		
-			if (other.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (obj.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
 			break;
 		case "Boss":
 			
-			if (other.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (obj.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -274,7 +274,7 @@ public class heroClass : MonoBehaviour
 		}
 	}
 	
-	void OnTriggerEnter2D(Collider2D other)
+	void OnTriggerEnter2D(Collider2D obj)
 	{
 		
 		if (_godMode == true)
@@ -285,21 +285,21 @@ public class heroClass : MonoBehaviour
 		
 		if (_isDead)
 			return;
-		switch (other.tag) {
+		switch (obj.tag) {
 		case "Enemy2D":
 		
-			if(other.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
+			if(obj.gameObject.GetComponent<EntityClass>()._isMeteor == true && _equipArmor == true)
 			{
-				other.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
+				obj.gameObject.GetComponent<EntityClass>().GetDamage(10000);	
 			}
-			else if (other.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
+			else if (obj.gameObject.GetComponent<EntityClass>().OnScreen == true && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
 			break;
 		case "Meteor":
 		
-			if (other.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
+			if (obj.gameObject.GetComponent<EnemyTypeF>().IsTouchDown == true && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -307,14 +307,14 @@ public class heroClass : MonoBehaviour
 			
 		case "Enemy":
 		
-			if (other.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (obj.gameObject.GetComponent<EnemyClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
 			break;
 		case "Boss":
 			
-			if (other.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
+			if (obj.gameObject.GetComponent<BossClass>().IsDead () == false && _pegacornMode == false && _isInvincible == false) {
 				_isDead = true;
 				EventsManager.HeroIsDead (_isDead);
 			}
@@ -535,7 +535,7 @@ public class heroClass : MonoBehaviour
 		GameController.ShieldUpSpawnCount = 0;
 		IsShield = false;
 		
-		EventsManager.EndPowerUpDuratioMethod (4); 
+		EventsManager.EndPowerUpDuratioMethod ((int)GameController.PowerUpType.ShieldItem); 
 	}
 
 	void HandleonUseContinueGameEvent (bool value)
