@@ -64,8 +64,8 @@ public class EnemyB1PatternState : FSMState
     }
     void setPathA(int type)
     {
-        int randomStartPosition = Random.Range(5, 10);
-        randomStartPosition = 10;
+        int time = Random.Range(5, 10);
+        time = 10;
 
         // 0 and 1 are a mirrored upper pair (y 150, volley A, 10 s); 2 and 3 a lower pair (y 30,
         // volley B, 15 s). Even values start at x -600, odd at x 600. Any other value sets no path

@@ -60,8 +60,8 @@ public class EnemyB2PatternState : FSMState
     }
     void setPathA(int type)
     {
-        int randomStartPosition = Random.Range(5, 10);
-        randomStartPosition = 10;
+        int time = Random.Range(5, 10);
+        time = 10;
 
         // 0 and 1 mirror each other at y 150 with volley A over 10 s; 2 and 3 mirror each other at
         // y 30 with volley B over 15 s. Even values start at x -600, odd at x 600. Other values do

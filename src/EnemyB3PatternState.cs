@@ -63,8 +63,8 @@ public class EnemyB3PatternState : FSMState
     }
     void setPathA(int type)
     {
-        int randomStartPosition = Random.Range(5, 10);
-        randomStartPosition = 10;
+        int time = Random.Range(5, 10);
+        time = 10;
 
         // 0 and 1 use volley A on a 12 s path; 2 and 3 use volley B on a 15 s path. Even values
         // start at x -600, odd at x 600. Any other value sets no path and starts no volley.
